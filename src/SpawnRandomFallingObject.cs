@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class SpawnRandomFallingObject : MonoBehaviour {
+
+	[Range(0,100)]
+	public int spawnChance = 50;
+	public GameObject fallingObject;
+	GameObject spawnedObject;
+
+	void Start ()
+	{
+		// Random.Range with ints excludes 100, so chance is 0..99 and "<=" gives spawnChance+1
+		// percent; 100 always spawns and 0 still spawns 1% of the time.
+		int chance = Random.Range(0, 100);
+
+		if(chance <= spawnChance)
+		{
+			spawnedObject = Instantiate(fallingObject, transform.position, Quaternion.identity);
+		}
+	}
+
+	public void DropObject ()
+	{
+		// Nothing was spawned when the roll failed, or the object has since been destroyed; either
+		// way there is nothing to drop.
+		if(spawnedObject != null)
+		{
+			FallingObject tmp = spawnedObject.GetComponent<FallingObject>();
+			tmp.TriggerFall();
+		}
+	}
+}
