@@ -61,7 +61,7 @@ public class GunController : MonoBehaviour
     SingleChallengeManager challengeManager;
 
     /// <summary>
-    /// challengeManager is looked up only in SingleChallenge games. Every use of it below sits
+    /// challengeManager is looked up only in SinglePlayer games. Every use of it below sits
     /// behind the same game-type check, so in other modes it stays null.
     /// </summary>
     void Start()
@@ -83,7 +83,7 @@ public class GunController : MonoBehaviour
         StartCoroutine(flameSound());
 
         //Set up challenge count
-        if (gameManager.gameType == PersistentGameManager.GameType.SingleChallenge)
+        if (gameManager.gameType == PersistentGameManager.GameType.SinglePlayer)
         {
             challengeManager = FindObjectOfType<SingleChallengeManager>();
         }
@@ -182,7 +182,7 @@ public class GunController : MonoBehaviour
         // This lifetime counter goes up once per trigger pull, not once per pellet. A seven-way
         // spread still counts as one shot.
         statsManager.saveData.numberOfShotsFired += 1;
-        if(gameManager.gameType == PersistentGameManager.GameType.SingleChallenge)
+        if(gameManager.gameType == PersistentGameManager.GameType.SinglePlayer)
         {
             challengeManager.shotsFired += 1;
         }

@@ -202,7 +202,7 @@ public class LevelManager : MonoBehaviour {
         {
             StartCoroutine(DoTurkeyStart());
         }
-        else if (gameManager.gameType == PersistentGameManager.GameType.Single)
+        else if (gameManager.gameType == PersistentGameManager.GameType.SinglePlayer)
         {
             StartCoroutine(DoSingleStart());
         }

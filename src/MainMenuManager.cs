@@ -399,7 +399,7 @@ public class MainMenuManager : MonoBehaviour
 	{
 		for (int i = 0; i < Rewired.ReInput.players.playerCount; i++)
 		{
-			Player player = Rewired.ReInput.players.GetPlayer(i);
+			Rewired.Player player = Rewired.ReInput.players.GetPlayer(i);
 
 			// One shared timer covers every player. The first player found pushing a direction
 			// wins, and the return ends the scan for this frame. For that player and every later
@@ -2524,7 +2524,7 @@ public class MainMenuManager : MonoBehaviour
 			{
 				// Index i is shared by the Rewired player, gameManager.players and playerPanels.
 				// All three must line up.
-				Player player = Rewired.ReInput.players.GetPlayer(i);
+				Rewired.Player player = Rewired.ReInput.players.GetPlayer(i);
 				Vector2 inputValue = new Vector2(player.GetAxis("UI_Horizontal"), player.GetAxis("UI_Vertical"));
 
 				/// <summary>

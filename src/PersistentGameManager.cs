@@ -169,7 +169,8 @@ public class PersistentGameManager : MonoBehaviour
         CatpureTheFlag,
         TurkeyHunt,
         Tutorial,
-        TurkeySingle
+        TurkeySingle,
+        Joust
     }
 
     private void Awake()

@@ -228,7 +228,7 @@ public class Player : MonoBehaviour
 
 
 
-        if (gameManager.gameType == PersistentGameManager.GameType.Challenge)
+        if (gameManager.gameType == PersistentGameManager.GameType.SinglePlayer)
 
         {
 
@@ -958,7 +958,7 @@ public class Player : MonoBehaviour
 
         {
 
-            if (gameManager.gameType != PersistentGameManager.GameType.CatpureTheFlag && gameManager.gameType != PersistentGameManager.GameType.Challenge)
+            if (gameManager.gameType != PersistentGameManager.GameType.CatpureTheFlag && gameManager.gameType != PersistentGameManager.GameType.SinglePlayer)
 
             {
 
@@ -970,7 +970,7 @@ public class Player : MonoBehaviour
 
                 {
 
-                    Camera.main.GetComponent<CameraZoomFollow>().SetManualTarget(1f, gameObject.transform.position);
+                    Camera.main.GetComponent<CameraZoomFollow>().SetManualTarget(1f, gameObject.transform.position, true);
 
                 }
 
@@ -1014,7 +1014,7 @@ public class Player : MonoBehaviour
 
 
 
-            if (gameManager.gameType == PersistentGameManager.GameType.CatpureTheFlag || gameManager.gameType == PersistentGameManager.GameType.Challenge)
+            if (gameManager.gameType == PersistentGameManager.GameType.CatpureTheFlag || gameManager.gameType == PersistentGameManager.GameType.SinglePlayer)
 
             {
 
@@ -1084,7 +1084,7 @@ public class Player : MonoBehaviour
 
 
 
-                if (gameManager.gameType == PersistentGameManager.GameType.Challenge)
+                if (gameManager.gameType == PersistentGameManager.GameType.SinglePlayer)
 
                 {
 
@@ -1112,7 +1112,7 @@ public class Player : MonoBehaviour
 
     {
 
-        if(gameManager.gameType == PersistentGameManager.GameType.Challenge)
+        if(gameManager.gameType == PersistentGameManager.GameType.SinglePlayer)
 
         {
 

@@ -72,7 +72,7 @@ public class PlayerInput : MonoBehaviour
         gun = GetComponent<GunController>();
         grenade = GetComponent<GrenadeController>();
 
-        if (gameManager.gameType == PersistentGameManager.GameType.OffensiveSingle)
+        if (gameManager.gameType == PersistentGameManager.GameType.SinglePlayer)
         {
             challengeManager = FindObjectOfType<SingleChallengeManager>();
         }
@@ -319,7 +319,7 @@ public class PlayerInput : MonoBehaviour
     /// </summary>
     IEnumerator SetGrenadePower()
     {
-        if (gameManager.gameType == PersistentGameManager.GameType.OffensiveSingle)
+        if (gameManager.gameType == PersistentGameManager.GameType.SinglePlayer)
         {
             challengeManager.grenadesThrown++;
         }

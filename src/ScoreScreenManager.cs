@@ -103,7 +103,7 @@ public class ScoreScreenManager : MonoBehaviour {
     public List<UIPlayer> activePlayers;
     public List<UITurkey> activeTurkeys;
 
-    Player rewiredPlayer;
+    Rewired.Player rewiredPlayer;
 
 
     public bool scoreScreenOpen;
@@ -581,7 +581,7 @@ public class ScoreScreenManager : MonoBehaviour {
         CloseAllWindows();
         turkeySingleTitle.text = string.Empty;
         turkeySingleFinish.text = string.Empty;
-        levelLoader.LoadLevel(1);
+        levelLoader.LoadLevel(1, false);
     }
 
     IEnumerator ShowTurkeyScores()
@@ -740,7 +740,7 @@ public class ScoreScreenManager : MonoBehaviour {
 
                     CloseAllWindows();
                     // Retry reloads the scene of the current challenge.
-                    levelLoader.LoadLevel(singlePlayerManager.levelSetup[index].sceneIndex);                 
+                    levelLoader.LoadLevel(singlePlayerManager.levelSetup[index].sceneIndex, false);                 
                 }
 
             }
@@ -778,11 +778,11 @@ public class ScoreScreenManager : MonoBehaviour {
                     if (singlePlayerManager.saveData.Length > index + 1)
                     {
                         gameManager.environment = singlePlayerManager.levelSetup[index + 1].environment;
-                        levelLoader.LoadLevel(singlePlayerManager.levelSetup[index].sceneIndex + 1);
+                        levelLoader.LoadLevel(singlePlayerManager.levelSetup[index].sceneIndex + 1, false);
                     }
                     else
                     {
-                        levelLoader.LoadLevel(1);
+                        levelLoader.LoadLevel(1, false);
                     }
                 }
                     
@@ -814,7 +814,7 @@ public class ScoreScreenManager : MonoBehaviour {
                     chosen = true;
                     CloseAllWindows();
 
-                    levelLoader.LoadLevel(1);
+                    levelLoader.LoadLevel(1, false);
                 }
             }
 
@@ -859,7 +859,7 @@ public class ScoreScreenManager : MonoBehaviour {
                     chosen = true;
 
                     CloseAllWindows();
-                    levelLoader.LoadLevel(1);
+                    levelLoader.LoadLevel(1, false);
                 }
             }
             else if (rematchYes.color == orange)
@@ -881,7 +881,7 @@ public class ScoreScreenManager : MonoBehaviour {
                     // starts as a new game.
                     gameManager.currentRound = 0;
                     gameManager.gameInProgress = false;
-                    gameManager.StartGame(gameManager.gameType, 0, gameManager.numberOfPlayers);
+                    gameManager.StartGame(gameManager.gameType, 0, gameManager.numberOfPlayers, true);
                 }
             }
 
@@ -897,7 +897,7 @@ public class ScoreScreenManager : MonoBehaviour {
 
         CloseAllWindows();
 
-        gameManager.StartGame(gameManager.gameType, 0, gameManager.numberOfPlayers);
+        gameManager.StartGame(gameManager.gameType, 0, gameManager.numberOfPlayers, false);
     }
 
 
