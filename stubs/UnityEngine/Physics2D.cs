@@ -21,7 +21,9 @@ namespace UnityEngine
         static HashSet<KeyValuePair<Collider2D, Collider2D>> contactPairs = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
         static List<KeyValuePair<Collider2D, Collider2D>> oldTriggerOrder = new List<KeyValuePair<Collider2D, Collider2D>>();
 
+#pragma warning disable CA2255
         [System.Runtime.CompilerServices.ModuleInitializer]
+#pragma warning restore CA2255
         internal static void Register()
         {
             Host.physicsStep += Step;
@@ -32,10 +34,8 @@ namespace UnityEngine
         /// <summary>Enabled colliders of active scene objects, in creation order.</summary>
         internal static List<Collider2D> LiveColliders()
         {
-            Collider2D.all.RemoveAll(c => c == null);
-            var list = new List<Collider2D>();
-            foreach (var c in Collider2D.all)
-                if (c.enabled && !c.gameObject.isAsset && c.gameObject.activeInHierarchy) list.Add(c);
+            List<Collider2D> list = SceneComponents<Collider2D>.Live();
+            list.RemoveAll(c => !c.enabled);
             return list;
         }
 
@@ -66,10 +66,26 @@ namespace UnityEngine
             return Raycast(origin, direction, distance, DefaultRaycastLayers);
         }
 
+        /// <summary>The nearest collider along the ray (ties: the first created).</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
-            RaycastHit2D[] hits = RaycastAll(origin, direction, distance, layerMask);
-            return hits.Length > 0 ? hits[0] : default(RaycastHit2D);
+            RaycastHit2D best = default(RaycastHit2D);
+            if (direction.sqrMagnitude == 0f) return best;
+            Vector2 d = direction.normalized;
+            foreach (var c in LiveColliders())
+            {
+                if (!InMask(c, layerMask) || (c.isTrigger && !queriesHitTriggers)) continue;
+                float t;
+                Vector2 n;
+                if (!c.Cast(origin, d, best.collider != null ? best.distance : distance, out t, out n)) continue;
+                if (best.collider != null && t >= best.distance) continue;
+                best = new RaycastHit2D
+                {
+                    collider = c, point = origin + d * t, normal = n, distance = t,
+                    fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : t / distance
+                };
+            }
+            return best;
         }
 
         /// <summary>Every collider along the ray, nearest first (ties in creation order).</summary>
@@ -99,7 +115,7 @@ namespace UnityEngine
             var hits = new List<RaycastHit2D>();
             Vector2 d = direction.sqrMagnitude > 0f ? direction.normalized : Vector2.zero;
             if (float.IsInfinity(distance)) distance = 1000f;
-            float step = Mathf.Max(radius * 0.5f, 0.05f);
+            float step = Mathf.Max(Mathf.Max(radius * 0.5f, 0.05f), distance / 100f);
             foreach (var c in LiveColliders())
             {
                 if (!InMask(c, layerMask) || (c.isTrigger && !queriesHitTriggers)) continue;
@@ -146,10 +162,9 @@ namespace UnityEngine
                 Rigidbody2D rb = c.attachedRigidbody;
                 bodyOf[c] = rb != null && rb.simulated ? rb : null;
             }
-            Rigidbody2D.all.RemoveAll(b => b == null);
-            foreach (var rb in Rigidbody2D.all.ToArray())
+            foreach (var rb in SceneComponents<Rigidbody2D>.Live())
             {
-                if (rb == null || !rb.simulated || rb.gameObject.isAsset || !rb.gameObject.activeInHierarchy) continue;
+                if (rb.destroyed || !rb.simulated || !rb.gameObject.activeInHierarchy) continue;
                 MoveBody(rb, dt, cols, bodyOf);
             }
 
@@ -173,13 +188,15 @@ namespace UnityEngine
             for (int i = 0; i < cols.Count; i++)
             {
                 Collider2D a = cols[i];
-                for (int j = i + 1; j < cols.Count; j++)
+                Rigidbody2D ra = bodyOf[a];
+                if (ra == null || ra.bodyType == RigidbodyType2D.Static) continue;
+                for (int j = 0; j < cols.Count; j++)
                 {
                     Collider2D b = cols[j];
-                    if (!a.isTrigger && !b.isTrigger) continue;
-                    Rigidbody2D ra = bodyOf[a], rb = bodyOf[b];
-                    if (ra == null && rb == null) continue;
-                    if (ra == rb || a.gameObject == b.gameObject || !LayersCollide(a, b)) continue;
+                    Rigidbody2D rb = bodyOf[b];
+                    bool bMoves = rb != null && rb.bodyType != RigidbodyType2D.Static;
+                    if ((!a.isTrigger && !b.isTrigger) || ra == rb || (bMoves && j < i)) continue;
+                    if (a.gameObject == b.gameObject || !LayersCollide(a, b)) continue;
                     if (Collider2D.Touch(a, b, contactTolerance)) triggers.Add(Pair(a, b));
                 }
             }
@@ -320,5 +337,29 @@ namespace UnityEngine
         }
 
         static float At(Vector2 v, int axis) { return axis == 0 ? v.x : v.y; }
+    }
+
+    /// <summary>Components of one engine type on active scene objects, in creation order; the scan is redone only when the host's component list changes.</summary>
+    internal static class SceneComponents<T> where T : Component
+    {
+        static int count = -1;
+        static Component last;
+        static List<T> all = new List<T>();
+
+        internal static List<T> Live()
+        {
+            List<Component> comps = Host.components;
+            Component end = comps.Count > 0 ? comps[comps.Count - 1] : null;
+            if (comps.Count != count || !ReferenceEquals(end, last))
+            {
+                all = new List<T>();
+                foreach (Component c in comps) if (c is T t) all.Add(t);
+                count = comps.Count;
+                last = end;
+            }
+            var live = new List<T>();
+            foreach (T c in all) if (Host.IsLive(c)) live.Add(c);
+            return live;
+        }
     }
 }

@@ -9,11 +9,6 @@ namespace UnityEngine
         public bool isTrigger;
         public Vector2 offset;
 
-        internal static readonly List<Collider2D> all = new List<Collider2D>();
-
-        protected internal override void OnComponentAdded() { all.Add(this); }
-        protected internal override void OnComponentDestroyed() { all.Remove(this); }
-
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
         public Bounds bounds
@@ -27,9 +22,28 @@ namespace UnityEngine
             }
         }
 
-        internal Vector2 WorldCenter() { return transform.TransformPoint(offset); }
+        internal Vector2 WorldCenter() { Vector2 s; return World(offset, out s); }
 
-        internal static Vector2 AbsScale(Transform t) { Vector3 s = t.lossyScale; return new Vector2(Mathf.Abs(s.x), Mathf.Abs(s.y)); }
+        /// <summary>A local point in world space (as TransformPoint, in the xy plane), and the absolute lossy scale.</summary>
+        internal Vector2 World(Vector2 local, out Vector2 absScale)
+        {
+            float px = local.x, py = local.y, sx = 1f, sy = 1f;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                Vector3 ls = t.localScale;
+                px *= ls.x; py *= ls.y; sx *= ls.x; sy *= ls.y;
+                Quaternion q = t.localRotation;
+                if (q.x != 0f || q.y != 0f || q.z != 0f)
+                {
+                    Vector3 r = q * new Vector3(px, py, 0f);
+                    px = r.x; py = r.y;
+                }
+                Vector3 lp = t.localPosition;
+                px += lp.x; py += lp.y;
+            }
+            absScale = new Vector2(Mathf.Abs(sx), Mathf.Abs(sy));
+            return new Vector2(px, py);
+        }
 
         /// <summary>World axis-aligned box of the shape.</summary>
         internal virtual void GetBox(out Vector2 min, out Vector2 max) { min = max = WorldCenter(); }
@@ -95,13 +109,12 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public float edgeRadius;
 
         internal override void GetBox(out Vector2 min, out Vector2 max)
         {
-            Vector2 s = AbsScale(transform);
-            Vector2 half = new Vector2(size.x * s.x * 0.5f + edgeRadius * s.x, size.y * s.y * 0.5f + edgeRadius * s.y);
-            Vector2 c = WorldCenter();
+            Vector2 s;
+            Vector2 c = World(offset, out s);
+            Vector2 half = new Vector2(size.x * s.x * 0.5f, size.y * s.y * 0.5f);
             min = c - half; max = c + half;
         }
     }
@@ -111,7 +124,7 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
 
-        internal float WorldRadius() { Vector2 s = AbsScale(transform); return radius * Mathf.Max(s.x, s.y); }
+        internal float WorldRadius() { Vector2 s; World(offset, out s); return radius * Mathf.Max(s.x, s.y); }
 
         internal override void GetBox(out Vector2 min, out Vector2 max)
         {
@@ -144,14 +157,13 @@ namespace UnityEngine
     {
         public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
 
-        public int pathCount { get { return 1; } }
-
         internal override void GetBox(out Vector2 min, out Vector2 max)
         {
             min = max = WorldCenter();
             for (int i = 0; i < points.Length; i++)
             {
-                Vector2 p = transform.TransformPoint(points[i] + offset);
+                Vector2 s;
+                Vector2 p = World(points[i] + offset, out s);
                 if (i == 0) { min = max = p; continue; }
                 min = new Vector2(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y)); max = new Vector2(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y));
             }

@@ -27,10 +27,6 @@ namespace UnityEngine
 
         [System.NonSerialized] internal Vector2 force, impulse;
         [System.NonSerialized] internal float torque, angularImpulse;
-        internal static readonly List<Rigidbody2D> all = new List<Rigidbody2D>();
-
-        protected internal override void OnComponentAdded() { all.Add(this); }
-        protected internal override void OnComponentDestroyed() { all.Remove(this); }
 
         public bool isKinematic
         {
@@ -84,10 +80,6 @@ namespace UnityEngine
         public float mass = 1f;
 
         [System.NonSerialized] internal Vector3 angularAcceleration, angularVelocityChange;
-        internal static readonly List<Rigidbody> all = new List<Rigidbody>();
-
-        protected internal override void OnComponentAdded() { all.Add(this); }
-        protected internal override void OnComponentDestroyed() { all.Remove(this); }
 
         public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force)
         {
@@ -103,10 +95,9 @@ namespace UnityEngine
 
         internal static void StepAll(float dt)
         {
-            all.RemoveAll(b => b == null);
-            foreach (var rb in all.ToArray())
+            foreach (var rb in SceneComponents<Rigidbody>.Live())
             {
-                if (rb == null || rb.gameObject.isAsset || !rb.gameObject.activeInHierarchy) continue;
+                if (rb.destroyed) continue;
                 Vector3 w = rb.angularVelocity + rb.angularAcceleration * dt + rb.angularVelocityChange;
                 w *= 1f / (1f + dt * rb.angularDrag);
                 if (w.magnitude > rb.maxAngularVelocity) w = w.normalized * rb.maxAngularVelocity;
