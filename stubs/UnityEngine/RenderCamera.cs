@@ -1,13 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): Camera (Camera.main and the orthographic viewport/screen/world conversions) and Canvas.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     /// <summary>A camera: orthographic size and background colour; conversions use position, size and Screen's aspect.</summary>
     public class Camera : Behaviour
     {
-        private static readonly List<Camera> s_All = new List<Camera>();
-
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
@@ -20,26 +16,10 @@ namespace UnityEngine
         {
             get
             {
-                for (int i = 0; i < s_All.Count; i++)
-                {
-                    Camera c = s_All[i];
-                    if (c != null && c.enabled && !c.gameObject.isAsset && c.gameObject.activeInHierarchy && c.CompareTag("MainCamera"))
-                        return c;
-                }
+                foreach (Camera c in FindObjectsOfType<Camera>())
+                    if (c.enabled && c.CompareTag("MainCamera")) return c;
                 return null;
             }
-        }
-
-        protected internal override void OnComponentAdded()
-        {
-            base.OnComponentAdded();
-            if (!s_All.Contains(this)) s_All.Add(this);
-        }
-
-        protected internal override void OnComponentDestroyed()
-        {
-            base.OnComponentDestroyed();
-            s_All.Remove(this);
         }
 
         // The view is treated as orthographic, looking along +z without rotation.
