@@ -109,6 +109,7 @@ namespace UnityEngine
                 if (c is Behaviour b) ((Behaviour)nc).enabledValue = b.enabledValue;
                 map[c] = nc;
                 go.Attach(nc);
+                nc.OnComponentAdded();
             }
             foreach (Transform child in src.transform.children.ToArray())
             {
