@@ -498,6 +498,7 @@ public class Bullet : MonoBehaviour
     {
         travelling = true;
         hitCount = 0;
+        bounceCount = 0;
 
         StartAnimation();
 

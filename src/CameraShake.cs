@@ -78,10 +78,7 @@ public class CameraShake : MonoBehaviour {
         // offset right away, since the distance check passes.
         newPos = transform.position;
 
-        if(glitch == true)
-        {
-            doGlitch = true;
-        }
+        doGlitch = glitch;
     }
 
     /// <summary>

@@ -114,7 +114,7 @@ public class Controller2D : RaycastController
 					}
 					// Loose objects get a push of 5 toward their centre, but only when the two
 					// boxes don't already overlap.
-					if (!GetComponent<BoxCollider2D>().bounds.Intersects(raycastHit2D.collider.bounds) && (raycastHit2D.collider.tag == "Crate" || raycastHit2D.collider.tag == "Bridge" || raycastHit2D.collider.tag == "ExplosiveOject"))
+					if (!GetComponent<BoxCollider2D>().bounds.Intersects(raycastHit2D.collider.bounds) && (raycastHit2D.collider.tag == "Crate" || raycastHit2D.collider.tag == "Bridge" || raycastHit2D.collider.tag == "ExplosiveObject"))
 					{
 						Vector3 normalized = raycastHit2D.collider.transform.position - transform.position;
 						raycastHit2D.collider.gameObject.GetComponent<Rigidbody2D>().AddForce(normalized.normalized * 5f, ForceMode2D.Force);

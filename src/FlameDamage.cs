@@ -69,7 +69,7 @@ public class FlameDamage : MonoBehaviour
 	{
 		if (collision.tag == "Player" && onFire)
 		{
-			collision.gameObject.GetComponent<FlameDamage>().onFire = true;
+			collision.gameObject.GetComponent<FlameDamage>().SetOnFire();
 		}
 	}
 

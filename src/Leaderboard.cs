@@ -42,9 +42,7 @@ public class Leaderboard : MonoBehaviour
     /// </summary>
     public void SaveBoards()
     {
-        // Pulls in the working dictionary first. If WriteBoardData was never called, that
-        // dictionary is null and a count of -1 is written.
-        ReadBoardData(); 
+        // Writes saveData, which AddLeaderBoardEntry edits directly.
         saveFile = File.Create(Application.persistentDataPath + "/save.lb");
         BinaryWriter writer = new BinaryWriter(saveFile);
         Dictionary<string, int> board = saveData.board_DeathmatchClassic;
@@ -131,7 +129,7 @@ public class Leaderboard : MonoBehaviour
         {
             case PersistentGameManager.GameType.ClassicDeathmatch:
                 // Adds to an existing total rather than replacing it. This edits saveData
-                // directly, which SaveBoards then overwrites from the working dictionary.
+                // directly, which SaveBoards writes.
                 if (saveData.board_DeathmatchClassic.ContainsKey(name))
                 {
                     int newScore = saveData.board_DeathmatchClassic[name] + score;

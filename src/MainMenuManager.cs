@@ -294,12 +294,12 @@ public class MainMenuManager : MonoBehaviour
 			{
 				for (int a = 0; a < joyNames.Length; a++)
 				{
-					// If only 1 Controller is in Array the string will not compile correctly.
-					if (joyNames.Length == 1)
+					// A separator (", ") goes between entries, not after the last one.
+					if (a == joyNames.Length - 1)
 					{
 						compiledNames += joyNames[a];
 					}
-					else // Add a seperator (",") after each entry in array of Joysticks
+					else
 					{
 						compiledNames += joyNames[a] + ", ";
 					}
@@ -896,7 +896,6 @@ public class MainMenuManager : MonoBehaviour
 							gameManager.gameType = PersistentGameManager.GameType.TurkeySingle;
 
 							MenuSingleplayer.SetActive(false);
-							MenuLoadingScreen.SetActive(true);
 
 							if (!gameChosen)
 							{
@@ -904,6 +903,8 @@ public class MainMenuManager : MonoBehaviour
 								gameChosen = true;
 								gameManager.StartGame(gameManager.gameType, 0, 1, true, 0);
 							}
+							// Shown after StartGame, so the loading screen reads the new load.
+							MenuLoadingScreen.SetActive(true);
 							break;
 						}
 					}
@@ -965,7 +966,6 @@ public class MainMenuManager : MonoBehaviour
 									gameChosen = true;
 
 									MenuSingleChallenge.SetActive(false);
-									MenuLoadingScreen.SetActive(true);
 
 									// Level 0 also shows the single-player challenge tutorial
 									// screen on the loading screen.
@@ -978,6 +978,7 @@ public class MainMenuManager : MonoBehaviour
 									// challengeLevels, levelSetup and saveData must list levels in
 									// the same order.
 									gameManager.StartGame(PersistentGameManager.GameType.SinglePlayer, singlePlayerManager.levelSetup[i].sceneIndex, 1, true, i);
+									MenuLoadingScreen.SetActive(true);
 
 									break;
 								}
@@ -1428,11 +1429,11 @@ public class MainMenuManager : MonoBehaviour
 
 							if (gameManager.fullscreen)
 							{
-								o_screenMode.text = "Fullscreen";
+								o_screenMode.text = "< Fullscreen >";
 							}
 							else
 							{
-								o_screenMode.text = "Windowed";
+								o_screenMode.text = "< Windowed >";
 							}
 						}
 						else if (o_currentSelection == o_mouseKey)
@@ -2708,13 +2709,13 @@ public class MainMenuManager : MonoBehaviour
 				{
 					checking = false;
 					MenuCustomisation.SetActive(false);
-					MenuLoadingScreen.SetActive(true);
 
 					if (!gameChosen)
 					{
 						gameChosen = true;
 						gameManager.StartGame(gameManager.gameType, 0, playersReady, true, 0);
 					}
+					MenuLoadingScreen.SetActive(true);
 				}
 				else if (playersPlaying == playersReady && playersPlaying > 1 && !teamsValid)
 				{
@@ -2739,13 +2740,13 @@ public class MainMenuManager : MonoBehaviour
 				{
 					checking = false;
 					MenuCustomisation.SetActive(false);
-					MenuLoadingScreen.SetActive(true);
 
 					if (!gameChosen)
 					{
 						gameChosen = true;
 						gameManager.StartGame(gameManager.gameType, 0, playersReady, true, 0);
 					}
+					MenuLoadingScreen.SetActive(true);
 				}
 			}
 

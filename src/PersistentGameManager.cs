@@ -353,13 +353,14 @@ public class PersistentGameManager : MonoBehaviour
 
         int levelToPlay = 0;
 
-        // Only the first start of a match clears round wins and team rosters. Later rounds keep
-        // them, and player kills are not cleared here.
+        // Only the first start of a match clears round wins, kills and team rosters. Later rounds
+        // keep them.
         if (firstStart)
         {
             for (int i = 0; i < players.Length; i++)
             {
                 players[i].roundWins = 0;
+                players[i].kills = 0;
             }
 
             for(int i = 0; i < teams.Length; i++) {

@@ -46,8 +46,8 @@ public class PlayerJumpAttack : MonoBehaviour
     }
     private void FixedUpdate()
     {
-        // This point uses bottom for both coordinates.
-        Vector3 bottomPoint = player.transform.TransformPoint(new Vector3(bottom, bottom, 0));
+        // The centre point under the player.
+        Vector3 bottomPoint = player.transform.TransformPoint(new Vector3((left + right) / 2, bottom, 0));
         Vector3 leftPoint = player.transform.TransformPoint(new Vector3(left, bottom, 0));
         Vector3 rightPoint = player.transform.TransformPoint(new Vector3(right, bottom, 0));
         hits = new List<RaycastHit2D>();

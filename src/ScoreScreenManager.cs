@@ -271,6 +271,7 @@ public class ScoreScreenManager : MonoBehaviour {
         }
 
         //Save records
+        singlePlayerManager.saveData[index].cleared = true;
         if (timer <= singlePlayerManager.saveData[index].myClearTime)
         {
             singlePlayerManager.saveData[index].myClearTime = timer;
@@ -547,7 +548,7 @@ public class ScoreScreenManager : MonoBehaviour {
         turkeySingleHolder.SetActive(true);
 
         // Compared before the save below raises the stored best, or a new record would never show.
-        if (turkeyScript.currentNumberKills > statsManager.saveData.numberOfTurkeyHuntKills)
+        if (turkeyScript.currentNumberKills > statsManager.saveData.turkeySingleBestScore)
         {
             turkeySingleTitle.gameObject.GetComponent<TextColorRandomiser>().enabled = true;
             turkeySingleTitle.text = "New Personal Best!"; 
@@ -556,15 +557,15 @@ public class ScoreScreenManager : MonoBehaviour {
         {
             turkeySingleTitle.gameObject.GetComponent<TextColorRandomiser>().enabled = false;
             turkeySingleTitle.color = Color.grey;
-            turkeySingleTitle.text = "Personal Best " + statsManager.saveData.numberOfTurkeyHuntKills;
+            turkeySingleTitle.text = "Personal Best " + statsManager.saveData.turkeySingleBestScore;
         }
 
 
         turkeySingleScore.text = "Score " + FindObjectOfType<TurkeyHuntGameManager>().currentNumberKills;
 
-        if (turkeyScript.currentNumberKills > statsManager.saveData.numberOfTurkeyHuntKills)
+        if (turkeyScript.currentNumberKills > statsManager.saveData.turkeySingleBestScore)
         {
-            statsManager.saveData.numberOfTurkeyHuntKills = turkeyScript.currentNumberKills;
+            statsManager.saveData.turkeySingleBestScore = turkeyScript.currentNumberKills;
         }
         statsManager.WriteSaveData();
 
@@ -629,14 +630,12 @@ public class ScoreScreenManager : MonoBehaviour {
             }
         }
 
-        // Counts every other joystick-assigned player with the same kill count as this one, not
-        // only the leader. Any equal pair anywhere therefore shows a draw, and each such pair is
-        // counted twice.
+        // A draw is a top score that another joystick-assigned player shares.
         for (int i = 0; i < gameManager.players.Length; i++)
         {
             for (int n = 0; n < gameManager.players.Length; n++)
             {
-                if (gameManager.players[i].kills == gameManager.players[n].kills && gameManager.players[i].playerNumber != gameManager.players[n].playerNumber && gameManager.players[i].joystickAssigned == true)
+                if (gameManager.players[i].kills == winningScore && gameManager.players[i].kills == gameManager.players[n].kills && gameManager.players[i].playerNumber != gameManager.players[n].playerNumber && gameManager.players[i].joystickAssigned == true && gameManager.players[n].joystickAssigned == true)
                 {
                     numberOfTies++;
                 }

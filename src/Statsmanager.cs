@@ -27,6 +27,7 @@ public class StatsManager : MonoBehaviour
 		public int numberOfHeadKills;
 		public int numberOfEnvironmentKills;
 		public int numberOfTurkeyHuntKills;
+		public int turkeySingleBestScore;
 	}
 
 	[System.Serializable]

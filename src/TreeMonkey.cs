@@ -54,6 +54,8 @@ public class TreeMonkey : MonoBehaviour
 		{
 			base.StopCoroutine(this.monkey);
 		}
+		// The stopped laugh would have turned the collider off; a dead monkey can't be hit again.
+		base.GetComponent<CircleCollider2D>().enabled = false;
 		this.spriteRenderer.sprite = this.treeBlood;
 		this.musicManager.StopStings();
 		this.isDead = true;

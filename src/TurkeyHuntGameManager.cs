@@ -91,7 +91,7 @@ public class TurkeyHuntGameManager : MonoBehaviour
 				" / 3  Current Score ",
 				this.currentNumberKills,
 				"  /  Best Score ",
-				this.statsManager.saveData.numberOfTurkeyHuntKills
+				this.statsManager.saveData.turkeySingleBestScore
 			});
 		}
 	}

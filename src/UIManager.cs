@@ -166,9 +166,8 @@ public class UIManager : MonoBehaviour
             DoTimer();
 
         // Panel slot i is filled from whichever active player has playerNumber i, so list order
-        // does not matter. If a player number is at or above the list count, that player's panel
-        // is not refreshed.
-        for (int i = 0; i < activePlayersList.Count; i++)
+        // does not matter.
+        for (int i = 0; i < uiPlayer.Length; i++)
         {
             for (int k = 0; k < activePlayersList.Count; k++)
             {
@@ -335,8 +334,8 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Greys out the panel at list index i, not at the player's number, so this only matches the
-    /// right panel while list order follows player numbers.
+    /// Greys out the dead player's panel (panels are indexed by player number) and drops the player
+    /// from the list.
     /// </summary>
     public void KillPlayer(int player)
     {
@@ -344,17 +343,16 @@ public class UIManager : MonoBehaviour
         {
             if (activePlayersList[i].GetComponent<Player>().playerNumber == player)
             {
-                uiPlayer[i].panel.sprite = UIPanelOff;
+                uiPlayer[player].panel.sprite = UIPanelOff;
 
-                if (uiPlayer[i].itemHolder.activeSelf)
-                    uiPlayer[i].itemHolder.SetActive(false);
+                if (uiPlayer[player].itemHolder.activeSelf)
+                    uiPlayer[player].itemHolder.SetActive(false);
                 
-                if (uiPlayer[i].itemHolder.activeSelf)
-                    uiPlayer[i].itemHolder.SetActive(false);
+                if (uiPlayer[player].itemHolder.activeSelf)
+                    uiPlayer[player].itemHolder.SetActive(false);
 
-                // Removing inside the forward loop shifts the next element down onto index i, and
-                // the loop then steps past it.
                 activePlayersList.Remove(activePlayersList[i]);
+                break;
             }
         }
     }
