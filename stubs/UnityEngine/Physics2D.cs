@@ -17,8 +17,8 @@ namespace UnityEngine
         const float contactTolerance = 0.01f;
         const float friction = 0.4f;
         static readonly HashSet<long> ignoredLayerPairs = new HashSet<long>();
-        static HashSet<KeyValuePair<Collider2D, Collider2D>> triggerPairs = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
-        static HashSet<KeyValuePair<Collider2D, Collider2D>> contactPairs = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
+        static HashSet<long> triggerPairs = new HashSet<long>();
+        static HashSet<long> contactPairs = new HashSet<long>();
         static List<KeyValuePair<Collider2D, Collider2D>> oldTriggerOrder = new List<KeyValuePair<Collider2D, Collider2D>>();
 
 #pragma warning disable CA2255
@@ -170,7 +170,7 @@ namespace UnityEngine
 
             // Contacts: dynamic bodies' solid colliders touching other solid colliders.
             var contacts = new List<KeyValuePair<Collider2D, Collider2D>>();
-            var contactSet = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
+            var contactSet = new HashSet<long>();
             foreach (var a in cols)
             {
                 Rigidbody2D ra = bodyOf[a];
@@ -179,7 +179,7 @@ namespace UnityEngine
                 {
                     if (b.isTrigger || bodyOf[b] == ra || !LayersCollide(a, b)) continue;
                     var pair = Pair(a, b);
-                    if (!contactSet.Contains(pair) && Collider2D.Touch(a, b, contactTolerance)) { contactSet.Add(pair); contacts.Add(pair); }
+                    if (!contactSet.Contains(Key(pair)) && Collider2D.Touch(a, b, contactTolerance)) { contactSet.Add(Key(pair)); contacts.Add(pair); }
                 }
             }
 
@@ -204,20 +204,22 @@ namespace UnityEngine
             var oldContacts = contactPairs;
             var oldTriggers = triggerPairs;
             contactPairs = contactSet;
-            triggerPairs = new HashSet<KeyValuePair<Collider2D, Collider2D>>(triggers);
+            triggerPairs = new HashSet<long>(triggers.Select(Key));
             foreach (var p in contacts)
-                if (!oldContacts.Contains(p)) SendCollision(p.Key, p.Value, "OnCollisionEnter2D");
+                if (!oldContacts.Contains(Key(p))) SendCollision(p.Key, p.Value, "OnCollisionEnter2D");
             foreach (var p in oldTriggerOrder)
-                if (!triggerPairs.Contains(p)) SendTrigger(p.Key, p.Value, "OnTriggerExit2D");
+                if (!triggerPairs.Contains(Key(p))) SendTrigger(p.Key, p.Value, "OnTriggerExit2D");
             oldTriggerOrder = triggers;
             foreach (var p in triggers)
-                SendTrigger(p.Key, p.Value, oldTriggers.Contains(p) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+                SendTrigger(p.Key, p.Value, oldTriggers.Contains(Key(p)) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
         }
 
         static KeyValuePair<Collider2D, Collider2D> Pair(Collider2D a, Collider2D b)
         {
             return a.GetInstanceID() < b.GetInstanceID() ? new KeyValuePair<Collider2D, Collider2D>(a, b) : new KeyValuePair<Collider2D, Collider2D>(b, a);
         }
+
+        static long Key(KeyValuePair<Collider2D, Collider2D> p) { return ((long)p.Key.GetInstanceID() << 32) | (uint)p.Value.GetInstanceID(); }
 
         static void Send(Collider2D receiver, string message, object arg)
         {
