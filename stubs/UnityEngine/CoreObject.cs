@@ -110,6 +110,7 @@ namespace UnityEngine
                 map[c] = nc;
                 go.Attach(nc);
                 nc.OnComponentAdded();
+                Host.Activate(nc);
             }
             foreach (Transform child in src.transform.children.ToArray())
             {
