@@ -967,18 +967,18 @@ public class MainMenuManager : MonoBehaviour
 
 									MenuSingleChallenge.SetActive(false);
 
+									// The grid index i also serves as the level index, so
+									// challengeLevels, levelSetup and saveData must list levels in
+									// the same order.
+									gameManager.StartGame(PersistentGameManager.GameType.SinglePlayer, singlePlayerManager.levelSetup[i].sceneIndex, 1, true, i);
+									MenuLoadingScreen.SetActive(true);
+
 									// Level 0 also shows the single-player challenge tutorial
 									// screen on the loading screen.
 									if (i == 0)
 									{
 										MenuLoadingScreen.GetComponent<LoadingScreen>().ShowTutorialScreen(LoadingScreen.TutorialScreens.SinglePlayerChallenge);
 									}
-
-									// The grid index i also serves as the level index, so
-									// challengeLevels, levelSetup and saveData must list levels in
-									// the same order.
-									gameManager.StartGame(PersistentGameManager.GameType.SinglePlayer, singlePlayerManager.levelSetup[i].sceneIndex, 1, true, i);
-									MenuLoadingScreen.SetActive(true);
 
 									break;
 								}
