@@ -1,0 +1,49 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>The text view: what a player would see, as lines.</summary>
+public static class View
+{
+    static readonly Color32 orange = new Color32(255, 142, 0, 255);
+
+    public static void Show(TextWriter o)
+    {
+        o.WriteLine("scene " + Host.currentScene);
+        foreach (Text t in Object.FindObjectsOfType<Text>())
+        {
+            if (!t.enabled) continue;
+            o.WriteLine("  " + t.gameObject.name + ": " + t.text + (IsOrange(t.color) ? "   <selected>" : ""));
+        }
+        // Menus whose selection is "which sprite is shown": the image and its sprite.
+        foreach (Image i in Object.FindObjectsOfType<Image>())
+            if (i.enabled && i.sprite != null)
+                o.WriteLine("  " + i.gameObject.name + " [" + i.sprite.name + "]");
+
+        var players = Object.FindObjectsOfType<Player>();
+        foreach (Player p in players.OrderBy(p => p.playerNumber))
+        {
+            Vector3 pos = p.transform.position;
+            o.WriteLine("  player " + (p.playerNumber + 1) + " " + (p.namePanel != null ? p.namePanel.text : "")
+                + " at (" + pos.x.ToString("0.00") + ", " + pos.y.ToString("0.00") + ") " + (p.isDead ? "dead" : "alive"));
+        }
+        var gm = Object.FindObjectOfType<PersistentGameManager>();
+        if (gm != null && players.Length > 0 && gm.players != null)
+        {
+            var line = "  scores:";
+            for (int i = 0; i < gm.numberOfPlayers && i < gm.players.Length; i++)
+                line += " " + gm.players[i].name + " " + gm.players[i].roundWins + " wins " + gm.players[i].kills + " kills;";
+            if (gm.gameType == PersistentGameManager.GameType.TeamDeathmatch || gm.gameType == PersistentGameManager.GameType.CatpureTheFlag)
+                foreach (var team in gm.teams.Where(t => t.players != null && t.players.Length > 0))
+                    line += " " + team.color + " " + team.roundWins + " wins " + team.kills + " kills;";
+            o.WriteLine(line);
+        }
+    }
+
+    static bool IsOrange(Color c)
+    {
+        Color32 k = c;
+        return k.r == orange.r && k.g == orange.g && k.b == orange.b;
+    }
+}
