@@ -35,7 +35,11 @@ public static class BootScene
 
         Placeholders.Fill(new GameObject("SaveGameManager").AddComponent<SaveGameManager>());
         Placeholders.Fill(new GameObject("SteamIntegration").AddComponent<SteamIntegration>());
-        Placeholders.Fill(new GameObject("CollectableManager").AddComponent<CollectableManager>());
+        // The collectables the levels hold (ids "collectable_01".."collectable_20"), none collected.
+        var cm = new GameObject("CollectableManager").AddComponent<CollectableManager>();
+        cm.saveData = new CollectableManager.SaveData { collectable = new CollectableManager.Collectable[20] };
+        for (int i = 0; i < 20; i++) cm.saveData.collectable[i] = new CollectableManager.Collectable { id = "collectable_" + (i + 1).ToString("00") };
+        Placeholders.Fill(cm);
         Placeholders.Fill(new GameObject("Leaderboard").AddComponent<Leaderboard>());
         BuildStartupAnimation();
     }

@@ -46,7 +46,7 @@ public static class Commands
                     {
                         var key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
                         bool down = w.Length < 3 || w[2] == "down";
-                        pending.Add(() => Input.SetKey(key, down));
+                        Input.SetKey(key, down);
                         Frames(1);
                         break;
                     }

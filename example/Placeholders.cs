@@ -20,14 +20,11 @@ public static class Placeholders
     public static UnityEngine.Object MakeAsset(Type type, string name)
     {
         object made = null;
-        try
+        foreach (ConstructorInfo ctor in type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(c => c.GetParameters().Length))
         {
-            ConstructorInfo ctor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .OrderBy(c => c.GetParameters().Length).FirstOrDefault();
-            if (ctor == null) return null;
-            made = ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
+            try { made = ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray()); break; }
+            catch (Exception) { }
         }
-        catch (Exception) { return null; }
         var asset = made as UnityEngine.Object;
         if (asset != null) asset.name = name;
         return asset;

@@ -48,15 +48,9 @@ public static class Game
 
         Host.Reset();
         Application.quitRequested = false;
-        Application.persistentDataPath = dataPath;
         UnityEngine.Random.InitState(seed);
-        Screen.resolutions = new[]
-        {
-            new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1600, height = 900, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
-        };
-        Screen.currentResolution = Screen.resolutions[2];
+        Screen.SetResolution(1920, 1080, true);
+        QualitySettings.vSyncCount = 0;
         Rewired.ReInput.Setup(players, joystickCount);
         Host.frameStart = FrameStart;
         Scenes.RegisterAll();

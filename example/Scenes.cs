@@ -42,6 +42,7 @@ public static class Scenes
     public static AudioClip Clip(string name, float length)
     {
         var clip = (AudioClip)Placeholders.MakeAsset(typeof(AudioClip), name);
+        clip.length = length;
         return clip;
     }
 }
