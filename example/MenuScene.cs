@@ -171,6 +171,7 @@ public static class MenuScene
         m.c_suddenDeath = Scenes.Label("c_suddenDeath", p, "");
         m.c_roundTimer = Scenes.Label("c_roundTimer", p, "");
         m.c_startGame = Scenes.Label("c_startGame", p, "Start Game");
+        m.c_currentSelection = m.c_weaponChoice;
         // The order of each list matches the cases in MainMenuManager.SetCustomGameOptions.
         m.c_weaponsText = new[] { "All Weapons", "Guns Only", "Grenades Only" };
         m.c_superWeaponsText = new[] { "Super Crates On", "Super Crates Off" };

@@ -37,10 +37,10 @@ public static class Placeholders
         for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
             fields.InsertRange(0, t.GetFields(Flags).Where(Serialized));
 
-        // In a [Serializable] class the first unset GameObject field is the holder the rest of its placeholders sit under.
+        // In a [Serializable] class an unset GameObject field named "...holder" holds the rest of its placeholders.
         if (!(target is Component))
         {
-            FieldInfo holder = fields.FirstOrDefault(f => f.FieldType == typeof(GameObject) && f.GetValue(target) as GameObject == null);
+            FieldInfo holder = fields.FirstOrDefault(f => f.FieldType == typeof(GameObject) && f.Name.ToLower().Contains("holder") && f.GetValue(target) as GameObject == null);
             if (holder != null)
             {
                 GameObject h = Child(prefix + holder.Name, parent, false);

@@ -21,6 +21,14 @@ public static class View
             if (i.enabled && i.sprite != null)
                 o.WriteLine("  " + i.gameObject.name + " [" + i.sprite.name + "]");
 
+        var splash = Object.FindObjectOfType<StartupAnimation>();
+        var splashRenderer = splash != null ? splash.GetComponent<SpriteRenderer>() : null;
+        if (splashRenderer != null && splashRenderer.sprite != null) o.WriteLine("  " + splash.gameObject.name + " [" + splashRenderer.sprite.name + "]");
+        var music = Object.FindObjectOfType<MusicManager>();
+        if (music != null && music._Music != null && music._Music.isPlaying && music._Music.clip != null)
+            o.WriteLine("  music: " + music._Music.clip.name + " (volume " + music._Music.volume.ToString("0.0") + ")");
+        if (music != null && music._Sting != null && music._Sting.isPlaying) o.WriteLine("  sting playing (volume " + music._Sting.volume.ToString("0.0") + ")");
+
         var players = Object.FindObjectsOfType<Player>();
         foreach (Player p in players.OrderBy(p => p.playerNumber))
         {
