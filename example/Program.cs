@@ -26,6 +26,7 @@ public static class Game
         string line;
         while (!Application.quitRequested && (line = Console.In.ReadLine()) != null) Do(line);
         if (!Application.quitRequested) RunToEnd();
+        output.WriteLine(Application.quitRequested ? "[quit]" : "[end: " + safetyLimit + " s without input]");
         return 0;
     }
 

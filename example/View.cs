@@ -13,7 +13,7 @@ public static class View
         o.WriteLine("scene " + Host.currentScene);
         foreach (Text t in Object.FindObjectsOfType<Text>())
         {
-            if (!t.enabled) continue;
+            if (!t.enabled || string.IsNullOrEmpty(t.text)) continue;
             o.WriteLine("  " + t.gameObject.name + ": " + t.text + (IsOrange(t.color) ? "   <selected>" : ""));
         }
         // Menus whose selection is "which sprite is shown": the image and its sprite.
