@@ -21,6 +21,18 @@ public static class View
             if (i.enabled && i.sprite != null)
                 o.WriteLine("  " + i.gameObject.name + " [" + i.sprite.name + "]");
 
+        var gm0 = Object.FindObjectOfType<PersistentGameManager>();
+        if (Object.FindObjectOfType<MainMenuManager>() != null && gm0 != null && gm0.mainMixer != null)
+        {
+            // What the options apply: screen, vsync, mixer levels and who holds which joystick.
+            gm0.mainMixer.GetFloat("SFXvol", out float sfx);
+            gm0.mainMixer.GetFloat("MusicVol", out float mus);
+            string pads = "";
+            for (int i = 0; i < Rewired.ReInput.players.playerCount; i++)
+                foreach (var j in Rewired.ReInput.players.GetPlayer(i).controllers.Joysticks) pads += " P" + (i + 1) + "=" + j.name + ";";
+            o.WriteLine("  settings: " + Screen.width + " x " + Screen.height + (Screen.fullScreen ? " fullscreen" : " windowed") + ", vSyncCount " + QualitySettings.vSyncCount
+                + ", SFXvol " + sfx.ToString("0.0") + " dB, MusicVol " + mus.ToString("0.0") + " dB, joysticks:" + pads);
+        }
         var splash = Object.FindObjectOfType<StartupAnimation>();
         var splashRenderer = splash != null ? splash.GetComponent<SpriteRenderer>() : null;
         if (splashRenderer != null && splashRenderer.sprite != null) o.WriteLine("  " + splash.gameObject.name + " [" + splashRenderer.sprite.name + "]");
