@@ -186,7 +186,6 @@ public static class Arena
         map.maxNumCrates = matchLevel ? 3 : 0;
         map.grassPercent = 30;
         map.treePercent = 20;
-        Prefabs.Fill(map);
         var tiles = BuildTiles(layout, def);
 
         var hud = BuildHud(def);
@@ -279,25 +278,21 @@ public static class Arena
         m.cloudParticles = Prefabs.Particles("Clouds", root.transform).gameObject;
     }
 
-    /// <summary>The game's PoolManager: every prefab field it has is matched by name to the prefab of the same kind.</summary>
+    /// <summary>The game's PoolManager with the pooled prefabs.</summary>
     static void BuildPool()
     {
         var pool = new GameObject("PoolManager").AddComponent<PoolManager>();
-        var byName = new Dictionary<string, GameObject>
-        {
-            ["basicbullet"] = Prefabs.basicBullet, ["bullet"] = Prefabs.basicBullet, ["rocket"] = Prefabs.rocket, ["sniperbullet"] = Prefabs.sniperBullet,
-            ["sniper"] = Prefabs.sniperBullet, ["guassbullet"] = Prefabs.gaussBullet, ["gaussbullet"] = Prefabs.gaussBullet, ["guass"] = Prefabs.gaussBullet,
-            ["gauss"] = Prefabs.gaussBullet, ["bouncebullet"] = Prefabs.bounceBullet, ["bounce"] = Prefabs.bounceBullet, ["shellcasing"] = Prefabs.shellCasing,
-            ["shell"] = Prefabs.shellCasing, ["footsteppuff"] = Prefabs.footstepPuff, ["footstep"] = Prefabs.footstepPuff, ["jumppuff"] = Prefabs.jumpPuff,
-            ["jump"] = Prefabs.jumpPuff, ["landpuff"] = Prefabs.landPuff, ["land"] = Prefabs.landPuff, ["smallexplosion"] = Prefabs.smallExplosion,
-            ["mediumexplosion"] = Prefabs.mediumExplosion,
-        };
-        foreach (var f in typeof(PoolManager).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-        {
-            if (f.FieldType != typeof(GameObject) || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true))) continue;
-            string key = f.Name.ToLowerInvariant().Replace("prefab", "").Replace("_", "");
-            if (byName.TryGetValue(key, out GameObject prefab)) f.SetValue(pool, prefab);
-        }
+        pool.basicBulletPrefab = Prefabs.basicBullet;
+        pool.rocketPrefab = Prefabs.rocket;
+        pool.sniperBulletPrefab = Prefabs.sniperBullet;
+        pool.guassBulletPrefab = Prefabs.gaussBullet;
+        pool.bounceBulletPrefab = Prefabs.bounceBullet;
+        pool.shellCasingPrefab = Prefabs.shellCasing;
+        pool.mediumExplosionPrefab = Prefabs.mediumExplosion;
+        pool.smallExplosionPrefab = Prefabs.smallExplosion;
+        pool.footstepPuffPrefab = Prefabs.footstepPuff;
+        pool.jumpPuffPrefab = Prefabs.jumpPuff;
+        pool.landPuffPrefab = Prefabs.landPuff;
         Prefabs.Fill(pool);
     }
 
@@ -589,13 +584,11 @@ public static class Arena
             go.AddComponent<SpriteRenderer>().sprite = Prefabs.Spr("movingPlatform");
             go.AddComponent<BoxCollider2D>().size = new Vector2(3, 0.5f);
             var p = go.AddComponent<PlatformController>();
-            Prefabs.Set(p, "collisionMask", Prefabs.playerMask);
-            Prefabs.Set(p, "passengerMask", Prefabs.playerMask);
-            Prefabs.Set(p, "localWaypoints", new[] { Vector3.zero, new Vector3(8, 0, 0) });
-            Prefabs.Set(p, "speed", 2f);
-            Prefabs.Set(p, "cyclic", false);
-            Prefabs.Set(p, "waitTime", 0.5f);
-            Prefabs.Set(p, "easeAmount", 1f);
+            p.collisionMask = Prefabs.playerMask;
+            p.passengerMask = Prefabs.playerMask;
+            p.localWaypoints = new[] { Vector3.zero, new Vector3(8, 0, 0) };
+            p.speed = 2f;
+            p.waitTime = 0.5f;
             Prefabs.Fill(p);
         }
         foreach (var (x, y) in Find(layout, '*'))
