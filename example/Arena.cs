@@ -176,7 +176,7 @@ public static class Arena
         var map = new GameObject("Map").AddComponent<Map>();
         map.columns = columns;
         map.rows = rows;
-        map.player = Prefabs.player;
+        map.player = turkey ? Prefabs.turkeyPlayer : Prefabs.player;
         map.hazards = new[] { Prefabs.spikes, Prefabs.barrel };
         map.standardCrate = Prefabs.crate;
         map.goldCrate = Prefabs.goldCrate;
