@@ -433,6 +433,8 @@ public static class Arena
         ui.turkeyHuntPanel = hud.turkeyPanel = Scenes.Panel("TurkeyHuntPanel", c, turkey);
         if (turkey) ui.mainGameUI.SetActive(false);
         ui.activePlayersList = new List<GameObject>();
+        // Set before filling, so no placeholder PersistentGameManager (which would keep this canvas across loads) is made.
+        ui.gameManager = Object.FindObjectOfType<PersistentGameManager>();
         Prefabs.Fill(ui);
         return hud;
     }
@@ -589,7 +591,7 @@ public static class Arena
             p.localWaypoints = new[] { Vector3.zero, new Vector3(8, 0, 0) };
             p.speed = 2f;
             p.waitTime = 0.5f;
-            Prefabs.Fill(p);
+            p.boxCollider = go.GetComponent<BoxCollider2D>();
         }
         foreach (var (x, y) in Find(layout, '*'))
         {
