@@ -327,7 +327,7 @@ public static class Arena
                 if (c == '#' || c == 'F' || c == 'N' || c == 'X')
                 {
                     PlatformTile t = Tile(root.transform, x, y);
-                    t.isFlagSpawnPoint = c == 'F';
+                    t.isFlagSpawnPoint = c == 'F' && def.type == GameType.CatpureTheFlag;
                     t.isNoSpawnTile = c == 'N';
                     // Tiles on the bottom row of a block leave a solid tile behind, so the floor can't be dug through.
                     t.placeSolidTileOnDestruct = y + 1 < rows && layout[y + 1][x] != '.' && layout[y + 1][x] != 'b';
