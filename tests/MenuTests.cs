@@ -1,0 +1,60 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 1, 2, 3 and 18: boot, main menu, options with saved settings, music.</summary>
+public class MenuTests
+{
+    [Fact]
+    public void BootShowsDevMessageOnlyOnFirstRunThenReachesMenu()
+    {
+        var first = new Session();
+        Assert.Contains("devMessage", first.Do("wait 6", "show"));
+        first.Do("press kb UI_Select", "wait 9");
+        Assert.Equal(1, Host.currentScene);
+
+        var second = new Session(dataPath: first.DataPath);
+        string boot = second.Do("wait 6", "show");
+        Assert.DoesNotContain("devMessage", boot);
+        Assert.Contains("disclaimer", boot);
+        second.Do("wait 6");
+        Assert.Equal(1, Host.currentScene);
+    }
+
+    [Fact]
+    public void MainMenuMovesOpensCreditsPlaysMusicAndQuits()
+    {
+        var s = new Session().ToMenu();
+        string menu = s.Do("show");
+        Assert.Contains("imageSingle [singlePlayerOn]", menu);
+        Assert.Contains("Controllers Detected: Joystick 1, Joystick 2, Joystick 3, Joystick 4", menu);
+        Assert.Contains("music: Music_Menu", menu);
+        Assert.Contains("imageMulti [multiplayerOn]", s.Do("press kb UI_Down", "show"));
+        Assert.Contains("imageSingle [singlePlayerOn]", s.Do("press kb UI_Up", "show"));
+        Assert.Contains("imageQuit [quitOn]", s.Do("press kb UI_Up", "show"));
+        Assert.Contains("imageCredits [creditsOn]", s.Do("press kb UI_Up", "show"));
+        Assert.Contains("credits", s.Do("press kb UI_Select", "show"));
+        Assert.Contains("imageCredits [creditsOn]", s.Do("press kb UI_Cancel", "show"));
+        s.Do("press kb UI_Down", "press kb UI_Select");
+        Assert.True(Application.quitRequested);
+    }
+
+    [Fact]
+    public void OptionsApplySavesAndRestoreAfterRestart()
+    {
+        var s = new Session().ToMenu();
+        // Options, then screen mode, vsync and sfx volume one step each, then Apply and Yes.
+        s.Do("press kb UI_Down", "press kb UI_Down", "press kb UI_Select",
+             "press kb UI_Down", "press kb UI_Right", "press kb UI_Down", "press kb UI_Right",
+             "press kb UI_Down", "press kb UI_Left", "press kb UI_Left");
+        Assert.Contains("Apply these settings?", s.Do("press kb UI_Down", "press kb UI_Down", "press kb UI_Down", "press kb UI_Select", "show"));
+        string applied = s.Do("press kb UI_Left", "press kb UI_Select", "show");
+        Assert.Contains("windowed, vSyncCount 1, SFXvol -1.9 dB", applied);
+        Assert.True(File.Exists(Path.Combine(s.DataPath, "save_o.dat")));
+
+        var again = new Session(dataPath: s.DataPath);
+        again.Do("wait 13");
+        Assert.Equal(1, Host.currentScene);
+        Assert.Contains("windowed, vSyncCount 1, SFXvol -1.9 dB", again.Do("show"));
+    }
+}
