@@ -502,7 +502,7 @@ public static class Arena
         tree.tag = "Monkey";
         tree.layer = Prefabs.Birds;
         tree.transform.position = at;
-        tree.AddComponent<SpriteRenderer>();
+        tree.AddComponent<SpriteRenderer>().sprite = Prefabs.Spr("tree");
         var circle = tree.AddComponent<CircleCollider2D>();
         circle.radius = 0.5f;
         circle.offset = new Vector2(0, 1);

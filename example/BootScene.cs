@@ -151,6 +151,9 @@ public static class BootScene
         for (int i = 0; i < 4; i++) s.teams[i] = Panel<ScoreScreenManager.UITeam>("team" + (i + 1), s.teamHolder.transform, 10);
         for (int i = 0; i < 8; i++) s.players[i] = Panel<ScoreScreenManager.UIPlayer>("player" + (i + 1), s.playerHolder.transform, 10);
         for (int i = 0; i < 8; i++) s.turkeys[i] = Panel<ScoreScreenManager.UITurkey>("turkey" + (i + 1), s.turkeyHolder.transform, 20);
+        // The drumsticks stay shown: the score screen turns them from turkeyOff to turkeyOn.
+        s.turkeyOn = Scenes.Sprite("drumstickOn"); s.turkeyOff = Scenes.Sprite("drumstickOff");
+        foreach (var t in s.turkeys) foreach (Image d in t.drumsticks) { d.sprite = s.turkeyOff; d.gameObject.SetActive(true); }
         Placeholders.Fill(s);
     }
 

@@ -41,6 +41,13 @@ public static class View
             o.WriteLine("  music: " + music._Music.clip.name + " (volume " + music._Music.volume.ToString("0.0") + ")");
         if (music != null && music._Sting != null && music._Sting.isPlaying) o.WriteLine("  sting playing (volume " + music._Sting.volume.ToString("0.0") + ")");
 
+        // Turkey levels: the birds in flight and the tree with its monkey.
+        foreach (Turkey b in Object.FindObjectsOfType<Turkey>())
+            o.WriteLine("  bird at (" + b.transform.position.x.ToString("0.00") + ", " + b.transform.position.y.ToString("0.00") + ") " + b.currentState);
+        var tree = Object.FindObjectOfType<TreeMonkey>();
+        var treeRenderer = tree != null ? tree.GetComponent<SpriteRenderer>() : null;
+        if (treeRenderer != null && treeRenderer.sprite != null) o.WriteLine("  " + tree.gameObject.name + " [" + treeRenderer.sprite.name + "]");
+
         var players = Object.FindObjectsOfType<Player>();
         foreach (Player p in players.OrderBy(p => p.playerNumber))
         {
