@@ -109,6 +109,7 @@ public class TurkeyTests
         Fire(s, 1, head);
         s.Do("wait 0.5");
         Assert.Equal(1, MonkeyGibs());
+        Assert.True(Steamworks.SteamUserStats.GetAchievement("ACH_HEHADITCOMING", out bool monkeyAward) && monkeyAward);
 
         // Rounds 2-10: players 1 and 2 shoot, player 3 never does; each kill lights the round's marker.
         WaitFor(s, NoBirds);
