@@ -32,6 +32,18 @@ public static class View
                 foreach (var j in Rewired.ReInput.players.GetPlayer(i).controllers.Joysticks) pads += " P" + (i + 1) + "=" + j.name + ";";
             o.WriteLine("  settings: " + Screen.width + " x " + Screen.height + (Screen.fullScreen ? " fullscreen" : " windowed") + ", vSyncCount " + QualitySettings.vSyncCount
                 + ", SFXvol " + sfx.ToString("0.0") + " dB, MusicVol " + mus.ToString("0.0") + " dB, joysticks:" + pads);
+            // Lifetime stats (save_s.dat) and what the Steam client holds: its user and the unlocked achievements.
+            var stats = Object.FindObjectOfType<StatsManager>();
+            var steam = Object.FindObjectOfType<SteamIntegration>();
+            if (stats != null && stats.saveData != null)
+            {
+                var g = stats.saveData;
+                o.WriteLine("  stats: multiplayer rounds " + g.numberOfMultiplayerRoundsPlayed + ", single rounds " + g.numberOfSinglePlayerRoundsPlayed + ", kills " + g.numberOfKills
+                    + ", shots " + g.numberOfShotsFired + ", grenades " + g.numberOfGrenadesThrown + ", head kills " + g.numberOfHeadKills + ", environment kills " + g.numberOfEnvironmentKills
+                    + ", turkey hits " + g.numberOfTurkeyHuntKills + ", turkey best " + g.turkeySingleBestScore);
+            }
+            if (steam != null)
+                o.WriteLine("  steam: " + steam.steamUser + ", achievements: " + string.Join(" ", Steamworks.SteamUserStats.achievements.Where(a => a.Value).Select(a => a.Key)));
         }
         var splash = Object.FindObjectOfType<StartupAnimation>();
         var splashRenderer = splash != null ? splash.GetComponent<SpriteRenderer>() : null;
