@@ -14,7 +14,6 @@ public static class Game
     public const int players = 8;
 
     static int lastLoad = -1;
-    static GameObject sceneMarker;
 
     public static int Main(string[] args)
     {
@@ -85,11 +84,8 @@ public static class Game
 
     static void ReportLoad()
     {
-        if (sceneMarker != null && Host.currentScene == lastLoad) return;
-        lastLoad = Host.currentScene;
+        if (Host.loadCount == lastLoad) return;
+        lastLoad = Host.loadCount;
         output.WriteLine("[scene " + Host.currentScene + "]");
-        // A plain object of the loaded scene: it is gone once the next load destroys the scene.
-        sceneMarker = new GameObject("~scene marker");
-        sceneMarker.hideFlags = HideFlags.HideAndDontSave;
     }
 }

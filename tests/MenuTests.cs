@@ -57,4 +57,16 @@ public class MenuTests
         Assert.Equal(1, Host.currentScene);
         Assert.Contains("windowed, vSyncCount 1, SFXvol -1.9 dB", again.Do("show"));
     }
+
+    [Fact]
+    public void LevelPlaysItsEnvironmentThemeQuieterWhilePaused()
+    {
+        var s = new Session().ToMenu();
+        s.Do("press kb UI_Down", "press kb UI_Down", "press kb UI_Down", "press kb UI_Select", "wait 5");
+        Assert.Equal(2, Host.currentScene);
+        Assert.Contains("music: Music_Jungle (volume 1.0)", s.Do("show"));
+        Assert.Contains("music: Music_Jungle (volume 0.3)", s.Do("press kb Start", "show"));
+        Assert.Contains("music: Music_Jungle (volume 1.0)", s.Do("press kb Start", "show"));
+        Assert.Empty(Host.errors);
+    }
 }

@@ -31,6 +31,8 @@ namespace UnityEngine
         public static float frameLength = 0.02f;
         /// <summary>Build index of the scene loaded last.</summary>
         public static int currentScene { get; private set; } = -1;
+        /// <summary>Number of scene loads so far (a reload of the same scene counts).</summary>
+        public static int loadCount { get; private set; }
         /// <summary>Every exception the game's scripts threw (Unity logs them and goes on).</summary>
         public static readonly List<string> errors = new List<string>();
         public static string projectRoot = FindRoot();
@@ -83,6 +85,7 @@ namespace UnityEngine
                 if (!go.destroyed && !go.isAsset && go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
             Compact();
             currentScene = buildIndex;
+            loadCount++;
             levelLoadTime = Time.time;
             Build(builder);
         }
