@@ -21,7 +21,8 @@ public sealed class Session
     {
         int start = output.GetStringBuilder().Length;
         foreach (string c in commands) Game.Do(c);
-        return output.ToString().Substring(start);
+        var text = output.GetStringBuilder();
+        return text.ToString(start, text.Length - start);
     }
 
     /// <summary>The boot sequence with one press for the dev message, ending in the main menu.</summary>
