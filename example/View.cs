@@ -14,7 +14,7 @@ public static class View
         foreach (Text t in Object.FindObjectsOfType<Text>())
         {
             if (!t.enabled || string.IsNullOrEmpty(t.text)) continue;
-            o.WriteLine("  " + t.gameObject.name + ": " + t.text + (IsOrange(t.color) ? "   <selected>" : ""));
+            o.WriteLine("  " + t.gameObject.name + ": " + t.text + (IsOrange(t.color) ? "   <selected>" : t.color == Color.red ? "   <red>" : ""));
         }
         // Menus whose selection is "which sprite is shown": the image and its sprite.
         foreach (Image i in Object.FindObjectsOfType<Image>())
@@ -41,12 +41,23 @@ public static class View
             o.WriteLine("  music: " + music._Music.clip.name + " (volume " + music._Music.volume.ToString("0.0") + ")");
         if (music != null && music._Sting != null && music._Sting.isPlaying) o.WriteLine("  sting playing (volume " + music._Sting.volume.ToString("0.0") + ")");
 
+        // Challenge and tutorial targets still standing.
+        var targets = GameObject.FindGameObjectsWithTag("Target");
+        if (targets.Length > 0) o.WriteLine("  targets: " + string.Join(", ", targets.Select(g => g.name + " (" + g.transform.position.x.ToString("0") + ", " + g.transform.position.y.ToString("0") + ")")));
+        var pickups = Object.FindObjectsOfType<Collectable>();
+        if (pickups.Length > 0) o.WriteLine("  collectables: " + string.Join(", ", pickups.Select(c => c.id)));
+        // Moving platforms and crumbling blocks (stage, or gone once crumbled away).
+        var moving = Object.FindObjectsOfType<PlatformController>();
+        var blocks = Object.FindObjectsOfType<CrumblingBlock>();
+        if (moving.Length + blocks.Length > 0)
+            o.WriteLine("  platforms:" + string.Concat(moving.Select(m => " " + m.name + " (" + m.transform.position.x.ToString("0.0") + ", " + m.transform.position.y.ToString("0.0") + ");"))
+                + string.Concat(blocks.Select(b => " " + b.name + " " + (b.GetComponent<SpriteRenderer>().enabled ? "stage " + b.currentStage : "gone") + ";")));
         var players = Object.FindObjectsOfType<Player>();
         foreach (Player p in players.OrderBy(p => p.playerNumber))
         {
             Vector3 pos = p.transform.position;
             o.WriteLine("  player " + (p.playerNumber + 1) + " " + (p.namePanel != null ? p.namePanel.text : "")
-                + " at (" + pos.x.ToString("0.00") + ", " + pos.y.ToString("0.00") + ") " + (p.isDead ? "dead" : "alive"));
+                + " at (" + pos.x.ToString("0.00") + ", " + pos.y.ToString("0.00") + ") " + (p.isDead ? "dead" : p.isRespawning ? "respawning" : "alive"));
         }
         var gm = Object.FindObjectOfType<PersistentGameManager>();
         if (gm != null && players.Length > 0 && gm.players != null)
