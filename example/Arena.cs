@@ -9,7 +9,7 @@ public static class Arena
 {
     // Layout legend: '#' tile, '1'-'4' spawn tile of team 0-3, 'F' flag spawn tile, 'N' no-spawn tile, 'X' tile with a falling object hanging under it,
     // 'b' backdrop tile, 'C' crumbling block, 'T' target, '*' collectable, 'M' moving platform (start), 'K' tree monkey,
-    // tutorial zones: 'w' weapons on, 'j' jump on, 'g' grenades on, 's' wall slide on. Row 0 is the top; the outer rows and columns stay empty.
+    // tutorial zones: 'w' weapons on, 'j' jump on, 'g' grenades on, 's' wall slide on, 'S' wall slide off. Row 0 is the top; the outer rows and columns stay empty.
     static readonly Dictionary<string, string[]> layouts = new Dictionary<string, string[]>
     {
         ["arena"] = new[]
@@ -140,7 +140,7 @@ public static class Arena
             "..................................",
             "..................#...............",
             "..................#...............",
-            "..1...w...T.j.....#..g..s...T.....",
+            "..1S..w...T.j.....#..g..s...T.....",
             "..############################....",
             "..############################....",
             "..................................",
@@ -615,7 +615,7 @@ public static class Arena
         var zones = new Dictionary<char, TutorialTrigger.Trigger>
         {
             ['w'] = TutorialTrigger.Trigger.WeaponsOn, ['j'] = TutorialTrigger.Trigger.JumpOn,
-            ['g'] = TutorialTrigger.Trigger.GrenadesOn, ['s'] = TutorialTrigger.Trigger.SlideOn,
+            ['g'] = TutorialTrigger.Trigger.GrenadesOn, ['s'] = TutorialTrigger.Trigger.SlideOn, ['S'] = TutorialTrigger.Trigger.SlideOff,
         };
         foreach (var z in zones)
             foreach (var (x, y) in Find(layout, z.Key))

@@ -52,6 +52,12 @@ public static class View
         if (moving.Length + blocks.Length > 0)
             o.WriteLine("  platforms:" + string.Concat(moving.Select(m => " " + m.name + " (" + m.transform.position.x.ToString("0.0") + ", " + m.transform.position.y.ToString("0.0") + ");"))
                 + string.Concat(blocks.Select(b => " " + b.name + " " + (b.GetComponent<SpriteRenderer>().enabled ? "stage " + b.currentStage : "gone") + ";")));
+        // The tutorial's gates: what its zones have turned on so far.
+        var input = Object.FindObjectOfType<TutorialManager>() != null ? Object.FindObjectOfType<PlayerInput>() : null;
+        var lm = Object.FindObjectOfType<LevelManager>();
+        if (input != null && lm != null)
+            o.WriteLine("  tutorial: jump " + (input.jumpAllowed ? "on" : "off") + ", guns " + (lm.allowGuns ? "on" : "off") + ", grenades " + input.GetComponent<GrenadeController>().currentAmmo
+                + ", wall slide " + (input.wallSlideAllowed ? "on" : "off"));
         var players = Object.FindObjectsOfType<Player>();
         foreach (Player p in players.OrderBy(p => p.playerNumber))
         {
