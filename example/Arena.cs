@@ -575,7 +575,7 @@ public static class Arena
             block.crumbleRate = 0.2f;
             block.stages = new CrumblingBlock.BlockStage[3];
             for (int i = 0; i < 3; i++)
-                block.stages[i] = new CrumblingBlock.BlockStage { sprite = Prefabs.Spr("crumble_" + i), colliderSize = new Vector2(1, 1 - 0.2f * i), colliderOffset = new Vector2(0, -0.1f * i) };
+                block.stages[i] = new CrumblingBlock.BlockStage { sprite = Prefabs.Spr("crumble_" + i), colliderSize = new Vector2(1, 1 - 0.2f * i), colliderOffset = new Vector2(0, 0.1f * i) };
             block.crumbleParticles = Prefabs.Particles("CrumbleParticles", go.transform);
         }
         foreach (var (x, y) in Find(layout, 'M'))
