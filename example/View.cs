@@ -14,7 +14,7 @@ public static class View
         foreach (Text t in Object.FindObjectsOfType<Text>())
         {
             if (!t.enabled || string.IsNullOrEmpty(t.text)) continue;
-            o.WriteLine("  " + t.gameObject.name + ": " + t.text + (IsOrange(t.color) ? "   <selected>" : ""));
+            o.WriteLine("  " + t.gameObject.name + ": " + t.text + (IsOrange(t.color) ? "   <selected>" : t.color == Color.red ? "   <red>" : ""));
         }
         // Menus whose selection is "which sprite is shown": the image and its sprite.
         foreach (Image i in Object.FindObjectsOfType<Image>())
@@ -60,12 +60,29 @@ public static class View
         var treeRenderer = tree != null ? tree.GetComponent<SpriteRenderer>() : null;
         if (treeRenderer != null && treeRenderer.sprite != null) o.WriteLine("  " + tree.gameObject.name + " [" + treeRenderer.sprite.name + "]");
 
+        // Challenge and tutorial targets still standing.
+        var targets = GameObject.FindGameObjectsWithTag("Target");
+        if (targets.Length > 0) o.WriteLine("  targets: " + string.Join(", ", targets.Select(g => g.name + " (" + g.transform.position.x.ToString("0") + ", " + g.transform.position.y.ToString("0") + ")")));
+        var pickups = Object.FindObjectsOfType<Collectable>();
+        if (pickups.Length > 0) o.WriteLine("  collectables: " + string.Join(", ", pickups.Select(c => c.id)));
+        // Moving platforms and crumbling blocks (stage, or gone once crumbled away).
+        var moving = Object.FindObjectsOfType<PlatformController>();
+        var blocks = Object.FindObjectsOfType<CrumblingBlock>();
+        if (moving.Length + blocks.Length > 0)
+            o.WriteLine("  platforms:" + string.Concat(moving.Select(m => " " + m.name + " (" + m.transform.position.x.ToString("0.0") + ", " + m.transform.position.y.ToString("0.0") + ");"))
+                + string.Concat(blocks.Select(b => " " + b.name + " " + (b.GetComponent<SpriteRenderer>().enabled ? "stage " + b.currentStage : "gone") + ";")));
+        // The tutorial's gates: what its zones have turned on so far.
+        var input = Object.FindObjectOfType<TutorialManager>() != null ? Object.FindObjectOfType<PlayerInput>() : null;
+        var lm = Object.FindObjectOfType<LevelManager>();
+        if (input != null && lm != null)
+            o.WriteLine("  tutorial: jump " + (input.jumpAllowed ? "on" : "off") + ", guns " + (lm.allowGuns ? "on" : "off") + ", grenades " + input.GetComponent<GrenadeController>().currentAmmo
+                + ", wall slide " + (input.wallSlideAllowed ? "on" : "off"));
         var players = Object.FindObjectsOfType<Player>();
         foreach (Player p in players.OrderBy(p => p.playerNumber))
         {
             Vector3 pos = p.transform.position;
             o.WriteLine("  player " + (p.playerNumber + 1) + " " + (p.namePanel != null ? p.namePanel.text : "")
-                + " at (" + pos.x.ToString("0.00") + ", " + pos.y.ToString("0.00") + ") " + (p.isDead ? "dead" : "alive"));
+                + " at (" + pos.x.ToString("0.00") + ", " + pos.y.ToString("0.00") + ") " + (p.isDead ? "dead" : p.isRespawning ? "respawning" : "alive"));
         }
         var gm = Object.FindObjectOfType<PersistentGameManager>();
         if (gm != null && players.Length > 0 && gm.players != null)
