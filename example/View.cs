@@ -46,8 +46,13 @@ public static class View
         {
             Vector3 pos = p.transform.position;
             o.WriteLine("  player " + (p.playerNumber + 1) + " " + (p.namePanel != null ? p.namePanel.text : "")
-                + " at (" + pos.x.ToString("0.00") + ", " + pos.y.ToString("0.00") + ") " + (p.isDead ? "dead" : "alive"));
+                + " at (" + pos.x.ToString("0.00") + ", " + pos.y.ToString("0.00") + ") " + (p.isDead ? "dead" : "alive") + Arms(p));
         }
+        // Crates, hazards, dropped weapons and live grenades in the level, where a player would see them.
+        var things = Object.FindObjectsOfType<Crate>().Select(c => (Component)c).Concat(Object.FindObjectsOfType<Spikes>()).Concat(Object.FindObjectsOfType<ExplosiveObject>())
+            .Concat(Object.FindObjectsOfType<WeaponPickup>()).Concat(Object.FindObjectsOfType<Explosive>()).Concat(Object.FindObjectsOfType<FallingObject>());
+        string items = string.Join("; ", things.Select(c => c.gameObject.name.Replace("(Clone)", "") + " (" + c.transform.position.x.ToString("0.0") + ", " + c.transform.position.y.ToString("0.0") + ")"));
+        if (items.Length > 0) o.WriteLine("  objects: " + items);
         var gm = Object.FindObjectOfType<PersistentGameManager>();
         if (gm != null && players.Length > 0 && gm.players != null)
         {
@@ -59,6 +64,17 @@ public static class View
                     line += " " + team.color + " " + team.roundWins + " wins " + team.kills + " kills;";
             o.WriteLine(line);
         }
+    }
+
+    /// <summary>The gun in hand and the grenade type carried, when they are not the defaults.</summary>
+    static string Arms(Player p)
+    {
+        var gun = p.GetComponent<GunController>();
+        var grenade = p.GetComponent<GrenadeController>();
+        string s = "";
+        if (gun != null && gun.currentGun > 0 && gun.guns != null) s += ", " + gun.guns[gun.currentGun].name;
+        if (grenade != null && grenade.currentAmmo > 0) s += ", " + grenade.currentAmmo + " " + grenade.type + " grenades";
+        return s;
     }
 
     static bool IsOrange(Color c)
