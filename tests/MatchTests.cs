@@ -77,4 +77,137 @@ public class MatchTests
         Assert.Contains("customScreenStatusText: Waiting for players...", s.Do("show"));
         Assert.Empty(Host.errors);
     }
+
+    /// <summary>Two players through the lobby as typed at the console (seed 1): player 1 on the keyboard and joystick 1, player 2 on joystick 2.</summary>
+    static Session TwoPlayerMatch()
+    {
+        var s = Lobby(4);
+        s.Do("press j2 UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select",
+             "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "wait 3", "press j1 UI_Select", "wait 4");
+        return s;
+    }
+
+    // Round 1 (arena): BOB breaks the gold crate with three shots, runs and double-jumps to its weapon, spends it upwards and kills AMY with the last bullet.
+    static readonly string[] round1 =
+    {
+        "press j1 Primary", "wait 0.3", "press j1 Primary", "wait 0.3", "press j1 Primary", "wait 2",
+        "axis j1 L_Horizontal 1", "wait 0.4", "hold j1 Jump", "wait 0.4", "release j1 Jump", "hold j1 Jump", "wait 0.4", "release j1 Jump", "wait 1.45", "axis j1 L_Horizontal 0",
+    };
+    // Round 2: AMY breaks the crate in the middle, fetches its flashbangs, throws one at BOB, sets it off and shoots him.
+    static readonly string[] round2 =
+    {
+        "wait 7", "axis j2 L_Horizontal -1", "axis j2 L_Horizontal 0", "press j2 Primary", "wait 0.3", "press j2 Primary", "wait 0.3", "press j2 Primary", "wait 2",
+        "axis j2 L_Horizontal -1", "wait 0.4", "hold j2 Jump", "wait 0.4", "release j2 Jump", "hold j2 Jump", "wait 0.4", "release j2 Jump", "wait 1.45", "axis j2 L_Horizontal 0",
+    };
+    static readonly string[] round2Throw = { "hold j2 Secondary", "wait 0.5", "release j2 Secondary", "wait 0.5" };
+    static readonly string[] round2Kill = { "press j2 Secondary", "press j2 Primary", "wait 3" };
+
+    [Fact]
+    public void CrateWeaponsArePickedUpFiredAndThrown()
+    {
+        var s = TwoPlayerMatch();
+        s.Do(round1);
+        string picked = s.Do("show");
+        Assert.Contains("player 1 BOB at (2.02, 6.95) alive, Bounce Rifle", picked);
+        Assert.Contains("P1Ammo: 10", picked);
+        Assert.DoesNotContain("Super Bounce Rifle (", picked);
+        var gun = PlayerNo(0).GetComponent<GunController>();
+        Assert.Equal(7, gun.currentGun);
+        s.Do("axis j1 R_Horizontal 0.1", "axis j1 R_Vertical 1", "hold j1 Primary", "wait 0.4");
+        Assert.Contains("P1Ammo: 8", s.Do("show"));
+        Assert.Contains(Object.FindObjectsOfType<Bullet>(), b => b.name.StartsWith("BounceBullet"));
+        s.Do("wait 2", "release j1 Primary");
+        Assert.Contains("P1Ammo: 1", s.Do("show"));
+        s.Do("axis j1 R_Horizontal 0", "axis j1 R_Vertical 0", "wait 0.3", "press j1 Primary", "wait 0.5");
+        Assert.DoesNotContain("Bounce Rifle", s.Do("show"));
+        Assert.Equal(0, gun.currentGun);
+        s.Do("wait 3");
+        s.Do(round2);
+        string grenades = s.Do("show");
+        Assert.Contains("player 2 AMY at (-3.14, 6.95) alive, 3 Flashbang grenades", grenades);
+        Assert.Contains("P2Grenade3 [grenadeFlashbangSprite]", grenades);
+        s.Do(round2Throw);
+        string thrown = s.Do("show");
+        Assert.Contains("2 Flashbang grenades", thrown);
+        Assert.Contains("FlashBang (-9.6, 5.6)", thrown);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void ClassicMatchPlaysToAGameWinWithDrawAwardsAndRematch()
+    {
+        var s = TwoPlayerMatch();
+        Assert.Equal(3, Host.currentScene);
+        string start = s.Do("show");
+        Assert.Contains("P1Name: BOB", start);
+        Assert.Contains("player 2 AMY at (13.00, 6.95) alive", start);
+        Assert.Contains("GoldCrate (1.0, 7.0)", start);
+        // Round 1: BOB's crate rifle kills AMY; the round score screen, then the next level.
+        s.Do(round1);
+        s.Do("axis j1 R_Horizontal 0.1", "axis j1 R_Vertical 1", "hold j1 Primary", "wait 2.4", "release j1 Primary",
+             "axis j1 R_Horizontal 0", "axis j1 R_Vertical 0", "wait 0.3", "press j1 Primary", "wait 3.5");
+        string score = s.Do("show");
+        Assert.Contains("playerTitle: BOB Wins the round!", score);
+        Assert.Contains("player1.image1 [bulletOn]", score);
+        Assert.Contains("player2.image1 [bulletOff]", score);
+        // Round 2 (a level not played yet): AMY's flashbang, then her gun.
+        s.Do(round2); s.Do(round2Throw); s.Do(round2Kill);
+        Assert.Equal(5, Host.currentScene);
+        Assert.Equal(1, Gm.players[1].roundWins);
+        // Round 3: BOB breaks a crate next to AMY, she takes its shotgun and shoots him.
+        s.Do("wait 9", "press j1 Primary", "wait 0.3", "press j1 Primary", "wait 0.3", "press j1 Primary", "wait 1.5",
+             "axis j2 L_Horizontal -1", "wait 0.2", "axis j2 L_Horizontal 0", "hold j2 Primary", "wait 2", "release j2 Primary", "wait 9");
+        Assert.Equal(2, Gm.players[1].roundWins);
+        // Round 4: BOB walks off into the water. Round 5: both do, at once: a draw, and the round is played again.
+        s.Do("axis j1 L_Horizontal -1", "wait 3", "axis j1 L_Horizontal 0", "wait 9");
+        Assert.Equal(3, Gm.players[1].roundWins);
+        Assert.Equal(1, Gm.players[0].roundWins);
+        s.Do("axis j1 L_Horizontal -1", "axis j2 L_Horizontal 1", "wait 4");
+        Assert.Contains("drawText: Draw!", s.Do("show"));
+        s.Do("axis j1 L_Horizontal 0", "axis j2 L_Horizontal 0", "wait 3");
+        Assert.Equal(3, Gm.players[1].roundWins);
+        Assert.Equal(1, Gm.players[0].roundWins);
+        // Then AMY shoots her way to the fifth round win.
+        s.Do("wait 3", "axis j2 L_Horizontal -1", "axis j2 L_Horizontal 0", "hold j2 Primary", "wait 3", "release j2 Primary", "wait 10",
+             "axis j2 L_Horizontal -1", "axis j2 L_Horizontal 0", "hold j2 Primary", "wait 3", "release j2 Primary", "wait 9",
+             "axis j2 L_Horizontal -1", "axis j2 L_Horizontal 0", "hold j2 Primary", "wait 3", "release j2 Primary", "wait 3");
+        string won = s.Do("show");
+        Assert.Contains("playerTitle: AMY Wins the game!", won);
+        Assert.Contains("awardText1: <i>", won);
+        Assert.Contains("awardText3: <i>", won);
+        Assert.Contains("rematchNo: No   <selected>", s.Do("wait 3", "show"));
+        // Rematch Yes: scores cleared and a new game loads.
+        Assert.Contains("rematchYes: Yes   <selected>", s.Do("press j1 UI_Left", "show"));
+        s.Do("press j1 UI_Select", "wait 8", "press j1 UI_Select", "wait 8");
+        Assert.Contains("scores: BOB 0 wins 0 kills; AMY 0 wins 0 kills;", s.Do("show"));
+        Assert.True(Host.currentScene >= 3);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void PauseMenuResumesAndQuitsWithYesNoAndHudShowsPlayers()
+    {
+        var s = TwoPlayerMatch();
+        string hud = s.Do("show");
+        Assert.Contains("P1Name: BOB", hud);
+        Assert.Contains("P2Name: AMY", hud);
+        Assert.Contains("P1Ammo: ∞", hud);
+        Assert.Contains("P2Grenade1 [grenadeEmptySprite]", hud);
+        Assert.Contains("RoundTimer: 6", hud);
+        Assert.Contains("P3Panel [UIPanelOff]", hud);
+        string paused = s.Do("press j1 Start", "show");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("PauseResume [Resume_On]", paused);
+        Assert.DoesNotContain("P1Name", paused);
+        s.Do("press j1 Start");
+        Assert.Equal(1f, Time.timeScale);
+        // Quit, then No: back to the pause list; Quit, Left to Yes, Select: the main menu.
+        s.Do("press j2 Start", "press j2 UI_Down", "press j2 UI_Select");
+        Assert.Contains("PauseNo: No   <selected>", s.Do("show"));
+        Assert.Contains("PauseQuit [Quit_On]", s.Do("press j2 UI_Select", "show"));
+        s.Do("press j2 UI_Select", "press j2 UI_Left", "press j2 UI_Select", "wait 1");
+        Assert.Equal(1, Host.currentScene);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Empty(Host.errors);
+    }
 }
