@@ -210,4 +210,69 @@ public class MatchTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Empty(Host.errors);
     }
+
+    [Fact]
+    public void HudGreysTheDeadPlayersOwnPanelAndKeepsRefreshingTheOthers()
+    {
+        Match(4, 4);
+        var ui = Find<UIManager>();
+        // Player 2 dies, then player 4: the panels greyed are theirs, and player 4's death leaves player 3's panel lit.
+        PlayerNo(1).Die();
+        Host.Step();
+        PlayerNo(3).Die();
+        Host.Step();
+        Assert.Equal(ui.UIPanelOff, ui.uiPlayer[1].panel.sprite);
+        Assert.Equal(ui.UIPanelOff, ui.uiPlayer[3].panel.sprite);
+        Assert.NotEqual(ui.UIPanelOff, ui.uiPlayer[2].panel.sprite);
+        Assert.False(ui.uiPlayer[3].itemHolder.activeSelf);
+        Assert.True(ui.uiPlayer[2].itemHolder.activeSelf);
+        // After a death shortens the list, the highest-numbered living player's ammo is still shown.
+        Match(4, 4);
+        ui = Find<UIManager>();
+        PlayerNo(1).Die();
+        Host.Step();
+        PlayerNo(3).GetComponent<GunController>().currentAmmo = 7;
+        Host.Step();
+        Assert.Equal("7", ui.uiPlayer[3].bullets.text);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void MatchRulesBounceFireHeadStompAndBarrels()
+    {
+        var s = TwoPlayerMatch();
+        Player bob = PlayerNo(0), amy = PlayerNo(1);
+
+        // Walking into a barrel pushes it.
+        var barrel = Object.Instantiate(Prefabs.barrel, bob.transform.position + new Vector3(1f, 0, 0), Quaternion.identity);
+        s.Do("wait 0.5");
+        float x = barrel.transform.position.x;
+        s.Do("axis j1 L_Horizontal 1", "wait 1", "axis j1 L_Horizontal 0");
+        Assert.True(barrel.transform.position.x > x + 0.2f, "barrel at " + barrel.transform.position.x + ", was " + x);
+
+        // A pooled bounce bullet starts with no bounces counted.
+        var bullet = Find<PoolManager>().GetBounceBullet(15, 0).GetComponent<Bullet>();
+        FieldInfo bounces = typeof(Bullet).GetField("bounceCount", BindingFlags.NonPublic | BindingFlags.Instance);
+        bounces.SetValue(bullet, 5);
+        bullet.UseBullet(new Vector2(0, 20), Quaternion.identity, 0);
+        Assert.Equal(0, bounces.GetValue(bullet));
+
+        // A burning player sets the one it touches burning for 3 s, not dead on the next frame.
+        bob.GetComponent<FlameDamage>().SetOnFire();
+        typeof(FlameDamage).GetMethod("OnTriggerEnter2D", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bob.GetComponent<FlameDamage>(), new object[] { amy.GetComponent<Collider2D>() });
+        s.Do("frames 5");
+        Assert.True(amy.GetComponent<FlameDamage>().flames.isPlaying);
+        Assert.False(amy.isDead);
+        bob.GetComponent<FlameDamage>().Reset();
+        amy.GetComponent<FlameDamage>().Reset();
+
+        // A player falling onto the middle of a narrow head is caught by the centre ray and kills it.
+        amy.GetComponent<BoxCollider2D>().size = new Vector2(0.1f, 0.9f);
+        bob.transform.position = amy.transform.position + new Vector3(0, 0.93f, 0);
+        bob.velocity = new Vector3(0, -1, 0);
+        s.Do("frames 1");
+        Assert.True(amy == null || amy.isDead);
+
+        Assert.Empty(Host.errors);
+    }
 }
