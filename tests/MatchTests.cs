@@ -185,6 +185,40 @@ public class MatchTests
     }
 
     [Fact]
+    public void CrateGrenadeBlastKillsAndScoresAndRematchNoReturnsToTheMenu()
+    {
+        // Custom battle: super crates off and every gun off, so crates drop only the grenade slots; 3 rounds.
+        var s = Lobby(2, modeDowns: 4);
+        s.Do("Down Right Down Select Down Select Right Select Down Select Left Select Down Select Right Select Down Select Left Select Up Up Up Up Right Select Up Up Up Select"
+            .Split(' ').Select(k => "press kb UI_" + k).ToArray());
+        s.Do("press j2 UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select",
+             "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "wait 3", "press j1 UI_Select", "wait 5");
+        // BOB breaks the crate in the middle, jumps over to its cluster grenades, lobs one at AMY and sets it off beside her.
+        s.Do("press j1 Primary", "wait 0.3", "press j1 Primary", "wait 0.3", "press j1 Primary", "wait 2");
+        Assert.Contains("Cluster Grenade (-2.0, 6.8)", s.Do("show"));
+        s.Do("axis j1 L_Horizontal 1", "wait 0.4", "hold j1 Jump", "wait 0.4", "release j1 Jump", "hold j1 Jump", "wait 0.4", "release j1 Jump", "wait 0.8", "axis j1 L_Horizontal 0", "wait 0.5");
+        Assert.Contains("BOB at (-1.40, 6.95) alive, 3 Cluster grenades", s.Do("show"));
+        s.Do("axis j1 R_Horizontal 1", "axis j1 R_Vertical 1", "hold j1 Secondary", "wait 0.5", "release j1 Secondary", "wait 1.7");
+        string thrown = s.Do("show");
+        Assert.Contains("2 Cluster grenades", thrown);
+        Assert.Contains("ClusterGrenade (11.6, 6.7)", thrown);
+        Assert.Contains("player 2 AMY at (13.00, 6.95) alive", thrown);
+        s.Do("press j1 Secondary");
+        Assert.DoesNotContain("player 2 AMY", s.Do("show"));
+        Assert.Equal(1, Find<StatsManager>().gameStats.First(g => g.playerNumber == 1).numberOfDeathsByExplosive);
+        s.Do("wait 4");
+        Assert.Equal(1, Gm.players[0].roundWins);
+        // Rounds 2 and 3: AMY walks off into the water; BOB wins the game, and Rematch No goes back to the menu.
+        s.Do("wait 6", "axis j2 L_Horizontal 1", "wait 4", "axis j2 L_Horizontal 0", "wait 9", "axis j2 L_Horizontal 1", "wait 4", "axis j2 L_Horizontal 0", "wait 3");
+        Assert.Contains("playerTitle: BOB Wins the game!", s.Do("show"));
+        Assert.Contains("rematchNo: No   <selected>", s.Do("wait 3", "show"));
+        s.Do("press j1 UI_Select", "wait 2");
+        Assert.Equal(1, Host.currentScene);
+        Assert.Contains("imageSingle [singlePlayerOn]", s.Do("show"));
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
     public void PauseMenuResumesAndQuitsWithYesNoAndHudShowsPlayers()
     {
         var s = TwoPlayerMatch();
