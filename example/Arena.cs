@@ -7,7 +7,7 @@ using GameType = PersistentGameManager.GameType;
 /// <summary>Builds one level scene in code: the common parts every level has, then the parts its mode needs, on a tile layout drawn as text.</summary>
 public static class Arena
 {
-    // Layout legend: '#' tile, '1'-'4' spawn tile of team 0-3, 'F' flag spawn tile, 'N' no-spawn tile, 'X' tile with a falling object hanging under it,
+    // Layout legend: '#' tile, '1'-'4' spawn tile of team 0-3, 'F' flag spawn tile (no hazard or crate on it), 'N' no-spawn tile, 'X' tile with a falling object hanging under it,
     // 'b' backdrop tile, 'C' crumbling block, 'T' target, '*' collectable, 'M' moving platform (start), 'K' tree monkey,
     // tutorial zones: 'w' weapons on, 'j' jump on, 'g' grenades on, 's' wall slide on. Row 0 is the top; the outer rows and columns stay empty.
     static readonly Dictionary<string, string[]> layouts = new Dictionary<string, string[]>
@@ -79,6 +79,29 @@ public static class Arena
             "..................................",
             "..33##....................##44....",
             "..####....................####....",
+            "..................................",
+        },
+        ["flag"] = new[]
+        {
+            "..................................",
+            "..................................",
+            "..................................",
+            "..................................",
+            "..................................",
+            "..................................",
+            "..................................",
+            "....33##..................##44....",
+            "..................................",
+            "..................................",
+            ".........######....######.........",
+            "..................................",
+            "..................................",
+            "..................................",
+            "....11NNNNNNNNNNFNNNNNNNNNNN22....",
+            "....##########################....",
+            "..................................",
+            "..................................",
+            "..................................",
             "..................................",
         },
         ["turkey"] = new[]
@@ -190,7 +213,10 @@ public static class Arena
 
         var hud = BuildHud(def);
         var levelManager = new GameObject("LevelManager").AddComponent<LevelManager>();
-        levelManager.deathEvents = new[] { LevelManager.DeathEvent.Tsunami, LevelManager.DeathEvent.AirStrike };
+        // Sudden death: the open arena floods, the towers get an airstrike, the team levels either.
+        levelManager.deathEvents = def.layout == "arena" ? new[] { LevelManager.DeathEvent.Tsunami }
+            : def.layout == "towers" ? new[] { LevelManager.DeathEvent.AirStrike }
+            : new[] { LevelManager.DeathEvent.Tsunami, LevelManager.DeathEvent.AirStrike };
         levelManager.rocketTarget = Prefabs.rocketTarget;
         levelManager.rocketLayers = Prefabs.gunMask;
         levelManager.levelUI = hud.levelUI;
@@ -328,7 +354,7 @@ public static class Arena
                 {
                     PlatformTile t = Tile(root.transform, x, y);
                     t.isFlagSpawnPoint = c == 'F' && def.type == GameType.CatpureTheFlag;
-                    t.isNoSpawnTile = c == 'N';
+                    t.isNoSpawnTile = c == 'N' || c == 'F';
                     // Tiles on the bottom row of a block leave a solid tile behind, so the floor can't be dug through.
                     t.placeSolidTileOnDestruct = y + 1 < rows && layout[y + 1][x] != '.' && layout[y + 1][x] != 'b';
                     if (c == 'X')

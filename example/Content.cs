@@ -30,7 +30,7 @@ public static class Content
         new LevelDef { scene = 6, type = GameType.ClassicDeathmatch, players = Req.Four, environment = Env.Random, layout = "towers" },
         new LevelDef { scene = 7, type = GameType.ClassicDeathmatch, players = Req.Any, environment = Env.Random, layout = "teams" },
         new LevelDef { scene = 8, type = GameType.TeamDeathmatch, players = Req.Any, environment = Env.Random, layout = "teams" },
-        new LevelDef { scene = 9, type = GameType.CatpureTheFlag, players = Req.Any, environment = Env.Random, layout = "teams" },
+        new LevelDef { scene = 9, type = GameType.CatpureTheFlag, players = Req.Any, environment = Env.Random, layout = "flag" },
         new LevelDef { scene = 10, type = GameType.TurkeyHunt, players = Req.Any, environment = Env.Random, layout = "turkey" },
         new LevelDef { scene = 11, type = GameType.TurkeySingle, players = Req.Any, environment = Env.Random, layout = "turkey" },
         new LevelDef { scene = 12, type = GameType.SinglePlayer, environment = Env.Jungle, layout = "challenge", challenge = 0 },

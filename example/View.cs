@@ -46,8 +46,10 @@ public static class View
         {
             Vector3 pos = p.transform.position;
             o.WriteLine("  player " + (p.playerNumber + 1) + " " + (p.namePanel != null ? p.namePanel.text : "")
-                + " at (" + pos.x.ToString("0.00") + ", " + pos.y.ToString("0.00") + ") " + (p.isDead ? "dead" : "alive"));
+                + " at (" + pos.x.ToString("0.00") + ", " + pos.y.ToString("0.00") + ") " + (p.isDead ? "dead" : "alive")
+                + (p.hasFlag ? ", carrying the flag" : "") + (p.isRespawning ? ", respawning" : "") + (p.isInvincible ? ", invincible" : ""));
         }
+        ShowMatchObjects(o);
         var gm = Object.FindObjectOfType<PersistentGameManager>();
         if (gm != null && players.Length > 0 && gm.players != null)
         {
@@ -58,6 +60,32 @@ public static class View
                 foreach (var team in gm.teams.Where(t => t.players != null && t.players.Length > 0))
                     line += " " + team.color + " " + team.roundWins + " wins " + team.kills + " kills;";
             o.WriteLine(line);
+        }
+    }
+
+    /// <summary>What capture the flag and sudden death put on screen: camera look and alarm, water, rocket targets, flag, portals, off-screen marker.</summary>
+    static void ShowMatchObjects(TextWriter o)
+    {
+        var alert = Object.FindObjectOfType<CameraAlertManager>();
+        var look = alert != null ? alert.GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>() : null;
+        if (look != null && look.profile != null)
+            o.WriteLine("  camera at (" + alert.transform.position.x.ToString("0.00") + ", " + alert.transform.position.y.ToString("0.00") + ") size " + alert.GetComponent<Camera>().orthographicSize.ToString("0.0") + ", look " + look.profile.name + (alert.GetComponent<AudioSource>().isPlaying ? ", alarm sounding" : ""));
+        GameObject water = GameObject.FindGameObjectWithTag("WaterDeath");
+        if (water != null && water.GetComponent<ZippyWater2D>() != null)
+            o.WriteLine("  water: height " + water.GetComponent<ZippyWater2D>().height.ToString("0.00") + ", at y " + water.transform.position.y.ToString("0.00"));
+        foreach (Transform t in Object.FindObjectsOfType<Transform>())
+            if (t.gameObject.name == "RocketTarget(Clone)") o.WriteLine("  rocket target at (" + t.position.x.ToString("0.00") + ", " + t.position.y.ToString("0.00") + ")");
+        foreach (Flag f in Object.FindObjectsOfType<Flag>())
+            o.WriteLine("  flag at (" + f.transform.position.x.ToString("0.00") + ", " + f.transform.position.y.ToString("0.00") + ")");
+        foreach (FlagPortal p in Object.FindObjectsOfType<FlagPortal>())
+            if (p.GetComponent<SpriteRenderer>().enabled)
+                o.WriteLine("  " + p.team + " portal" + (p.targetter.activeSelf ? ", marked" : "") + (p.flag.activeSelf ? ", flag captured" : ""));
+        var marker = Object.FindObjectOfType<OffScreenTargettter>();
+        if (marker != null && marker.target != null)
+        {
+            Transform shown = Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.gameObject.name == "Targetter(Clone)");
+            o.WriteLine("  off-screen marker: " + (shown != null ? "shown at (" + shown.position.x.ToString("0.00") + ", " + shown.position.y.ToString("0.00") + ")" : "hidden")
+                + ", target " + marker.target.gameObject.name);
         }
     }
 
