@@ -213,10 +213,7 @@ public static class Arena
 
         var hud = BuildHud(def);
         var levelManager = new GameObject("LevelManager").AddComponent<LevelManager>();
-        // Sudden death: the open arena floods, the towers get an airstrike, the team levels either.
-        levelManager.deathEvents = def.layout == "arena" ? new[] { LevelManager.DeathEvent.Tsunami }
-            : def.layout == "towers" ? new[] { LevelManager.DeathEvent.AirStrike }
-            : new[] { LevelManager.DeathEvent.Tsunami, LevelManager.DeathEvent.AirStrike };
+        levelManager.deathEvents = def.deathEvents;
         levelManager.rocketTarget = Prefabs.rocketTarget;
         levelManager.rocketLayers = Prefabs.gunMask;
         levelManager.levelUI = hud.levelUI;

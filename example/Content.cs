@@ -17,6 +17,8 @@ public static class Content
         public Env environment;
         public string layout;
         public int challenge = -1;
+        /// <summary>What sudden death brings here (LevelManager.deathEvents).</summary>
+        public LevelManager.DeathEvent[] deathEvents = { LevelManager.DeathEvent.Tsunami, LevelManager.DeathEvent.AirStrike };
     }
 
     public const int TutorialScene = 2;
@@ -24,10 +26,10 @@ public static class Content
     /// <summary>Every level scene after the tutorial. Multiplayer ones go into PersistentGameManager.levels, challenges into SinglePlayerManager.levelSetup.</summary>
     public static readonly LevelDef[] levels =
     {
-        new LevelDef { scene = 3, type = GameType.ClassicDeathmatch, players = Req.Two, environment = Env.Random, layout = "arena" },
-        new LevelDef { scene = 4, type = GameType.ClassicDeathmatch, players = Req.Two, environment = Env.Random, layout = "towers" },
-        new LevelDef { scene = 5, type = GameType.ClassicDeathmatch, players = Req.Three, environment = Env.Random, layout = "arena" },
-        new LevelDef { scene = 6, type = GameType.ClassicDeathmatch, players = Req.Four, environment = Env.Random, layout = "towers" },
+        new LevelDef { scene = 3, type = GameType.ClassicDeathmatch, players = Req.Two, environment = Env.Random, layout = "arena", deathEvents = new[] { LevelManager.DeathEvent.Tsunami } },
+        new LevelDef { scene = 4, type = GameType.ClassicDeathmatch, players = Req.Two, environment = Env.Random, layout = "towers", deathEvents = new[] { LevelManager.DeathEvent.AirStrike } },
+        new LevelDef { scene = 5, type = GameType.ClassicDeathmatch, players = Req.Three, environment = Env.Random, layout = "arena", deathEvents = new[] { LevelManager.DeathEvent.AirStrike } },
+        new LevelDef { scene = 6, type = GameType.ClassicDeathmatch, players = Req.Four, environment = Env.Random, layout = "towers", deathEvents = new[] { LevelManager.DeathEvent.Tsunami } },
         new LevelDef { scene = 7, type = GameType.ClassicDeathmatch, players = Req.Any, environment = Env.Random, layout = "teams" },
         new LevelDef { scene = 8, type = GameType.TeamDeathmatch, players = Req.Any, environment = Env.Random, layout = "teams" },
         new LevelDef { scene = 9, type = GameType.CatpureTheFlag, players = Req.Any, environment = Env.Random, layout = "flag" },

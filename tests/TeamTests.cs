@@ -145,12 +145,54 @@ public class TeamTests
         Assert.Contains("respawning", drowned.Split('\n').Single(l => l.Contains("player 2 AMY")));
         Assert.Contains("flag at (-1.00, -3.10)", drowned);
 
-        // Sudden death is on, but capture the flag never starts the round timer.
+        // Sudden death is on, but capture the flag never starts the round timer: the HUD has none.
         Assert.True(Manager().suddenDeath);
-        string late = s.Do("wait 60", "show");
-        Assert.Contains("look PostFX_", late);
-        Assert.DoesNotContain("PostFX_Alert", late);
-        Assert.Contains("water: height 4.00", late);
+        Assert.DoesNotContain("RoundTimer", drowned);
+        Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void SuddenDeathAlertsThenATsunamiAndAnAirstrikeEachEndARound()
+    {
+        var s = Lobby(0);
+        s.Do("press j2 UI_Select");
+        Ready(s, "j1");
+        Ready(s, "j2");
+        Start(s);
+        PersistentGameManager gm = Manager();
+        bool flooded = false, struck = false;
+        for (int round = 0; round < 5 && !(flooded && struck); round++)
+        {
+            // BOB steps off his ledge (in the arena he lands on the low floor, which floods first); then nobody moves or fires.
+            s.Do("axis j1 L_Horizontal 1", "wait 0.75", "axis j1 L_Horizontal 0");
+            string calm = s.Do("wait 50", "show");
+            Assert.DoesNotContain("PostFX_Alert", calm);
+            Assert.Contains("water: height 4.00", calm);
+            string alert = "";
+            for (int i = 0; i < 15 && !alert.Contains("PostFX_Alert"); i++) alert = s.Do("wait 1", "show");
+            Assert.Contains("look PostFX_Alert, alarm sounding", alert);
+
+            LevelManager level = Object.FindObjectOfType<LevelManager>();
+            string during = "";
+            for (int i = 0; i < 60 && !level.roundComplete; i++) during += s.Do("wait 1", "show");
+            Assert.True(level.roundComplete);
+            Assert.True(Object.FindObjectsOfType<Player>().Length < 2);
+            if (during.Contains("rocket target at")) struck = true;
+            else
+            {
+                Assert.DoesNotContain("water: height 4.00", during);
+                flooded = true;
+            }
+            // The alarm stops and the look is the level's own again before the next round loads; no kill was scored.
+            string after = s.Do("wait 2", "show");
+            Assert.DoesNotContain("PostFX_Alert", after);
+            Assert.DoesNotContain("alarm sounding", after);
+            Assert.Equal(0, gm.teams.Sum(t => t.kills));
+            string next = "";
+            for (int i = 0; i < 10 && !next.Contains("[scene"); i++) next += s.Do("wait 1");
+            s.Do("wait 4");
+        }
+        Assert.True(flooded && struck);
         Assert.Empty(Host.errors);
     }
 }
