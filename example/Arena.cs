@@ -9,7 +9,7 @@ public static class Arena
 {
     // Layout legend: '#' tile, '1'-'4' spawn tile of team 0-3, 'F' flag spawn tile (no hazard or crate on it), 'N' no-spawn tile, 'X' tile with a falling object hanging under it,
     // 'b' backdrop tile, 'C' crumbling block, 'T' target, '*' collectable, 'M' moving platform (start), 'K' tree monkey,
-    // tutorial zones: 'w' weapons on, 'j' jump on, 'g' grenades on, 's' wall slide on. Row 0 is the top; the outer rows and columns stay empty.
+    // tutorial zones: 'w' weapons on, 'j' jump on, 'g' grenades on, 's' wall slide on, 'S' wall slide off. Row 0 is the top; the outer rows and columns stay empty.
     static readonly Dictionary<string, string[]> layouts = new Dictionary<string, string[]>
     {
         ["arena"] = new[]
@@ -132,16 +132,16 @@ public static class Arena
             "..................................",
             "..................................",
             "..................................",
-            "...........................T......",
-            "..........................###.....",
+            "..T...............................",
+            ".........T................###.....",
             "..................................",
-            "...T..............................",
-            "..###.........CCC.................",
+            "..................................",
+            "..................................",
             "..................................",
             "..................................",
             "..................................",
             "......*...............T...........",
-            "..1####.....M.............####....",
+            "..1####CCC.M..............####....",
             "..#####...................####....",
             "..................................",
             "..................................",
@@ -163,7 +163,7 @@ public static class Arena
             "..................................",
             "..................#...............",
             "..................#...............",
-            "..1...w...T.j.....#..g..s...T.....",
+            "..1S..w...T.j.....#..g..s...T.....",
             "..############################....",
             "..############################....",
             "..................................",
@@ -525,7 +525,7 @@ public static class Arena
         tree.tag = "Monkey";
         tree.layer = Prefabs.Birds;
         tree.transform.position = at;
-        tree.AddComponent<SpriteRenderer>();
+        tree.AddComponent<SpriteRenderer>().sprite = Prefabs.Spr("tree");
         var circle = tree.AddComponent<CircleCollider2D>();
         circle.radius = 0.5f;
         circle.offset = new Vector2(0, 1);
@@ -598,7 +598,7 @@ public static class Arena
             block.crumbleRate = 0.2f;
             block.stages = new CrumblingBlock.BlockStage[3];
             for (int i = 0; i < 3; i++)
-                block.stages[i] = new CrumblingBlock.BlockStage { sprite = Prefabs.Spr("crumble_" + i), colliderSize = new Vector2(1, 1 - 0.2f * i), colliderOffset = new Vector2(0, -0.1f * i) };
+                block.stages[i] = new CrumblingBlock.BlockStage { sprite = Prefabs.Spr("crumble_" + i), colliderSize = new Vector2(1, 1 - 0.2f * i), colliderOffset = new Vector2(0, 0.1f * i) };
             block.crumbleParticles = Prefabs.Particles("CrumbleParticles", go.transform);
         }
         foreach (var (x, y) in Find(layout, 'M'))
@@ -638,7 +638,7 @@ public static class Arena
         var zones = new Dictionary<char, TutorialTrigger.Trigger>
         {
             ['w'] = TutorialTrigger.Trigger.WeaponsOn, ['j'] = TutorialTrigger.Trigger.JumpOn,
-            ['g'] = TutorialTrigger.Trigger.GrenadesOn, ['s'] = TutorialTrigger.Trigger.SlideOn,
+            ['g'] = TutorialTrigger.Trigger.GrenadesOn, ['s'] = TutorialTrigger.Trigger.SlideOn, ['S'] = TutorialTrigger.Trigger.SlideOff,
         };
         foreach (var z in zones)
             foreach (var (x, y) in Find(layout, z.Key))

@@ -14,7 +14,7 @@ public static class View
         foreach (Text t in Object.FindObjectsOfType<Text>())
         {
             if (!t.enabled || string.IsNullOrEmpty(t.text)) continue;
-            o.WriteLine("  " + t.gameObject.name + ": " + t.text + (IsOrange(t.color) ? "   <selected>" : ""));
+            o.WriteLine("  " + t.gameObject.name + ": " + t.text + (IsOrange(t.color) ? "   <selected>" : t.color == Color.red ? "   <red>" : ""));
         }
         // Menus whose selection is "which sprite is shown": the image and its sprite.
         foreach (Image i in Object.FindObjectsOfType<Image>())
@@ -32,6 +32,18 @@ public static class View
                 foreach (var j in Rewired.ReInput.players.GetPlayer(i).controllers.Joysticks) pads += " P" + (i + 1) + "=" + j.name + ";";
             o.WriteLine("  settings: " + Screen.width + " x " + Screen.height + (Screen.fullScreen ? " fullscreen" : " windowed") + ", vSyncCount " + QualitySettings.vSyncCount
                 + ", SFXvol " + sfx.ToString("0.0") + " dB, MusicVol " + mus.ToString("0.0") + " dB, joysticks:" + pads);
+            // Lifetime stats (save_s.dat) and what the Steam client holds: its user and the unlocked achievements.
+            var stats = Object.FindObjectOfType<StatsManager>();
+            var steam = Object.FindObjectOfType<SteamIntegration>();
+            if (stats != null && stats.saveData != null)
+            {
+                var g = stats.saveData;
+                o.WriteLine("  stats: multiplayer rounds " + g.numberOfMultiplayerRoundsPlayed + ", single rounds " + g.numberOfSinglePlayerRoundsPlayed + ", kills " + g.numberOfKills
+                    + ", shots " + g.numberOfShotsFired + ", grenades " + g.numberOfGrenadesThrown + ", head kills " + g.numberOfHeadKills + ", environment kills " + g.numberOfEnvironmentKills
+                    + ", turkey hits " + g.numberOfTurkeyHuntKills + ", turkey best " + g.turkeySingleBestScore);
+            }
+            if (steam != null)
+                o.WriteLine("  steam: " + steam.steamUser + ", achievements: " + string.Join(" ", Steamworks.SteamUserStats.achievements.Where(a => a.Value).Select(a => a.Key)));
         }
         var splash = Object.FindObjectOfType<StartupAnimation>();
         var splashRenderer = splash != null ? splash.GetComponent<SpriteRenderer>() : null;
@@ -41,14 +53,43 @@ public static class View
             o.WriteLine("  music: " + music._Music.clip.name + " (volume " + music._Music.volume.ToString("0.0") + ")");
         if (music != null && music._Sting != null && music._Sting.isPlaying) o.WriteLine("  sting playing (volume " + music._Sting.volume.ToString("0.0") + ")");
 
+        // Turkey levels: the birds in flight and the tree with its monkey.
+        foreach (Turkey b in Object.FindObjectsOfType<Turkey>())
+            o.WriteLine("  bird at (" + b.transform.position.x.ToString("0.00") + ", " + b.transform.position.y.ToString("0.00") + ") " + b.currentState);
+        var tree = Object.FindObjectOfType<TreeMonkey>();
+        var treeRenderer = tree != null ? tree.GetComponent<SpriteRenderer>() : null;
+        if (treeRenderer != null && treeRenderer.sprite != null) o.WriteLine("  " + tree.gameObject.name + " [" + treeRenderer.sprite.name + "]");
+
+        // Challenge and tutorial targets still standing.
+        var targets = GameObject.FindGameObjectsWithTag("Target");
+        if (targets.Length > 0) o.WriteLine("  targets: " + string.Join(", ", targets.Select(g => g.name + " (" + g.transform.position.x.ToString("0") + ", " + g.transform.position.y.ToString("0") + ")")));
+        var pickups = Object.FindObjectsOfType<Collectable>();
+        if (pickups.Length > 0) o.WriteLine("  collectables: " + string.Join(", ", pickups.Select(c => c.id)));
+        // Moving platforms and crumbling blocks (stage, or gone once crumbled away).
+        var moving = Object.FindObjectsOfType<PlatformController>();
+        var blocks = Object.FindObjectsOfType<CrumblingBlock>();
+        if (moving.Length + blocks.Length > 0)
+            o.WriteLine("  platforms:" + string.Concat(moving.Select(m => " " + m.name + " (" + m.transform.position.x.ToString("0.0") + ", " + m.transform.position.y.ToString("0.0") + ");"))
+                + string.Concat(blocks.Select(b => " " + b.name + " " + (b.GetComponent<SpriteRenderer>().enabled ? "stage " + b.currentStage : "gone") + ";")));
+        // The tutorial's gates: what its zones have turned on so far.
+        var input = Object.FindObjectOfType<TutorialManager>() != null ? Object.FindObjectOfType<PlayerInput>() : null;
+        var lm = Object.FindObjectOfType<LevelManager>();
+        if (input != null && lm != null)
+            o.WriteLine("  tutorial: jump " + (input.jumpAllowed ? "on" : "off") + ", guns " + (lm.allowGuns ? "on" : "off") + ", grenades " + input.GetComponent<GrenadeController>().currentAmmo
+                + ", wall slide " + (input.wallSlideAllowed ? "on" : "off"));
         var players = Object.FindObjectsOfType<Player>();
         foreach (Player p in players.OrderBy(p => p.playerNumber))
         {
             Vector3 pos = p.transform.position;
             o.WriteLine("  player " + (p.playerNumber + 1) + " " + (p.namePanel != null ? p.namePanel.text : "")
-                + " at (" + pos.x.ToString("0.00") + ", " + pos.y.ToString("0.00") + ") " + (p.isDead ? "dead" : "alive")
-                + (p.hasFlag ? ", carrying the flag" : "") + (p.isRespawning ? ", respawning" : "") + (p.isInvincible ? ", invincible" : ""));
+                + " at (" + pos.x.ToString("0.00") + ", " + pos.y.ToString("0.00") + ") " + (p.isDead ? "dead" : p.isRespawning ? "respawning" : "alive") + Arms(p)
+                + (p.hasFlag ? ", carrying the flag" : "") + (p.isInvincible ? ", invincible" : ""));
         }
+        // Crates, hazards, dropped weapons and live grenades in the level, where a player would see them.
+        var things = Object.FindObjectsOfType<Crate>().Select(c => (Component)c).Concat(Object.FindObjectsOfType<Spikes>()).Concat(Object.FindObjectsOfType<ExplosiveObject>())
+            .Concat(Object.FindObjectsOfType<WeaponPickup>()).Concat(Object.FindObjectsOfType<Explosive>()).Concat(Object.FindObjectsOfType<FallingObject>());
+        string items = string.Join("; ", things.Select(c => c.gameObject.name.Replace("(Clone)", "") + " (" + c.transform.position.x.ToString("0.0") + ", " + c.transform.position.y.ToString("0.0") + ")"));
+        if (items.Length > 0) o.WriteLine("  objects: " + items);
         ShowMatchObjects(o);
         var gm = Object.FindObjectOfType<PersistentGameManager>();
         if (gm != null && players.Length > 0 && gm.players != null)
@@ -87,6 +128,17 @@ public static class View
             o.WriteLine("  off-screen marker: " + (shown != null ? "shown at (" + shown.position.x.ToString("0.00") + ", " + shown.position.y.ToString("0.00") + ")" : "hidden")
                 + ", target " + marker.target.gameObject.name);
         }
+    }
+
+    /// <summary>The gun in hand and the grenade type carried, when they are not the defaults.</summary>
+    static string Arms(Player p)
+    {
+        var gun = p.GetComponent<GunController>();
+        var grenade = p.GetComponent<GrenadeController>();
+        string s = "";
+        if (gun != null && gun.currentGun > 0 && gun.guns != null) s += ", " + gun.guns[gun.currentGun].name;
+        if (grenade != null && grenade.currentAmmo > 0) s += ", " + grenade.currentAmmo + " " + grenade.type + " grenades";
+        return s;
     }
 
     static bool IsOrange(Color c)

@@ -131,7 +131,7 @@ public class TeamTests
 
         // AMY shoots the carrier: the flag lies where he fell, the marker follows it, he waits out respawnTime.
         string shot = s.Do("axis j2 R_Horizontal -1", "hold j2 Primary", "wait 1", "release j2 Primary", "show");
-        Assert.Contains("BOB at (0.32, -3.05) alive, respawning", shot);
+        Assert.Contains("BOB at (0.32, -3.05) respawning", shot);
         Assert.Contains("flag at (0.32, -3.10)", shot);
         Assert.Contains("off-screen marker: hidden, target Flag(Clone)", shot);
         Assert.Contains("Blue 0 wins 1 kills", shot);
