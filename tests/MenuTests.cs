@@ -28,6 +28,7 @@ public class MenuTests
         string menu = s.Do("show");
         Assert.Contains("imageSingle [singlePlayerOn]", menu);
         Assert.Contains("Controllers Detected: Joystick 1, Joystick 2, Joystick 3, Joystick 4", menu);
+        Assert.DoesNotContain("Joystick 4, ", menu);
         Assert.Contains("music: Music_Menu", menu);
         Assert.Contains("imageMulti [multiplayerOn]", s.Do("press kb UI_Down", "show"));
         Assert.Contains("imageSingle [singlePlayerOn]", s.Do("press kb UI_Up", "show"));
@@ -44,8 +45,9 @@ public class MenuTests
     {
         var s = new Session().ToMenu();
         // Options, then screen mode, vsync and sfx volume one step each, then Apply and Yes.
-        s.Do("press kb UI_Down", "press kb UI_Down", "press kb UI_Select",
-             "press kb UI_Down", "press kb UI_Right", "press kb UI_Down", "press kb UI_Right",
+        s.Do("press kb UI_Down", "press kb UI_Down", "press kb UI_Select", "press kb UI_Down");
+        Assert.Contains("o_screenMode: < Windowed >", s.Do("press kb UI_Right", "show"));
+        s.Do("press kb UI_Down", "press kb UI_Right",
              "press kb UI_Down", "press kb UI_Left", "press kb UI_Left");
         Assert.Contains("Apply these settings?", s.Do("press kb UI_Down", "press kb UI_Down", "press kb UI_Down", "press kb UI_Select", "show"));
         string applied = s.Do("press kb UI_Left", "press kb UI_Select", "show");
@@ -68,5 +70,15 @@ public class MenuTests
         Assert.Contains("music: Music_Jungle (volume 0.3)", s.Do("press kb Start", "show"));
         Assert.Contains("music: Music_Jungle (volume 1.0)", s.Do("press kb Start", "show"));
         Assert.Empty(Host.errors);
+    }
+
+    [Fact]
+    public void LoadingScreenPromptWaitsForTheNewLevelToLoad()
+    {
+        var s = new Session().ToMenu();
+        // Single player, Turkey: the loading screen opens with the level's load.
+        s.Do("press kb UI_Select", "press kb UI_Down", "hold kb UI_Select", "frames 6");
+        Assert.DoesNotContain("ready:", s.Do("show"));
+        Assert.Contains("ready: Press any button to start", s.Do("frames 4", "show"));
     }
 }
