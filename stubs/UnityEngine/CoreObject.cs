@@ -13,7 +13,13 @@ namespace UnityEngine
         static int nextId;
         readonly int id = ++nextId;
         internal bool destroyed;
-        public string name { get; set; } = "";
+        string nameValue = "";
+        /// <summary>A component's name is its GameObject's.</summary>
+        public string name
+        {
+            get { return this is Component c && c.gameObject != null ? c.gameObject.name : nameValue; }
+            set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else nameValue = value; }
+        }
         public HideFlags hideFlags;
 
         public int GetInstanceID() { return id; }
