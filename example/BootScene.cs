@@ -56,9 +56,9 @@ public static class BootScene
         var canvas = Scenes.Panel("StartupCanvas", null, true);
         canvas.AddComponent<Canvas>();
         anim.devMessage = Scenes.Panel("devMessage", canvas.transform, false);
-        Scenes.Label("devMessageText", anim.devMessage.transform, "Thanks for playing! This is an early build: please tell us what you think. Press any button to continue.");
+        Scenes.Label("devMessageText", anim.devMessage.transform, "Developer message (press any button)");
         anim.disclaimer = Scenes.Panel("disclaimer", canvas.transform, false);
-        Scenes.Label("disclaimerText", anim.disclaimer.transform, "Disclaimer: this game contains cartoon violence. No turkeys were harmed.");
+        Scenes.Label("disclaimerText", anim.disclaimer.transform, "Disclaimer");
         anim.tutorialScreen = Scenes.Panel("tutorialScreen", canvas.transform, false);
         Placeholders.Fill(anim);
     }

@@ -47,7 +47,7 @@ public static class MenuScene
         BuildOptions(m, c);
 
         m.MenuCredits = Scenes.Panel("MenuCredits", c, false);
-        Scenes.Label("credits", m.MenuCredits.transform, "Credits -- design, code, art and sound by the team. Thanks for playing!");
+        Scenes.Label("credits", m.MenuCredits.transform, "Credits");
 
         m.MenuTutorial = Scenes.Panel("MenuTutorial", c, false);
         Scenes.Label("tutorialText", m.MenuTutorial.transform, "Loading tutorial...");
