@@ -70,7 +70,7 @@ public class ChallengeTests
         Assert.Contains("respawning", dead);
         string back = s.Do("wait 1", "show");
         Assert.Contains("player 1 BOB at (-15.00, -1.05) alive", back);
-        Assert.Contains("CrumblingBlock1 stage 0; CrumblingBlock2 stage 0; CrumblingBlock3 stage 0;", back);
+        Assert.Contains("MovingPlatform (-4.8, -2.0); CrumblingBlock1 stage 0; CrumblingBlock2 stage 0; CrumblingBlock3 stage 0;", back);
 
         string score = s.Do(shootAllTargets.Concat(new[] { "show" }).ToArray());
         Assert.Contains("challengeTitle: Challenge Complete!", score);
