@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Rewired
 {
-    public enum ControllerType { Keyboard, Mouse, Joystick, Custom }
+    public enum ControllerType { Keyboard, Mouse, Joystick }
 
     /// <summary>A device; its elements are named after the actions they drive.</summary>
     public abstract class Controller
@@ -47,21 +47,6 @@ namespace Rewired
             motorEnd[motorIndex] = duration > 0f ? UnityEngine.Time.unscaledTime + duration : float.MaxValue;
         }
 
-        public void SetVibration(int motorIndex, float motorLevel)
-        {
-            SetVibration(motorIndex, motorLevel, 0f);
-        }
-
-        /// <summary>The motor's current level (0 once its duration has passed).</summary>
-        public float GetVibration(int motorIndex)
-        {
-            return UnityEngine.Time.unscaledTime < motorEnd[motorIndex] ? motorLevel[motorIndex] : 0f;
-        }
-
-        public void StopVibration()
-        {
-            for (int i = 0; i < motorLevel.Length; i++) { motorLevel[i] = 0f; motorEnd[i] = 0f; }
-        }
     }
 }
 

@@ -57,12 +57,6 @@ namespace Rewired
             return GetAxis(actionName);
         }
 
-        public bool GetAnyButton()
-        {
-            foreach (Controller c in controllers.all) if (c.buttons.Count > 0) return true;
-            return false;
-        }
-
         public bool GetAnyButtonDown()
         {
             foreach (Controller c in controllers.all)

@@ -70,9 +70,6 @@ namespace Rewired
         /// <summary>The connected controllers and joystick auto-assignment.</summary>
         public sealed class ControllerHelper
         {
-            public int joystickCount { get { return joysticks.Count; } }
-            public IList<Joystick> Joysticks { get { return joysticks.AsReadOnly(); } }
-
             /// <summary>Gives each unassigned joystick (id order) to the next game player without one, skipping excluded players.</summary>
             public void AutoAssignJoysticks()
             {

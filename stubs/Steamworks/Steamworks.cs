@@ -51,11 +51,5 @@ namespace Steamworks
             registered.Add(c);
             return c;
         }
-
-        /// <summary>Host: calls every created handler with the value.</summary>
-        public static void Dispatch(T param)
-        {
-            foreach (Callback<T> c in registered.ToArray()) c.func(param);
-        }
     }
 }

@@ -47,7 +47,6 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(int buildIndex, Action builder) { scenes[buildIndex] = builder; }
-        public static int sceneCount => scenes.Count;
 
         public static GameObject Asset(string name)
         {
@@ -128,13 +127,6 @@ namespace UnityEngine
             }
             else pendingLoad?.Advance();
             Compact();
-        }
-
-        /// <summary>Runs frames until the given unscaled seconds have passed.</summary>
-        public static void Run(float seconds)
-        {
-            int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / frameLength));
-            for (int i = 0; i < frames && !Application.quitRequested; i++) Step();
         }
 
         internal static bool IsLive(Component c) { return !c.destroyed && !c.gameObject.isAsset && c.gameObject.activeInHierarchy; }

@@ -35,7 +35,6 @@ namespace UnityEngine
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -100,9 +99,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime { get; internal set; }
-        public static float timeSinceLevelLoad => time - Host.levelLoadTime;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
         static float scale = 1f;
         public static float timeScale { get { return scale; } set { scale = Mathf.Max(0f, value); } }
     }

@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex { get; internal set; }
-        public string name => "Scene" + buildIndex;
     }
 
     public static class SceneManager
@@ -31,6 +30,5 @@ namespace UnityEngine.SceneManagement
             Host.pendingLoad = new AsyncOperation { sceneIndex = sceneBuildIndex };
             return Host.pendingLoad;
         }
-        public static Scene GetActiveScene() { return new Scene { buildIndex = Host.currentScene }; }
     }
 }

@@ -6,9 +6,7 @@ namespace UnityEngine
     /// <summary>Logging; silent unless the GAME_DEBUG environment variable is set.</summary>
     public static class Debug
     {
-        public static void Log(object message) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
-        public static void LogError(object message) { Write("Error: ", message); }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 

@@ -33,8 +33,6 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll<Object>(path); }
-
         /// <summary>Every asset of type T in the folder (subfolders included), sorted by path; or the file's asset itself.</summary>
         public static T[] LoadAll<T>(string path) where T : Object
         {

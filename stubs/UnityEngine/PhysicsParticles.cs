@@ -10,10 +10,6 @@ namespace UnityEngine
         public struct MainModule
         {
             internal ParticleSystem system;
-            public float startSpeed { get { return system.startSpeedValue; } set { system.startSpeedValue = value; } }
-            public float startLifetime { get { return system.startLifetimeValue; } set { system.startLifetimeValue = value; } }
-            public Color startColor { get { return system.startColorValue; } set { system.startColorValue = value; } }
-            public bool loop { get { return system.loopValue; } set { system.loopValue = value; } }
         }
 
         internal float startSpeedValue = 5f;
@@ -25,16 +21,10 @@ namespace UnityEngine
 
         static readonly List<KeyValuePair<ParticleSystem, Collider2D>> pending = new List<KeyValuePair<ParticleSystem, Collider2D>>();
 
-        public MainModule main { get { return new MainModule { system = this }; } }
         public bool isPlaying { get { return playing; } }
-        public bool isStopped { get { return !playing; } }
-        public int particleCount { get { return count; } }
 
         public void Play() { playing = true; }
-        public void Play(bool withChildren) { Play(); }
         public void Stop() { playing = false; }
-        public void Stop(bool withChildren) { Stop(); }
-        public void Clear() { count = 0; }
 
         /// <summary>Emits at once; the first solid collider ahead within startSpeed * startLifetime gets a particle collision this frame.</summary>
         public void Emit(int n)

@@ -101,9 +101,7 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
         public void SetFloat(int nameID, float value) { m_Floats[nameID] = value; }
-        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
         public float GetFloat(int nameID) { float v; return m_Floats.TryGetValue(nameID, out v) ? v : 0f; }
 
         public void SetColor(string name, Color value) { m_Colors[Shader.PropertyToID(name)] = value; }

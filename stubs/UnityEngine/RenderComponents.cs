@@ -40,7 +40,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     /// <summary>Draws a mesh; state only.</summary>
