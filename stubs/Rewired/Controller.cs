@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Rewired
 {
-    public enum ControllerType { Keyboard, Mouse, Joystick }
+    public enum ControllerType { Keyboard, Joystick }
 
     /// <summary>A device; its elements are named after the actions they drive.</summary>
     public abstract class Controller
@@ -33,20 +33,17 @@ namespace Rewired
     public sealed class Joystick : Controller
     {
         readonly float[] motorLevel = new float[2];
-        readonly float[] motorEnd = new float[2];
 
         public bool supportsVibration { get { return true; } }
         public int vibrationMotorCount { get { return motorLevel.Length; } }
 
         internal Joystick(int id, string name) { this.id = id; this.name = name; type = ControllerType.Joystick; }
 
-        /// <summary>Sets a motor's level (0..1) for duration seconds of unscaled time (0 or less: until changed).</summary>
+        /// <summary>Sets a motor's level (0..1); the duration is not kept.</summary>
         public void SetVibration(int motorIndex, float motorLevel, float duration)
         {
             this.motorLevel[motorIndex] = motorLevel;
-            motorEnd[motorIndex] = duration > 0f ? UnityEngine.Time.unscaledTime + duration : float.MaxValue;
         }
-
     }
 }
 

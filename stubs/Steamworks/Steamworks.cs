@@ -35,21 +35,14 @@ namespace Steamworks
     /// <summary>Sent when the Steam overlay opens or closes.</summary>
     public struct GameOverlayActivated_t { }
 
-    /// <summary>A registered handler for Steam callbacks of type T; the host fires them with Dispatch.</summary>
+    /// <summary>A handler for Steam callbacks of type T; nothing fires them here.</summary>
     public sealed class Callback<T>
     {
         public delegate void DispatchDelegate(T param);
 
-        static readonly List<Callback<T>> registered = new List<Callback<T>>();
-        readonly DispatchDelegate func;
-
-        Callback(DispatchDelegate func) { this.func = func; }
-
         public static Callback<T> Create(DispatchDelegate func)
         {
-            Callback<T> c = new Callback<T>(func);
-            registered.Add(c);
-            return c;
+            return new Callback<T>();
         }
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static int deferAwake, buildingAssets;
         internal static bool building => deferAwake > 0;
-        internal static float levelLoadTime;
         static float fixedAccumulator;
         internal static AsyncOperation pendingLoad;
 
@@ -73,7 +72,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray()) if (!go.destroyed && !go.isAsset) DestroyNow(go);
             objects.Clear(); components.Clear(); coroutines.Clear(); pendingDestroy.Clear(); pendingAwake.Clear();
             errors.Clear();
-            pendingLoad = null; currentScene = -1; fixedAccumulator = 0; levelLoadTime = 0;
+            pendingLoad = null; currentScene = -1; fixedAccumulator = 0;
             Time.time = Time.unscaledTime = Time.fixedTime = 0; Time.frameCount = 0; Time.timeScale = 1;
         }
 
@@ -85,7 +84,6 @@ namespace UnityEngine
             Compact();
             currentScene = buildIndex;
             loadCount++;
-            levelLoadTime = Time.time;
             Build(builder);
         }
 

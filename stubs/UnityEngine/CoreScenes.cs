@@ -13,11 +13,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex { get; internal set; }
-    }
-
     public static class SceneManager
     {
         /// <summary>Loads at the end of the current frame, as Unity does.</summary>

@@ -70,8 +70,7 @@ namespace UnityEngine
                 if (best.collider != null && t >= best.distance) continue;
                 best = new RaycastHit2D
                 {
-                    collider = c, point = origin + d * t, normal = n, distance = t,
-                    fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : t / distance
+                    collider = c, normal = n, distance = t
                 };
             }
             return best;
@@ -91,8 +90,7 @@ namespace UnityEngine
                 if (!c.Cast(origin, d, distance, out t, out n)) continue;
                 hits.Add(new RaycastHit2D
                 {
-                    collider = c, point = origin + d * t, normal = n, distance = t,
-                    fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : t / distance
+                    collider = c, normal = n, distance = t
                 });
             }
             return hits.OrderBy(h => h.distance).ToArray();
@@ -117,8 +115,7 @@ namespace UnityEngine
                         Vector2 n = toward.sqrMagnitude > 0f ? -toward.normalized : -d;
                         hits.Add(new RaycastHit2D
                         {
-                            collider = c, point = ClosestPoint(c, p), normal = n, distance = t,
-                            fraction = distance > 0f ? t / distance : 0f
+                            collider = c, normal = n, distance = t
                         });
                         break;
                     }
@@ -229,10 +226,9 @@ namespace UnityEngine
         {
             if (a == null || b == null) return;
             Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-            Vector2 va = ra != null ? ra.velocity : Vector2.zero, vb = rb != null ? rb.velocity : Vector2.zero;
-            Send(a, message, new Collision2D { collider = b, otherCollider = a, rigidbody = rb, otherRigidbody = ra, relativeVelocity = vb - va });
+            Send(a, message, new Collision2D { collider = b, rigidbody = rb });
             if (b == null || a == null) return;
-            Send(b, message, new Collision2D { collider = a, otherCollider = b, rigidbody = ra, otherRigidbody = rb, relativeVelocity = va - vb });
+            Send(b, message, new Collision2D { collider = a, rigidbody = ra });
         }
 
         /// <summary>Integrates one body; dynamic bodies are swept per axis against solid colliders of other bodies.</summary>

@@ -174,10 +174,8 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public Vector2 normal;
         public float distance;
-        public float fraction;
 
         public Transform transform { get { return collider != null ? collider.transform : null; } }
 
@@ -188,10 +186,7 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider;
-        public Collider2D otherCollider;
         public Rigidbody2D rigidbody;
-        public Rigidbody2D otherRigidbody;
-        public Vector2 relativeVelocity;
 
         public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
         public Transform transform { get { return gameObject.transform; } }

@@ -6,16 +6,8 @@ namespace UnityEngine
     /// <summary>Particle system: play state, and emitted particles that reach colliders along transform.right.</summary>
     public class ParticleSystem : Component
     {
-        /// <summary>The main module; its setters write into the system.</summary>
-        public struct MainModule
-        {
-            internal ParticleSystem system;
-        }
-
         internal float startSpeedValue = 5f;
         internal float startLifetimeValue = 1f;
-        internal Color startColorValue = Color.white;
-        internal bool loopValue = true;
         [System.NonSerialized] bool playing;
         [System.NonSerialized] int count;
 
