@@ -309,4 +309,26 @@ public class MatchTests
 
         Assert.Empty(Host.errors);
     }
+
+    [Fact]
+    public void FallingObjectsAndFallingCratesCrushThePlayerBelow()
+    {
+        var s = Match(3, 3);
+        var stats = Find<StatsManager>();
+        int before = stats.saveData.numberOfEnvironmentKills;
+        Player bob = PlayerNo(0), amy = PlayerNo(1), joe = PlayerNo(2);
+        // A shot icicle drops from above player 1; a crate falls from above player 2; player 3 stays clear.
+        var icicle = Find<FallingObject>();
+        icicle.transform.position = bob.transform.position + new Vector3(0, 3, 0);
+        icicle.TriggerFall();
+        s.Do("frames 1");
+        var body = icicle.GetComponent<Rigidbody2D>();
+        body.velocity = new Vector2(0, body.velocity.y);
+        Find<Crate>().transform.position = amy.transform.position + new Vector3(0, 3, 0);
+        s.Do("wait 1.5");
+        Assert.True(bob.isDead);
+        Assert.True(amy.isDead);
+        Assert.False(joe.isDead);
+        Assert.Equal(before + 2, stats.saveData.numberOfEnvironmentKills);
+    }
 }

@@ -291,8 +291,12 @@ namespace UnityEngine
                     foreach (var o in own) if (!o.isTrigger && !LayersCollide(o, c)) layersOk = false;
                     if (layersOk) solids.Add(c);
                 }
+                // A stopped axis bounces back by the body's bounciness above 1 unit/s, as Box2D does;
+                // collision messages then see the velocity after the bounce.
+                float bounce = 0f;
+                foreach (var o in own) if (!o.isTrigger && o.sharedMaterial != null) bounce = Mathf.Max(bounce, o.sharedMaterial.bounciness);
                 float dx = Sweep(min, max, move.x, 0, solids);
-                if (dx != move.x) rb.velocity = new Vector2(0f, rb.velocity.y);
+                if (dx != move.x) rb.velocity = new Vector2(Mathf.Abs(rb.velocity.x) > 1f ? -rb.velocity.x * bounce : 0f, rb.velocity.y);
                 min.x += dx; max.x += dx;
                 float dy = Sweep(min, max, move.y, 1, solids);
                 if (dy != move.y)
@@ -304,7 +308,7 @@ namespace UnityEngine
                         float vx = rb.velocity.x;
                         rb.velocity = new Vector2(Mathf.Abs(vx) <= slow ? 0f : vx - Mathf.Sign(vx) * slow, rb.velocity.y);
                     }
-                    rb.velocity = new Vector2(rb.velocity.x, 0f);
+                    rb.velocity = new Vector2(rb.velocity.x, Mathf.Abs(rb.velocity.y) > 1f ? -rb.velocity.y * bounce : 0f);
                 }
                 move = new Vector2(dx, dy);
             }
@@ -313,7 +317,8 @@ namespace UnityEngine
                 rb.transform.rotation = Quaternion.Euler(0f, 0f, rb.transform.eulerAngles.z + rb.angularVelocity * dt);
         }
 
-        /// <summary>Shortens a move along one axis (0 = x, 1 = y) so the box stops against the first solid in its way.</summary>
+        /// <summary>Shortens a move along one axis (0 = x, 1 = y) so the box stops against the first solid in its way; a move
+        /// that would end within touching distance stops at the surface too, so a contact begins with the body stopped.</summary>
         static float Sweep(Vector2 min, Vector2 max, float delta, int axis, List<Collider2D> solids)
         {
             if (delta == 0f) return 0f;
@@ -327,12 +332,12 @@ namespace UnityEngine
                 if (delta > 0f)
                 {
                     float gap = At(cmin, axis) - At(max, axis);
-                    if (gap >= -eps && gap < delta) delta = Mathf.Max(0f, gap);
+                    if (gap >= -eps && gap < delta + contactTolerance) delta = Mathf.Max(0f, gap);
                 }
                 else
                 {
                     float gap = At(min, axis) - At(cmax, axis);
-                    if (gap >= -eps && gap < -delta) delta = -Mathf.Max(0f, gap);
+                    if (gap >= -eps && gap < -delta + contactTolerance) delta = -Mathf.Max(0f, gap);
                 }
             }
             return delta;

@@ -4,10 +4,17 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     /// <summary>Base 2D collider: a world shape from the transform, offset and the subclass's size.</summary>
+    /// <summary>A surface's bounce, set by the host's prefabs (scene data).</summary>
+    public class PhysicsMaterial2D : Object
+    {
+        public float bounciness;
+    }
+
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
+        public PhysicsMaterial2D sharedMaterial;
 
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
