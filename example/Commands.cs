@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
-/// <summary>The typed commands: time, device input, show, quit.</summary>
+/// <summary>The typed commands: time, device input, mouse, show, quit.</summary>
 public static class Commands
 {
     /// <summary>Seconds a `press` lasts in all (one frame down, then released): a player's pace, longer than the menus' 0.15 s repeat delay.</summary>
@@ -50,6 +50,7 @@ public static class Commands
                         Frames(1);
                         break;
                     }
+                case "mouse": Input.mousePositionValue = new Vector3(Number(w[1]), Number(w[2]), 0); Frames(1); break;
                 case "show": View.Show(Game.output); break;
                 case "quit": Application.Quit(); break;
                 default: Game.output.WriteLine("unknown command: " + w[0]); break;

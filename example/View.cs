@@ -130,7 +130,7 @@ public static class View
         }
     }
 
-    /// <summary>The gun in hand and the grenade type carried, when they are not the defaults.</summary>
+    /// <summary>The gun in hand when it is not the default, and the grenades carried.</summary>
     static string Arms(Player p)
     {
         var gun = p.GetComponent<GunController>();

@@ -250,7 +250,7 @@ public class Bullet : MonoBehaviour
                 }
                 else //affect only enemys
                 {
-                    if (gameManager.players[hit.collider.gameObject.GetComponent<Player>().playerNumber].team == gameManager.players[playerThatFiredMe].team)
+                    if (!createdBySystem && gameManager.players[hit.collider.gameObject.GetComponent<Player>().playerNumber].team == gameManager.players[playerThatFiredMe].team)
                     {
                         //Don't hurt team mates
                     }

@@ -108,6 +108,7 @@ public class CameraShake : MonoBehaviour {
             cameraTransform.position = originalPos;
             isShaking = false;
             doShake = false;
+            glitch.enabled = false;
         }
     }
 }

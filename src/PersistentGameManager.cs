@@ -593,7 +593,7 @@ public class PersistentGameManager : MonoBehaviour
 
     /// <summary>
     /// This sets a 30 second timer and 3 rounds, while SetDefaultOptions sets 60 and 5. This one
-    /// also turns randomEnvironment back on but leaves weapon permissions alone.
+    /// leaves weapon permissions alone.
     /// </summary>
     public void ResetAllOptions() {
         environment = EnvironmentType.Random;
@@ -653,6 +653,7 @@ public class PersistentGameManager : MonoBehaviour
         applicableLevels = new List<int>();
         weaponsAllowed = WeaponsAllowed.All;
         environment = EnvironmentType.Random;
+        randomEnvironment = true;
         friendlyFireAllowed = true;
         allowGoldenCrates = true;
 

@@ -61,7 +61,7 @@ public class PixelPerfectCam : MonoBehaviour
 
     public void Update()
     {
-        if (_winSize.x != UnityEngine.Screen.width || _winSize.y != UnityEngine.Screen.height)
+        if (_camera && (_winSize.x != UnityEngine.Screen.width || _winSize.y != UnityEngine.Screen.height))
             ResizeCamToTargetSize();
         if (!_camera || !followTarget)
             return;

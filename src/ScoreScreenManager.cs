@@ -880,7 +880,7 @@ public class ScoreScreenManager : MonoBehaviour {
                     // starts as a new game.
                     gameManager.currentRound = 0;
                     gameManager.gameInProgress = false;
-                    gameManager.StartGame(gameManager.gameType, 0, gameManager.numberOfPlayers, true);
+                    gameManager.StartGame(gameManager.gameType, 0, gameManager.numberOfPlayers, false);
                 }
             }
 

@@ -121,9 +121,9 @@ public class UIManager : MonoBehaviour
                 // rest.
                 if (!pauseMenu.activeSelf)
                 {
-                    // Turkey Hunt hides its own panel instead of the main game UI, and the unpause
+                    // The turkey modes hide their own panel instead of the main game UI, and the unpause
                     // path restores the same one.
-                    if (gameManager.gameType == PersistentGameManager.GameType.TurkeyHunt)
+                    if (gameManager.gameType == PersistentGameManager.GameType.TurkeyHunt || gameManager.gameType == PersistentGameManager.GameType.TurkeySingle)
                     {
                         pauseMenu.SetActive(true);
                         turkeyHuntPanel.SetActive(false);
@@ -148,7 +148,7 @@ public class UIManager : MonoBehaviour
             {
                 if (pauseMenu.activeSelf)
                 {
-                    if (gameManager.gameType == PersistentGameManager.GameType.TurkeyHunt)
+                    if (gameManager.gameType == PersistentGameManager.GameType.TurkeyHunt || gameManager.gameType == PersistentGameManager.GameType.TurkeySingle)
                     {
                         pauseMenu.SetActive(false);
                         turkeyHuntPanel.SetActive(true);

@@ -59,6 +59,9 @@ public class ChallengeTests
         string start = s.Do("show");
         Assert.Contains("ChallengeTime: 0.7/10", start);
         Assert.Contains("collectables: collectable_01", start);
+        // A grenade lobbed off the level behind the spawn counts against the level's target.
+        Assert.Contains("ChallengeGrenades: 1/0   <red>", s.Do("axis kb R_Horizontal -1", "axis kb R_Vertical 1", "hold kb Secondary", "wait 0.2", "release kb Secondary",
+            "axis kb R_Horizontal 0", "axis kb R_Vertical 0", "show"));
 
         // Right over the collectable and the crumbling blocks into the water.
         string fell = s.Do("axis kb L_Horizontal 1", "wait 1.2", "axis kb L_Horizontal 0", "wait 0.6", "show");
@@ -75,12 +78,12 @@ public class ChallengeTests
         string score = s.Do(shootAllTargets.Concat(new[] { "show" }).ToArray());
         Assert.Contains("challengeTitle: Challenge Complete!", score);
         Assert.Contains("deathAchieved: You = 1", score);
-        Assert.Contains("ammoAchieved: Shots = 3 / Grenades = 0", score);
+        Assert.Contains("ammoAchieved: Shots = 3 / Grenades = 1", score);
         Assert.Contains("deathMedal [medalOff]", score);
         Assert.Contains("speedMedal [medalOn]", score);
         Assert.Contains("singleNext: Next Level   <selected>", score);
         string save = File.ReadAllText(Path.Combine(s.DataPath, "save_spd.dat"));
-        Assert.StartsWith("{\"levels\":[{\"unlocked\":true,\"cleared\":true,\"myClearTime\":7.5,\"myShots\":3,\"myDeaths\":1,\"myGrenades\":0,\"aced\":false},{\"unlocked\":true,", save);
+        Assert.StartsWith("{\"levels\":[{\"unlocked\":true,\"cleared\":true,\"myClearTime\":7.9,\"myShots\":3,\"myDeaths\":1,\"myGrenades\":1,\"aced\":false},{\"unlocked\":true,", save);
         Assert.True(Steamworks.SteamUserStats.achievements.ContainsKey("ACH_CLEARED_1"));
         Assert.False(Steamworks.SteamUserStats.achievements.ContainsKey("ACH_ACED_1"));
         Assert.Contains("{\"id\":\"collectable_01\",\"collected\":true}", File.ReadAllText(Path.Combine(s.DataPath, "save_c.dat")));

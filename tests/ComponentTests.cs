@@ -83,6 +83,9 @@ public class ComponentTests
         // 1366 x 768: scale 2.4 floored to 2, so 768 / 2 / 2 / 32 = 6 and 64 screen pixels a unit.
         Assert.Equal(6f, cam.orthographicSize);
         Assert.Equal(new Vector3(-211 / 64f, 0.5f, -10), cam.transform.position);
+        // On an object with no camera: the start's warning alone, no error each frame.
+        new GameObject("NoCamera").AddComponent<PixelPerfectCam>();
+        s.Do("frames 2");
         log.WriteLine("1920x1080 -> size " + first + "; 1366x768 -> size " + cam.orthographicSize + " at " + cam.transform.position.x.ToString("0.000000"));
         Assert.Empty(Host.errors);
     }
@@ -105,7 +108,7 @@ public class ComponentTests
 
         float farthest = 0;
         var glitchStates = new HashSet<bool>();
-        shake.DoShake(0.5f, 3, 20, true);
+        shake.DoShake(0.51f, 3, 20, true);
         for (int i = 0; i < 20; i++)
         {
             s.Do("frames 1");
@@ -117,8 +120,9 @@ public class ComponentTests
         s.Do("wait 0.2");
         Assert.Equal(rest, shake.cameraTransform.position);
         Assert.False(shake.isShaking);
+        Assert.False(glitch.enabled);
 
-        // A plain shake after a glitch one: the glitch stays as it was.
+        // A plain shake after a glitch one: the glitch stays off.
         glitchStates.Clear();
         shake.DoShake(0.5f, 3, 20);
         for (int i = 0; i < 20; i++)
@@ -126,7 +130,7 @@ public class ComponentTests
             s.Do("frames 1");
             glitchStates.Add(glitch.enabled);
         }
-        Assert.Single(glitchStates);
+        Assert.Equal(new[] { false }, glitchStates);
         s.Do("wait 0.2");
         Assert.Equal(rest, shake.cameraTransform.position);
         log.WriteLine("glitch shake: farthest " + farthest.ToString("0.00") + " from rest, glitch took both states; plain shake: glitch stayed " + glitch.enabled + "; back at " + shake.cameraTransform.position);

@@ -68,13 +68,25 @@ public class MatchTests
         Assert.Contains("c_assaultRifle [c_panel_selected_Off]", rows);
         s.Do("press kb UI_Up", "press kb UI_Up", "press kb UI_Up");
         Assert.Contains("c_startGame: Start Game   <selected>", s.Do("show"));
+        // The environment row (five up from Start): Jungle.
+        s.Do("Up Up Up Up Up Right Down Down Down Down Down".Split(' ').Select(k => "press kb UI_" + k).ToArray());
         s.Do("press kb UI_Select");
         var gm = Gm;
         Assert.Equal(PersistentGameManager.WeaponsAllowed.GunsOnly, gm.weaponsAllowed);
         Assert.False(gm.allowGoldenCrates);
         Assert.False(gm.weapons[2].isAllowed);
         Assert.True(gm.weapons[3].isAllowed);
+        Assert.Equal(PersistentGameManager.EnvironmentType.Jungle, gm.environment);
         Assert.Contains("customScreenStatusText: Waiting for players...", s.Do("show"));
+
+        // Cancel, then Classic deathmatch: its defaults roll an environment again, so the match has a theme and music.
+        s.Do("press kb UI_Cancel", "press kb UI_Up", "press kb UI_Up", "press kb UI_Up", "press kb UI_Up", "press kb UI_Select",
+             "press j2 UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select",
+             "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "wait 3", "press j1 UI_Select", "wait 4");
+        string match = s.Do("show");
+        Assert.Equal(3, Host.currentScene);
+        Assert.DoesNotContain("PostFX_Random", match);
+        Assert.DoesNotContain("music:  (", match);
         Assert.Empty(Host.errors);
     }
 
@@ -176,9 +188,10 @@ public class MatchTests
         Assert.Contains("awardText1: <i>", won);
         Assert.Contains("awardText3: <i>", won);
         Assert.Contains("rematchNo: No   <selected>", s.Do("wait 3", "show"));
-        // Rematch Yes: scores cleared and a new game loads.
+        // Rematch Yes: scores cleared and a new game loads straight away.
         Assert.Contains("rematchYes: Yes   <selected>", s.Do("press j1 UI_Left", "show"));
-        s.Do("press j1 UI_Select", "wait 8", "press j1 UI_Select", "wait 8");
+        Assert.Contains("[scene ", s.Do("press j1 UI_Select", "wait 1"));
+        s.Do("wait 8");
         Assert.Contains("scores: BOB 0 wins 0 kills; AMY 0 wins 0 kills;", s.Do("show"));
         Assert.True(Host.currentScene >= 3);
         Assert.Empty(Host.errors);
@@ -226,9 +239,14 @@ public class MatchTests
         Assert.Contains("P1Name: BOB", hud);
         Assert.Contains("P2Name: AMY", hud);
         Assert.Contains("P1Ammo: ∞", hud);
-        Assert.Contains("P2Grenade1 [grenadeEmptySprite]", hud);
+        Assert.Contains("P2Grenade1 [grenadeNormalSprite]", hud);
         Assert.Contains("RoundTimer: 6", hud);
         Assert.Contains("P3Panel [UIPanelOff]", hud);
+        // Players spawn with three grenades: BOB throws one with no crate, and its HUD slot empties.
+        string thrown = s.Do("axis j1 R_Horizontal 1", "hold j1 Secondary", "wait 0.5", "release j1 Secondary", "axis j1 R_Horizontal 0", "wait 0.5", "show");
+        Assert.Contains("BOB at (-14.00, 6.95) alive, 2 Normal grenades", thrown);
+        Assert.Contains("P1Grenade3 [grenadeEmptySprite]", thrown);
+        Assert.Contains("NormalGrenade (", thrown);
         string paused = s.Do("press j1 Start", "show");
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("PauseResume [Resume_On]", paused);

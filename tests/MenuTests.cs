@@ -44,20 +44,32 @@ public class MenuTests
     public void OptionsApplySavesAndRestoreAfterRestart()
     {
         var s = new Session().ToMenu();
-        // Options, then screen mode, vsync and sfx volume one step each, then Apply and Yes.
+        // Options, then screen mode, vsync, sfx volume and mouse control one step each, then Apply and Yes.
         s.Do("press kb UI_Down", "press kb UI_Down", "press kb UI_Select", "press kb UI_Down");
         Assert.Contains("o_screenMode: < Windowed >", s.Do("press kb UI_Right", "show"));
         s.Do("press kb UI_Down", "press kb UI_Right",
              "press kb UI_Down", "press kb UI_Left", "press kb UI_Left");
-        Assert.Contains("Apply these settings?", s.Do("press kb UI_Down", "press kb UI_Down", "press kb UI_Down", "press kb UI_Select", "show"));
+        Assert.Contains("o_mouseKey: < Keyboard & Mouse >", s.Do("press kb UI_Down", "press kb UI_Down", "press kb UI_Right", "show"));
+        Assert.Contains("Apply these settings?", s.Do("press kb UI_Down", "press kb UI_Select", "show"));
         string applied = s.Do("press kb UI_Left", "press kb UI_Select", "show");
         Assert.Contains("windowed, vSyncCount 1, SFXvol -1.9 dB", applied);
+        Assert.Contains("joysticks: P2=Joystick 1;", applied);
         Assert.True(File.Exists(Path.Combine(s.DataPath, "save_o.dat")));
 
         var again = new Session(dataPath: s.DataPath);
         again.Do("wait 13");
         Assert.Equal(1, Host.currentScene);
-        Assert.Contains("windowed, vSyncCount 1, SFXvol -1.9 dB", again.Do("show"));
+        string restored = again.Do("show");
+        Assert.Contains("windowed, vSyncCount 1, SFXvol -1.9 dB", restored);
+        Assert.Contains("joysticks: P2=Joystick 1;", restored);
+
+        // In the tutorial player 1 aims at the mouse: up-right at the top right corner, down at the bottom middle.
+        again.Do("press kb UI_Down", "press kb UI_Down", "press kb UI_Down", "press kb UI_Select", "wait 2");
+        Transform gun = Object.FindObjectOfType<PlayerSpriteRotator>().gun.transform;
+        again.Do("mouse 1920 1080");
+        Assert.True(gun.right.x > 0 && gun.right.y > 0, "aim " + gun.right);
+        again.Do("mouse 960 0");
+        Assert.True(gun.right.x > 0 && gun.right.y < 0, "aim " + gun.right);
     }
 
     [Fact]

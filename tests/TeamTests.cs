@@ -82,6 +82,14 @@ public class TeamTests
         Assert.Contains("teamTitle: Red Team, Wins the round!", seen);
         Assert.Equal(1, Manager().teams[0].roundWins);
         Assert.Equal(2, Object.FindObjectsOfType<Player>().Count(p => p.team == PersistentGameManager.Team.Red && !p.isDead));
+
+        // An airstrike's rocket (fired as the airstrike fires it) spares no team: it kills BOB, on player 1's own team, and scores no kill.
+        Player bob = Object.FindObjectsOfType<Player>().Single(p => p.playerNumber == 0);
+        int kills = Manager().teams.Sum(t => t.kills);
+        Object.FindObjectOfType<PoolManager>().GetRocket(20, 0).GetComponent<Bullet>().UseSystemBullet(bob.transform.position + new Vector3(0, 30, 0), Quaternion.Euler(0, 0, -90), Object.FindObjectOfType<LevelManager>().rocketLayers);
+        s.Do("wait 2");
+        Assert.True(bob.isDead);
+        Assert.Equal(kills, Manager().teams.Sum(t => t.kills));
     }
 
     /// <summary>A capture-the-flag match, BOB red and AMY blue, at the end of the countdown.</summary>
@@ -104,7 +112,7 @@ public class TeamTests
         // Both run to the middle; BOB takes the flag. His portal is marked and, with the camera close in, the marker points at it from the edge.
         s.Do("axis j2 L_Horizontal -1", "axis j1 L_Horizontal 1", "wait 1.4", "axis j2 L_Horizontal 0", "wait 0.8", "axis j1 L_Horizontal 0", "wait 0.5");
         string carrying = s.Do("show");
-        Assert.Contains("BOB at (0.44, -3.05) alive, carrying the flag", carrying);
+        Assert.Contains("BOB at (0.44, -3.05) alive, 3 Normal grenades, carrying the flag", carrying);
         Assert.DoesNotContain("flag at", carrying);
         Assert.Contains("Red portal, marked", carrying);
         Assert.Matches(@"off-screen marker: shown at \(-8\.\d\d, -2\.50\), target FlagPortal Red", carrying);
@@ -127,7 +135,7 @@ public class TeamTests
     {
         var s = FlagMatch();
         s.Do("axis j1 L_Horizontal 1", "wait 2.2", "axis j1 L_Horizontal 0");
-        Assert.Contains("BOB at (-0.22, -3.05) alive, carrying the flag", s.Do("show"));
+        Assert.Contains("BOB at (-0.22, -3.05) alive, 3 Normal grenades, carrying the flag", s.Do("show"));
 
         // AMY shoots the carrier: the flag lies where he fell, the marker follows it, he waits out respawnTime.
         string shot = s.Do("axis j2 R_Horizontal -1", "hold j2 Primary", "wait 1", "release j2 Primary", "show");
@@ -136,11 +144,11 @@ public class TeamTests
         Assert.Contains("off-screen marker: hidden, target Flag(Clone)", shot);
         Assert.Contains("Blue 0 wins 1 kills", shot);
         // Back at his spawn after respawnTime, invincible for two seconds.
-        Assert.Contains("BOB at (-13.00, -3.05) alive, invincible", s.Do("wait 3", "show"));
-        Assert.Contains("BOB at (-13.00, -3.05) alive\n", s.Do("wait 2", "show"));
+        Assert.Contains("BOB at (-13.00, -3.05) alive, 3 Normal grenades, invincible", s.Do("wait 3", "show"));
+        Assert.Contains("BOB at (-13.00, -3.05) alive, 3 Normal grenades\n", s.Do("wait 2", "show"));
 
         // AMY takes the dropped flag and runs off the far edge into the water: the flag goes back to its spawn tile.
-        Assert.Contains("AMY at (-0.46, -3.05) alive, carrying the flag", s.Do("axis j2 L_Horizontal -1", "wait 2", "show"));
+        Assert.Contains("AMY at (-0.46, -3.05) alive, 3 Normal grenades, carrying the flag", s.Do("axis j2 L_Horizontal -1", "wait 2", "show"));
         string drowned = s.Do("wait 3", "axis j2 L_Horizontal 0", "show");
         Assert.Contains("respawning", drowned.Split('\n').Single(l => l.Contains("player 2 AMY")));
         Assert.Contains("flag at (-1.00, -3.10)", drowned);

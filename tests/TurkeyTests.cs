@@ -149,8 +149,8 @@ public class TurkeyTests
         WaitFor(s, () => score.rematchHolder.activeSelf, 20);
         Assert.Contains("turkeyTitle: BOB Wins the game!", s.Do("show"));
 
-        // Rematch (Yes), and a last round with kills 3/6/6: the shared top score is a draw.
-        s.Do("press kb UI_Left", "press kb UI_Select", "wait 1", "press j1 UI_Select");
+        // Rematch (Yes) loads a new hunt straight away; a last round with kills 3/6/6: the shared top score is a draw.
+        Assert.Contains("[scene ", s.Do("press kb UI_Left", "press kb UI_Select", "wait 1"));
         Assert.Equal(0, gm.currentRound);
         Assert.Equal(0, gm.players[0].kills);
         gm.currentRound = 9;
@@ -175,6 +175,13 @@ public class TurkeyTests
         HuntRound(s, current, 1);
         WaitFor(s, () => level.startText.text == "Fail!");
         Assert.Contains("TurkeyScore: Fails 1 / 3  Current Score 1  /  Best Score 0", s.Do("frames 1", "show"));
+        // Paused, only the pause panel shows; resumed, the turkey HUD comes back, not the multiplayer one.
+        string paused = s.Do("press j1 Start", "show");
+        Assert.Contains("PauseTitle: Paused", paused);
+        Assert.DoesNotContain("TurkeyScore", paused);
+        string resumed = s.Do("press j1 Start", "show");
+        Assert.Contains("TurkeyScore: Fails 1 / 3", resumed);
+        Assert.DoesNotContain("P1Name", resumed);
         WaitFor(s, () => level.startText.text == "One More Chance!");
         WaitFor(s, () => level.startText.text == "Game Over!");
         WaitFor(s, () => score.turkeySingleFinish.text != "");
