@@ -158,16 +158,6 @@ namespace UnityEngine
     {
         private int m_Mask;
 
-        /// Layer names by index; the host may fill the empty slots.
-        public static string[] layerNames = CreateNames();
-
-        private static string[] CreateNames()
-        {
-            string[] names = new string[32];
-            names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
-            return names;
-        }
-
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
     }

@@ -9,7 +9,6 @@ namespace UnityEngine
         internal float startSpeedValue = 5f;
         internal float startLifetimeValue = 1f;
         [System.NonSerialized] bool playing;
-        [System.NonSerialized] int count;
 
         static readonly List<KeyValuePair<ParticleSystem, Collider2D>> pending = new List<KeyValuePair<ParticleSystem, Collider2D>>();
 
@@ -22,7 +21,6 @@ namespace UnityEngine
         public void Emit(int n)
         {
             if (n <= 0 || gameObject.isAsset || !gameObject.activeInHierarchy) return;
-            count += n;
             Vector3 dir = transform.right;
             float range = startSpeedValue * startLifetimeValue;
             foreach (var hit in Physics2D.RaycastAll(transform.position, new Vector2(dir.x, dir.y), range, Physics2D.AllLayers))

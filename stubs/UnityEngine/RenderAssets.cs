@@ -21,15 +21,12 @@ namespace UnityEngine
     /// <summary>A 2D texture; pixels are not kept.</summary>
     public class Texture2D : Texture
     {
-        public TextureFormat format { get; private set; }
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;
             this.height = height;
-            format = textureFormat;
         }
 
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
