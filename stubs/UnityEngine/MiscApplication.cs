@@ -30,7 +30,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Typed key/value settings written to playerprefs.txt under persistentDataPath on every change.</summary>
+    /// <summary>Int key/value settings written to playerprefs.txt under persistentDataPath on every change.</summary>
     public static class PlayerPrefs
     {
         private static Dictionary<string, object> s_Values;
@@ -59,10 +59,6 @@ namespace UnityEngine
                 JsonElement e;
                 if (doc.RootElement.TryGetProperty("ints", out e))
                     foreach (JsonProperty p in e.EnumerateObject()) s_Values[p.Name] = p.Value.GetInt32();
-                if (doc.RootElement.TryGetProperty("floats", out e))
-                    foreach (JsonProperty p in e.EnumerateObject()) s_Values[p.Name] = p.Value.GetSingle();
-                if (doc.RootElement.TryGetProperty("strings", out e))
-                    foreach (JsonProperty p in e.EnumerateObject()) s_Values[p.Name] = p.Value.GetString();
             }
         }
 
@@ -76,12 +72,6 @@ namespace UnityEngine
                     w.WriteStartObject();
                     w.WriteStartObject("ints");
                     foreach (var kv in values) if (kv.Value is int) w.WriteNumber(kv.Key, (int)kv.Value);
-                    w.WriteEndObject();
-                    w.WriteStartObject("floats");
-                    foreach (var kv in values) if (kv.Value is float) w.WriteNumber(kv.Key, (float)kv.Value);
-                    w.WriteEndObject();
-                    w.WriteStartObject("strings");
-                    foreach (var kv in values) if (kv.Value is string) w.WriteString(kv.Key, (string)kv.Value);
                     w.WriteEndObject();
                     w.WriteEndObject();
                 }

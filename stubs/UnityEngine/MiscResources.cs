@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Resources, reading the project's Resources/ folder (image → Sprite, .mat → Material, .prefab → empty asset GameObject, audio → AudioClip).
+// Stand-in for the Unity engine (UnityEngine): Resources, reading the project's Resources/ folder (.png → Sprite, .mat → Material, .prefab → empty asset GameObject).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -91,7 +91,7 @@ namespace UnityEngine
             string name = Path.GetFileNameWithoutExtension(file);
             switch (Path.GetExtension(file).ToLowerInvariant())
             {
-                case ".png": case ".jpg": case ".jpeg": case ".psd": case ".tga": case ".gif": case ".bmp":
+                case ".png":
                     asset = new Sprite { name = name, texture = new Texture2D(1, 1) { name = name } };
                     break;
                 case ".mat":
@@ -99,9 +99,6 @@ namespace UnityEngine
                     break;
                 case ".prefab":
                     asset = Host.Asset(name);
-                    break;
-                case ".wav": case ".ogg": case ".mp3": case ".aif": case ".aiff":
-                    asset = new AudioClip { name = name };
                     break;
                 default:
                     return null;

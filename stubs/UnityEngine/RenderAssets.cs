@@ -39,8 +39,7 @@ namespace UnityEngine
     {
         private static readonly string[] s_Known =
         {
-            "Standard", "Sprites/Default", "Unlit/Color", "Unlit/Texture", "Unlit/Transparent",
-            "UI/Default", "Hidden/Post FX/Blit", "Hidden/Post FX/Bloom", "Hidden/Post FX/Uber Shader",
+            "Standard", "Sprites/Default", "Hidden/Post FX/Bloom",
         };
         private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
         private static readonly Dictionary<string, int> s_PropertyIds = new Dictionary<string, int>();
