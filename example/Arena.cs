@@ -609,12 +609,10 @@ public static class Arena
             go.AddComponent<SpriteRenderer>().sprite = Prefabs.Spr("movingPlatform");
             go.AddComponent<BoxCollider2D>().size = new Vector2(3, 0.5f);
             var p = go.AddComponent<PlatformController>();
-            p.collisionMask = Prefabs.playerMask;
             p.passengerMask = Prefabs.playerMask;
             p.localWaypoints = new[] { Vector3.zero, new Vector3(8, 0, 0) };
             p.speed = 2f;
             p.waitTime = 0.5f;
-            p.boxCollider = go.GetComponent<BoxCollider2D>();
         }
         foreach (var (x, y) in Find(layout, '*'))
         {

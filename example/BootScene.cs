@@ -24,13 +24,6 @@ public static class BootScene
 
         var sp = new GameObject("SinglePlayerManager").AddComponent<SinglePlayerManager>();
         Content.FillSinglePlayerManager(sp);
-        if (sp.saveData == null || sp.saveData.Length == 0)
-        {
-            // Default progress (the inspector values): one entry per level, the first unlocked.
-            sp.saveData = new SinglePlayerManager.LevelProgress[sp.levelSetup.Length];
-            for (int i = 0; i < sp.saveData.Length; i++)
-                sp.saveData[i] = new SinglePlayerManager.LevelProgress { unlocked = i == 0, myClearTime = 999, myShots = 999, myDeaths = 999, myGrenades = 999 };
-        }
         Placeholders.Fill(sp);
 
         Placeholders.Fill(new GameObject("SaveGameManager").AddComponent<SaveGameManager>());
