@@ -21,11 +21,6 @@ public class PlatformController : RaycastController
 	/// Seconds the platform waits at each waypoint.
 	/// </summary>
 	public float waitTime = 0.5f;
-	/// <summary>
-	/// Cyclic routes run from the last waypoint back to the first; otherwise the route is run
-	/// backwards.
-	/// </summary>
-	public bool cyclic;
 
 	/// <summary>
 	/// Set by Player after a challenge death; LateUpdate puts the platform back at its start once
@@ -115,7 +110,7 @@ public class PlatformController : RaycastController
 			percentBetweenWaypoints = 0f;
 			fromWaypointIndex = toWaypointIndex;
 			// A one-way route is reversed at its end, so the platform runs it back.
-			if (!cyclic && fromWaypointIndex == globalWaypoints.Length - 1)
+			if (fromWaypointIndex == globalWaypoints.Length - 1)
 			{
 				fromWaypointIndex = 0;
 				System.Array.Reverse(globalWaypoints);
