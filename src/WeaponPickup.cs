@@ -29,21 +29,10 @@ public class WeaponPickup : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// A pickup with a solid collider (so it lands on the ground) is touched this way.
-    /// </summary>
-    private void OnCollisionEnter2D(Collision2D collision)
-    {
-        if (collision.gameObject.tag == "Player")
-        {
-            PickUp(collision.gameObject);
-        }
-    }
-
     void PickUp(GameObject player)
     {
         // Destroy waits for the end of the frame, so a second touch in the same frame (another
-        // player, or the trigger and the collision together) must not give it again.
+        // player) must not give it again.
         if (!pickedUp)
         {
             pickedUp = true;
