@@ -21,15 +21,12 @@ namespace UnityEngine
     /// <summary>A 2D texture; pixels are not kept.</summary>
     public class Texture2D : Texture
     {
-        public TextureFormat format { get; private set; }
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = width;
             this.height = height;
-            format = textureFormat;
         }
 
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
@@ -42,8 +39,7 @@ namespace UnityEngine
     {
         private static readonly string[] s_Known =
         {
-            "Standard", "Sprites/Default", "Unlit/Color", "Unlit/Texture", "Unlit/Transparent",
-            "UI/Default", "Hidden/Post FX/Blit", "Hidden/Post FX/Bloom", "Hidden/Post FX/Uber Shader",
+            "Standard", "Sprites/Default", "Hidden/Post FX/Bloom",
         };
         private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
         private static readonly Dictionary<string, int> s_PropertyIds = new Dictionary<string, int>();
