@@ -80,10 +80,9 @@ public class MatchTests
         Assert.Contains("customScreenStatusText: Waiting for players...", s.Do("show"));
 
         // Cancel, then Classic deathmatch: its defaults roll an environment again, so the match has a theme and music.
-        s.Do("press kb UI_Cancel", "press kb UI_Up", "press kb UI_Up", "press kb UI_Up", "press kb UI_Up", "press kb UI_Select",
-             "press j2 UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select",
-             "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "wait 3", "press j1 UI_Select", "wait 4");
-        string match = s.Do("show");
+        s.Do("press kb UI_Cancel", "press kb UI_Up", "press kb UI_Up", "press kb UI_Up", "press kb UI_Up", "press kb UI_Select");
+        StartTwo(s);
+        string match = s.Do("wait 4", "show");
         Assert.Equal(3, Host.currentScene);
         Assert.DoesNotContain("PostFX_Random", match);
         Assert.DoesNotContain("music:  (", match);
@@ -94,9 +93,16 @@ public class MatchTests
     static Session TwoPlayerMatch()
     {
         var s = Lobby(4);
-        s.Do("press j2 UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select",
-             "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "wait 3", "press j1 UI_Select", "wait 4");
+        StartTwo(s);
+        s.Do("wait 4");
         return s;
+    }
+
+    /// <summary>In the lobby: player 2 joins, both ready up, and a press past the loading screen.</summary>
+    static void StartTwo(Session s)
+    {
+        s.Do("press j2 UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select",
+             "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "wait 3", "press j1 UI_Select");
     }
 
     // Round 1 (arena): BOB breaks the gold crate with three shots, runs and double-jumps to its weapon, spends it upwards and kills AMY with the last bullet.
@@ -204,8 +210,8 @@ public class MatchTests
         var s = Lobby(2, modeDowns: 4);
         s.Do("Down Right Down Select Down Select Right Select Down Select Left Select Down Select Right Select Down Select Left Select Up Up Up Up Right Select Up Up Up Select"
             .Split(' ').Select(k => "press kb UI_" + k).ToArray());
-        s.Do("press j2 UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select", "press kb UI_Select",
-             "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "press j2 UI_Select", "wait 3", "press j1 UI_Select", "wait 5");
+        StartTwo(s);
+        s.Do("wait 5");
         // BOB breaks the crate in the middle, jumps over to its cluster grenades, lobs one at AMY and sets it off beside her.
         s.Do("press j1 Primary", "wait 0.3", "press j1 Primary", "wait 0.3", "press j1 Primary", "wait 2");
         Assert.Contains("Cluster Grenade (-2.0, 6.8)", s.Do("show"));
