@@ -207,7 +207,7 @@ public static class Arena
         bool matchLevel = !turkey && !single && !tutorial;
         map.maxNumHazards = matchLevel ? 2 : 0;
         map.maxNumCrates = matchLevel ? 3 : 0;
-        map.grassPercent = 30;
+        map.grassPercent = 31;
         map.treePercent = 20;
         var tiles = BuildTiles(layout, def);
 

@@ -18,7 +18,7 @@ public class AutoScaler : MonoBehaviour
 	
 	void Update ()
     {
-        AdjustSize();
+        if (dynamicResizing) AdjustSize();
     }
 
 

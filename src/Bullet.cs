@@ -45,6 +45,7 @@ public class Bullet : MonoBehaviour
     public int maxNumberOfBounces = 5;
     int bounceCount;
     int hitCount;
+    int flightNumber;
 
     /// <summary>
     /// Used as an index into gameManager.players and compared with Player.playerNumber to tell the
@@ -492,10 +493,11 @@ public class Bullet : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts the flight and ends it after 5 seconds if it is still travelling.
+    /// Starts the flight and ends it after 5 seconds if this flight is still travelling.
     /// </summary>
     IEnumerator InitiateBullet()
     {
+        int flight = ++flightNumber;
         travelling = true;
         hitCount = 0;
         bounceCount = 0;
@@ -514,7 +516,7 @@ public class Bullet : MonoBehaviour
 
         //bullet will be crazy if it's living for too long, make sure to clean up and remove that bullet
         yield return new WaitForSeconds(5.0f);
-        if (travelling)
+        if (travelling && flight == flightNumber)
         {
             travelling = false;
             ReturnToPool();

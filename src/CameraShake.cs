@@ -76,7 +76,7 @@ public class CameraShake : MonoBehaviour {
         shakeSpeed = speed;
         // Seeding newPos with the current position makes the first Shake call pick a fresh random
         // offset right away, since the distance check passes.
-        newPos = transform.position;
+        newPos = cameraTransform.position;
 
         doGlitch = glitch;
     }

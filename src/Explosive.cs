@@ -240,11 +240,10 @@ public class Explosive : MonoBehaviour
 
                 if (hits[i].collider.gameObject.GetComponent<Rigidbody2D>())
                 {
-                    // The direction points from the blast toward the body, so applying -dir pulls
-                    // bodies toward the centre. With a force of 50 the impulse is 50 whatever the
-                    // distance.
+                    // The direction points from the blast toward the body, so bodies are blown
+                    // away. With a force of 50 the impulse is 50 whatever the distance.
                     Vector3 dir = hits[i].collider.transform.position - transform.position;
-                    hits[i].collider.gameObject.GetComponent<Rigidbody2D>().AddForce(-dir.normalized * explosionForce, ForceMode2D.Impulse);
+                    hits[i].collider.gameObject.GetComponent<Rigidbody2D>().AddForce(dir.normalized * explosionForce, ForceMode2D.Impulse);
                 }
             }
         }

@@ -106,7 +106,7 @@ public class ExplosiveObject : MonoBehaviour
                 if (hits[i].collider.gameObject.GetComponent<Rigidbody2D>())
                 {
                     Vector3 dir = hits[i].collider.transform.position - transform.position;
-                    hits[i].collider.gameObject.GetComponent<Rigidbody2D>().AddForce(-dir.normalized * explosionForce, ForceMode2D.Impulse);
+                    hits[i].collider.gameObject.GetComponent<Rigidbody2D>().AddForce(dir.normalized * explosionForce, ForceMode2D.Impulse);
                 }
             }
 

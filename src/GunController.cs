@@ -117,9 +117,12 @@ public class GunController : MonoBehaviour
                     if (guns[currentGun].shotType != Gun.ShotType.Flamethrower)
                     {
                         FireGun();
-                        // Non-flame shots in turkey modes lose one ammo here, and FireGun also
-                        // decrements when currentGun is not 0.
-                        currentAmmo -= 1;
+                        // FireGun takes the ammo of a pickup weapon; slot 0 loses its turkey
+                        // ammo here.
+                        if (currentGun == 0)
+                        {
+                            currentAmmo -= 1;
+                        }
                     }
                     else
                     {

@@ -48,7 +48,7 @@ public class Leaderboard : MonoBehaviour
         Dictionary<string, int> board = saveData.board_DeathmatchClassic;
         if (board == null)
         {
-            // -1 marks a null board, and on load it leaves board_DeathmatchClassic null.
+            // -1 marks a null board, and on load it gives an empty board.
             writer.Write(-1);
         }
         else
@@ -152,7 +152,7 @@ public class Leaderboard : MonoBehaviour
     [Serializable]
     public class boardSaveData
     {
-        public Dictionary<string, int> board_DeathmatchClassic;
+        public Dictionary<string, int> board_DeathmatchClassic = new Dictionary<string, int>();
     }
 
 }

@@ -38,6 +38,8 @@ public class LevelLoader : MonoBehaviour
             progressText = (progressRaw *100) + "%";
             yield return null;
         }
+        progressRaw = 1f;
+        progressText = (progressRaw * 100) + "%";
 
         if (showLoadingScreen)
         {

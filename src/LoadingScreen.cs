@@ -33,6 +33,7 @@ public class LoadingScreen : MonoBehaviour {
         levelLoader = FindObjectOfType<LevelLoader>();
 
         isReady = false;
+        ready.gameObject.SetActive(false);
 
 
         // loadingMessage needs at least one entry.

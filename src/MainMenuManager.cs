@@ -2367,7 +2367,7 @@ public class MainMenuManager : MonoBehaviour
 		}
 
 		// Weapon slots 0, 1, 12 and 13 follow the weapons-allowed choice and are switched off only
-		// for guns only.
+		// for guns only. Grenades only switches off the gun slots 2 to 11 as well.
 		switch (gameManager.weaponsAllowed)
 		{
 			case PersistentGameManager.WeaponsAllowed.All:
@@ -2387,6 +2387,10 @@ public class MainMenuManager : MonoBehaviour
 				gameManager.weapons[1].isAllowed = true;
 				gameManager.weapons[12].isAllowed = true;
 				gameManager.weapons[13].isAllowed = true;
+				for (int i = 2; i < 12; i++)
+				{
+					gameManager.weapons[i].isAllowed = false;
+				}
 				break;
 		}
 
@@ -2535,10 +2539,9 @@ public class MainMenuManager : MonoBehaviour
 				{
 					playerPanels[i].controllerText.text = "Mouse and Keyboard";
 				}
-				else
+				else if (player.controllers.Joysticks.Count > 0)
 				{
-					// Reads the first joystick assigned to this player. The player must have at
-					// least one.
+					// Reads the first joystick assigned to this player, if it has one.
 					playerPanels[i].controllerText.text = Rewired.ReInput.players.GetPlayer(i).controllers.Joysticks[0].name;
 				}
 

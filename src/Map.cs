@@ -265,7 +265,7 @@ public class Map : MonoBehaviour {
                         int grassPercentGenerator = Random.Range(0, 100);
                         int treePercentGenerator = Random.Range(0, 100);
 
-                        if (grassPercentGenerator <= grassPercent)
+                        if (grassPercentGenerator < grassPercent)
                         {
                             GameObject tempGrass = (GameObject)Instantiate(autoGrass[Random.Range(0, autoGrass.Length)],
                             new Vector3(tilesInPlay[i].transform.position.x, tilesInPlay[i].transform.position.y + 1, tilesInPlay[i].transform.position.z), Quaternion.identity);
@@ -330,7 +330,7 @@ public class Map : MonoBehaviour {
             int percentGenerator = Random.Range(0, 100);
 
             // Roots share grassPercent rather than having a rate of their own.
-            if (percentGenerator <= grassPercent)
+            if (percentGenerator < grassPercent)
             {
                 GameObject tempGrass = (GameObject)Instantiate(autoRoots[Random.Range(0, autoRoots.Length)],
                     new Vector3(downwardFacingTiles[i].transform.position.x, downwardFacingTiles[i].transform.position.y - 1, downwardFacingTiles[i].transform.position.z), Quaternion.identity);

@@ -26,6 +26,11 @@ public class OffScreenTargettter : MonoBehaviour
         i_targetter.SetActive(false);
     }
 
+    void OnDestroy()
+    {
+        Destroy(i_targetter);
+    }
+
     void Update()
     {
         // Scaling runs even when there is no target, so the hidden marker is already sized
@@ -59,10 +64,10 @@ public class OffScreenTargettter : MonoBehaviour
                 i_targetter.transform.position = cam.ViewportToWorldPoint(screenPoint);
 
                 // The angle comes from the target's position in camera space, so it stays correct
-                // if the camera is rotated. The +90 turns a sprite that points up by default to
-                // face the target. For example, a target straight right gives 0 + 90 = 90 degrees.
+                // if the camera is rotated. The -90 turns a sprite that points up by default to
+                // face the target. For example, a target straight right gives 0 - 90 = -90 degrees.
                 Vector3 endOverstep = cam.transform.InverseTransformPoint(target.transform.position);
-                float angle = Mathf.Atan2(endOverstep.y, endOverstep.x) * Mathf.Rad2Deg + 90;
+                float angle = Mathf.Atan2(endOverstep.y, endOverstep.x) * Mathf.Rad2Deg - 90;
                 
                 i_targetter.transform.localRotation = Quaternion.Euler(0,0,angle);
             }

@@ -222,12 +222,14 @@ public class PersistentGameManager : MonoBehaviour
             }
         }
 
-        // The chosen environment is written back so music and stings can read it.
+        // The chosen environment is written back so music and stings can read it. A new
+        // environment drops the list built for the old one.
+        if (env != environment) applicableLevels.Clear();
         environment = env;
 
-        // The list is rebuilt only once it is empty. A list filled for one mode or environment is
-        // reused for later calls even if the type or environment has changed, until it is used up
-        // or reset by the option methods.
+        // The list is rebuilt only once it is empty. A list filled for one mode is reused for
+        // later calls even if the type has changed, until it is used up or reset by the option
+        // methods.
         if (applicableLevels.Count == 0)
         {
             applicableLevels = new List<int>();
@@ -440,10 +442,8 @@ public class PersistentGameManager : MonoBehaviour
 
                         if(teams[j].color == players[i].team) {
 
-                            // A new array replaces the roster, so members added earlier are
-                            // dropped. Only the last player assigned to each team remains, and the
-                            // other slots are 0.
-                            teams[j].players = new int[teams[j].players.Length + 1];
+                            // The roster grows by one, keeping the members added earlier.
+                            System.Array.Resize(ref teams[j].players, teams[j].players.Length + 1);
                             teams[j].players[teams[j].players.Length - 1] = players[i].playerNumber;
                         }
                     }
@@ -465,7 +465,7 @@ public class PersistentGameManager : MonoBehaviour
 
                         if(teams[j].color == players[i].team) {
 
-                            teams[j].players = new int[teams[j].players.Length + 1];
+                            System.Array.Resize(ref teams[j].players, teams[j].players.Length + 1);
                             teams[j].players[teams[j].players.Length - 1] = players[i].playerNumber;
                         }
                     }
@@ -690,9 +690,17 @@ public class PersistentGameManager : MonoBehaviour
             }
         }
 
-        // With no allowed weapons, Count is 0, Random.Range returns 0 and indexing throws. Weapon
-        // probability is not used, so every allowed weapon is equally likely.
-        int index = Random.Range(0,allowedWeapons.Count);
+        // Each allowed weapon is drawn in proportion to its probability. With no allowed weapons,
+        // or no probability above 0, indexing throws.
+        int total = 0;
+        foreach (Weapons w in allowedWeapons) total += w.probability;
+        int roll = Random.Range(0, total);
+        int index = 0;
+        while (roll >= allowedWeapons[index].probability)
+        {
+            roll -= allowedWeapons[index].probability;
+            index++;
+        }
 
         if(super) {
             return allowedWeapons[index].superPrefab;

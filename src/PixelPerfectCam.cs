@@ -49,9 +49,8 @@ public class PixelPerfectCam : MonoBehaviour
             int pixelScale = Mathf.FloorToInt(scale);
             if (pixelScale < 1)
                 pixelScale = 1;
-            // Screen.height / 2 uses integer division, so an odd height loses half a pixel; with
-            // 1080, scale 3 and 32 PPU this gives 5.625.
-            float camSize = UnityEngine.Screen.height / 2 / pixelScale / pixelsPerUnit;
+            // With 1080, scale 3 and 32 PPU this gives 5.625.
+            float camSize = UnityEngine.Screen.height / 2f / pixelScale / pixelsPerUnit;
             _camera.orthographicSize = camSize;
             correctCamSize = camSize;
             _pixelLockedPPU = pixelScale * pixelsPerUnit;

@@ -126,7 +126,7 @@ public class PlayerJumpAttack : MonoBehaviour
                             player.velocity.y = gravityManager.maxJumpVelocity;
                         }
                     }
-                    else
+                    else if (hit.transform.tag == "Player")
                     {
                         // Without friendly fire, only a target on another team, looked up by
                         // player number in gameManager.players, can be killed.

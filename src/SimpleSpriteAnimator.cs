@@ -53,13 +53,13 @@ using System.Collections;
             while (true)
             {
                 // An empty sprites array makes this loop spin every frame without showing
-                // anything. With delay on, indexing element 0 below would fail.
+                // anything.
                 for (int j = 0; j < sprites.Length; j++)
                 {
                     spriteRenderer.sprite = sprites[j];
                     yield return new WaitForSeconds(fps);
                 }
-                if (delay)
+                if (delay && sprites.Length > 0)
                 {
                     //one last frame at the end before the delay
                     spriteRenderer.sprite = sprites[0];

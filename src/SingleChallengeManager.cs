@@ -153,12 +153,13 @@ public class SingleChallengeManager : MonoBehaviour
 
 	IEnumerator Timer ()
 	{
+		float start = Time.time - timer;
 		while(gameInProgress)
 		{
 			yield return new WaitForSeconds(0.1f);
-			// The clock advances in 0.1 s steps, so it lags real time by up to one step plus any
-			// frame overshoot of each wait.
-			timer = timer + 0.1f;
+			// The clock reads the game time since the start, updated every 0.1 s, so the waits'
+			// frame overshoot adds no lag.
+			timer = Time.time - start;
 		}
 	}
 

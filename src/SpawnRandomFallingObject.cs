@@ -9,11 +9,11 @@ public class SpawnRandomFallingObject : MonoBehaviour {
 
 	void Start ()
 	{
-		// Random.Range with ints excludes 100, so chance is 0..99 and "<=" gives spawnChance+1
-		// percent; 100 always spawns and 0 still spawns 1% of the time.
+		// Random.Range with ints excludes 100, so chance is 0..99 and "<" gives spawnChance
+		// percent; 100 always spawns and 0 never does.
 		int chance = Random.Range(0, 100);
 
-		if(chance <= spawnChance)
+		if(chance < spawnChance)
 		{
 			spawnedObject = Instantiate(fallingObject, transform.position, Quaternion.identity);
 		}

@@ -89,8 +89,18 @@ public class StatsManager : MonoBehaviour
 	{
 		saveFile = File.Open(Application.persistentDataPath + "/save_s.dat", FileMode.Open);
 		StreamReader reader = new StreamReader(saveFile);
-		saveData = JsonUtility.FromJson<GlobalStats>(reader.ReadToEnd());
+		string json = reader.ReadToEnd();
 		reader.Close();
+
+		try
+		{
+			saveData = JsonUtility.FromJson<GlobalStats>(json);
+		}
+		catch (System.ArgumentException)
+		{
+			// A damaged file starts the stats afresh, as when there is no file.
+			saveData = new GlobalStats();
+		}
 	}
 
 	public void WriteSaveData ()

@@ -66,6 +66,8 @@ public class Turkey : MonoBehaviour
 	private IEnumerator Timer()
 	{
 		yield return new WaitForSeconds(this.timeToFly);
+		// A shot bird stays to finish its death animation.
+		if (this.isDead) yield break;
 		this.aSource.loop = false;
 		this.aSource.PlayOneShot(this.flyingAway);
 		// The exit target sits at y 20 with an x offset from -5 to 4, because the int Range
@@ -113,14 +115,15 @@ public class Turkey : MonoBehaviour
 	private IEnumerator PlayStartSounds()
 	{
 		this.aSource.PlayOneShot(this.startSound);
-		// The flying loop starts only after the start clip ends. loop has no effect on
-		// PlayOneShot, so flyingSound plays only once.
+		// The flying loop starts only after the start clip ends, unless the bird was hit by then.
 		while (this.aSource.isPlaying)
 		{
 			yield return null;
 		}
+		if (this.isDead) yield break;
 		this.aSource.loop = true;
-		this.aSource.PlayOneShot(this.flyingSound);
+		this.aSource.clip = this.flyingSound;
+		this.aSource.Play();
 	}
 
 	private IEnumerator PlayHitSounds()

@@ -152,6 +152,12 @@ public class TutorialManager : MonoBehaviour
         targetUI.gameObject.SetActive(true);
     }
 
+    public void TurnOffWeapons()
+    {
+        levelManager.allowGuns = false;
+        levelManager.allowGrenades = false;
+    }
+
     public void RemoveGrenades()
     {
         grenadeController.currentAmmo = 0;
@@ -165,6 +171,11 @@ public class TutorialManager : MonoBehaviour
     public void AllowJump()
     {
         inputManager.jumpAllowed = true;
+    }
+
+    public void DisableJump()
+    {
+        inputManager.jumpAllowed = false;
     }
 
     public void DisableWallSlide()

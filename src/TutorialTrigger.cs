@@ -18,8 +18,8 @@ public class TutorialTrigger : MonoBehaviour
                     FindObjectOfType<TutorialManager>().TurnOnWeapons();
                     break;
 
-                // WeaponsOff and JumpOff do nothing when entered.
                 case Trigger.WeaponsOff:
+                    FindObjectOfType<TutorialManager>().TurnOffWeapons();
                     break;
 
                 case Trigger.GrenadesOn:
@@ -35,6 +35,7 @@ public class TutorialTrigger : MonoBehaviour
                     break;
 
                 case Trigger.JumpOff:
+                    FindObjectOfType<TutorialManager>().DisableJump();
                     break;
 
                 case Trigger.SlideOn:

@@ -594,8 +594,8 @@ public class UIManager : MonoBehaviour
             // at least one sprite, or indexing fails.
             Sprite[] headSprite = Resources.LoadAll<Sprite>("Art/Player/" + activePlayersList[i].GetComponent<PlayerAnimator>().head);
 
-            // Head slot i follows the order the tag search returns, not player number.
-            uiPlayer[i].head.sprite = headSprite[0];
+            // Head slots are indexed by player number, like the names and ammo.
+            uiPlayer[activePlayersList[i].GetComponent<Player>().playerNumber].head.sprite = headSprite[0];
         }
 
         for (int i = 0; i < uiPlayer.Length; i++)

@@ -164,6 +164,16 @@ public class ChallengeTests
             "axis kb R_Horizontal 0", "axis kb R_Vertical 0", "wait 0.6", "press kb Secondary", "wait 1", "show");
         Assert.Contains("Targets Remaining : 0", done);
         Assert.Contains("Tutorial Complete!", done);
+        // Zones set to turn weapons and jumping off do so when the player walks in.
+        foreach (var state in new[] { TutorialTrigger.Trigger.WeaponsOff, TutorialTrigger.Trigger.JumpOff })
+        {
+            var zone = new GameObject("Zone");
+            zone.layer = Prefabs.Triggers;
+            zone.transform.position = Object.FindObjectOfType<Player>().transform.position;
+            zone.AddComponent<BoxCollider2D>().isTrigger = true;
+            zone.AddComponent<TutorialTrigger>().state = state;
+        }
+        Assert.Contains("tutorial: jump off, guns off,", s.Do("frames 2", "show"));
         Assert.False(PlayerPrefs.HasKey("TutorialComplete"));
         s.Do("wait 4");
         Assert.Equal(1, Host.currentScene);

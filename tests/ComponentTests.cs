@@ -83,6 +83,10 @@ public class ComponentTests
         // 1366 x 768: scale 2.4 floored to 2, so 768 / 2 / 2 / 32 = 6 and 64 screen pixels a unit.
         Assert.Equal(6f, cam.orthographicSize);
         Assert.Equal(new Vector3(-211 / 64f, 0.5f, -10), cam.transform.position);
+        // 1600 x 1000: scale 3, which does not divide half the height: 500 / 3 / 32.
+        Screen.SetResolution(1600, 1000, false);
+        s.Do("frames 1");
+        Assert.Equal(500.0 / 3 / 32, cam.orthographicSize, 5);
         // On an object with no camera: the start's warning alone, no error each frame.
         new GameObject("NoCamera").AddComponent<PixelPerfectCam>();
         s.Do("frames 2");

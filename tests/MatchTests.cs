@@ -55,6 +55,10 @@ public class MatchTests
         Assert.Equal(new[] { "BOB", "BMY", "JOE" }, Object.FindObjectsOfType<Player>().OrderBy(p => p.playerNumber).Select(p => p.namePanel.text));
         Assert.Equal("Pirate", PlayerNo(1).GetComponent<PlayerAnimator>().head);
         Assert.Empty(Host.errors);
+
+        // With no joystick plugged in, player 1 joins on the keyboard alone.
+        Assert.Contains("P1.statusText: Choose Head", Lobby(0).Do("show"));
+        Assert.Empty(Host.errors);
     }
 
     [Fact]
@@ -78,6 +82,11 @@ public class MatchTests
         Assert.True(gm.weapons[3].isAllowed);
         Assert.Equal(PersistentGameManager.EnvironmentType.Jungle, gm.environment);
         Assert.Contains("customScreenStatusText: Waiting for players...", s.Do("show"));
+        // Back into the custom battle (its cursor on Start): grenades only switches the guns off.
+        s.Do("Cancel Select Down Right Up Select".Split(' ').Select(k => "press kb UI_" + k).ToArray());
+        Assert.Equal(PersistentGameManager.WeaponsAllowed.GrenadesOnly, gm.weaponsAllowed);
+        Assert.False(gm.weapons[3].isAllowed);
+        Assert.True(gm.weapons[12].isAllowed);
 
         // Cancel, then Classic deathmatch: its defaults roll an environment again, so the match has a theme and music.
         s.Do("press kb UI_Cancel", "press kb UI_Up", "press kb UI_Up", "press kb UI_Up", "press kb UI_Up", "press kb UI_Select");
@@ -307,6 +316,16 @@ public class MatchTests
         float x = barrel.transform.position.x;
         s.Do("axis j1 L_Horizontal 1", "wait 1", "axis j1 L_Horizontal 0");
         Assert.True(barrel.transform.position.x > x + 0.2f, "barrel at " + barrel.transform.position.x + ", was " + x);
+        // A barrel's blast and a grenade's throw a weapon pickup away from them.
+        var pickup = Object.Instantiate(Prefabs.weapons[2], new Vector3(0, 30, 0), Quaternion.identity).GetComponent<Rigidbody2D>();
+        var blast = Object.Instantiate(Prefabs.barrel, new Vector3(-1, 30, 0), Quaternion.identity).GetComponent<ExplosiveObject>();
+        s.Do("frames 1");
+        blast.Explode();
+        s.Do("frames 1");
+        Assert.True(pickup.velocity.x > 0);
+        Object.Instantiate(Prefabs.normalGrenade, pickup.transform.position + new Vector3(-1, 0, 0), Quaternion.identity).GetComponent<Explosive>().DoImmediateExplode();
+        s.Do("frames 1");
+        Assert.True(pickup.velocity.x > 10);
 
         // A pooled bounce bullet starts with no bounces counted.
         var bullet = Find<PoolManager>().GetBounceBullet(15, 0).GetComponent<Bullet>();
@@ -314,6 +333,12 @@ public class MatchTests
         bounces.SetValue(bullet, 5);
         bullet.UseBullet(new Vector2(0, 20), Quaternion.identity, 0);
         Assert.Equal(0, bounces.GetValue(bullet));
+        // Its flight ends (a hit) and it is fired again 3 s in: the first flight's 5 s timeout leaves the new one flying.
+        s.Do("wait 3");
+        bullet.travelling = false;
+        bullet.UseBullet(new Vector2(0, 20), Quaternion.identity, 0);
+        s.Do("wait 2.5");
+        Assert.True(bullet.travelling);
 
         // A burning player sets the one it touches burning for 3 s, not dead on the next frame.
         bob.GetComponent<FlameDamage>().SetOnFire();

@@ -113,6 +113,13 @@ public class StatsTests
         board = Object.FindObjectOfType<Leaderboard>();
         Assert.Equal(5, board.saveData.board_DeathmatchClassic["BOB"]);
         Assert.Equal(1, board.saveData.board_DeathmatchClassic["AMY"]);
+
+        // A board saved as null (count -1) loads empty and takes new entries.
+        File.WriteAllBytes(Path.Combine(s.DataPath, "save.lb"), System.BitConverter.GetBytes(-1));
+        new Session(dataPath: s.DataPath).Do("frames 1");
+        board = Object.FindObjectOfType<Leaderboard>();
+        board.AddLeaderBoardEntry(PersistentGameManager.GameType.ClassicDeathmatch, "JOE", 4);
+        Assert.Equal(4, board.saveData.board_DeathmatchClassic["JOE"]);
         Assert.Empty(Host.errors);
     }
 }

@@ -90,6 +90,11 @@ public class TeamTests
         s.Do("wait 2");
         Assert.True(bob.isDead);
         Assert.Equal(kills, Manager().teams.Sum(t => t.kills));
+
+        // A new match with AMY and JOE both blue: the blue roster keeps both.
+        Manager().players[2].team = PersistentGameManager.Team.Blue;
+        Manager().StartGame(PersistentGameManager.GameType.TeamDeathmatch, 0, 3, true);
+        Assert.Equal(new[] { 1, 2 }, Manager().teams[1].players);
     }
 
     /// <summary>A capture-the-flag match, BOB red and AMY blue, at the end of the countdown.</summary>
@@ -116,6 +121,8 @@ public class TeamTests
         Assert.DoesNotContain("flag at", carrying);
         Assert.Contains("Red portal, marked", carrying);
         Assert.Matches(@"off-screen marker: shown at \(-8\.\d\d, -2\.50\), target FlagPortal Red", carrying);
+        // The marker's up (its arrow) points left, toward the portal.
+        Assert.True(Object.FindObjectsOfType<Transform>().First(t => t.gameObject.name == "Targetter(Clone)").up.x < -0.9f);
         // Carrying the flag, he can't fire.
         s.Do("axis j1 R_Horizontal 1", "hold j1 Primary", "wait 1", "release j1 Primary", "axis j1 R_Horizontal 0");
         Assert.Contains("AMY at (2.36, -3.05) alive", s.Do("show"));

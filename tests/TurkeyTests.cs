@@ -144,6 +144,20 @@ public class TurkeyTests
         var score = Object.FindObjectOfType<ScoreScreenManager>();
         // The last round of a hunt with kills 6/3/3: a tie below the top is no draw.
         StartHunt(s);
+        // Before it: a pickup gun spends one shot a trigger pull, and with friendly fire off a stomp still kills a bird.
+        WaitFor(s, () => Flying().Length == 2);
+        Player bob = Object.FindObjectsOfType<Player>().First(p => p.playerNumber == 0);
+        var gun = bob.GetComponent<GunController>();
+        gun.currentGun = 1; gun.currentAmmo = 5;
+        s.Do("press j1 Primary");
+        Assert.Equal(4, gun.currentAmmo);
+        gm.friendlyFireAllowed = false;
+        Turkey bird = Flying()[0];
+        bob.transform.position = bird.transform.position + new Vector3(0, 0.98f, 0);
+        bob.velocity = new Vector3(0, -1, 0);
+        s.Do("frames 1");
+        Assert.True(bird.isDead);
+        Assert.Empty(Host.errors);
         gm.currentRound = 9;
         gm.players[0].kills = 6; gm.players[1].kills = 3; gm.players[2].kills = 3;
         WaitFor(s, () => score.rematchHolder.activeSelf, 20);
