@@ -205,7 +205,7 @@ public class PersistentGameManager : MonoBehaviour
 
     /// <summary>
     /// Picks a scene for the given mode and player requirement and removes it from
-    /// applicableLevels, so levels do not repeat until the list is empty.
+    /// applicableLevels, so levels do not repeat until the list is empty or the environment changes.
     /// </summary>
     private int GetLevel(GameType type, Levels.PlayerRequirement players)
     {
