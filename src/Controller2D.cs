@@ -64,19 +64,19 @@ public class Controller2D : RaycastController
 
 	private void HorizontalCollisions(ref Vector2 moveAmount)
 	{
-		float num = collisions.faceDir;
-		float num2 = Mathf.Abs(moveAmount.x) + skinWidth;
+		float directionX = collisions.faceDir;
+		float rayLength = Mathf.Abs(moveAmount.x) + skinWidth;
 		// Tiny or zero moves still probe 0.03 ahead, so wall contact keeps being detected.
 		if (Mathf.Abs(moveAmount.x) < skinWidth)
 		{
-			num2 = 0.03f;
+			rayLength = 0.03f;
 		}
 		for (int i = 0; i < horizontalRayCount; i++)
 		{
-			Vector2 origin = (num != -1f) ? raycastOrigins.bottomRight : raycastOrigins.bottomLeft;
-			origin += Vector2.up * (horizontalRaySpacing * (float)i);
-			RaycastHit2D raycastHit2D = Physics2D.Raycast(origin, Vector2.right * num, num2, collisionMask);
-			Debug.DrawRay(origin, Vector2.right * num, Color.red);
+			Vector2 origin = (directionX != -1f) ? raycastOrigins.bottomRight : raycastOrigins.bottomLeft;
+			origin += Vector2.up * (horizontalRaySpacing * i);
+			RaycastHit2D raycastHit2D = Physics2D.Raycast(origin, Vector2.right * directionX, rayLength, collisionMask);
+			Debug.DrawRay(origin, Vector2.right * directionX, Color.red);
 			if (raycastHit2D)
 			{
 				// Every ray that hits overwrites this, so the last hitting ray wins.
@@ -91,46 +91,45 @@ public class Controller2D : RaycastController
 				player.CheckForOnFire(raycastHit2D.transform.gameObject);
 				if (raycastHit2D.distance != 0f)
 				{
-					float num3 = Vector2.Angle(raycastHit2D.normal, Vector2.up);
+					float slopeAngle = Vector2.Angle(raycastHit2D.normal, Vector2.up);
 					// Only the bottom ray may start a climb.
-					if (i == 0 && num3 <= maxSlopeAngle)
+					if (i == 0 && slopeAngle <= maxSlopeAngle)
 					{
 						if (collisions.descendingSlope)
 						{
 							collisions.descendingSlope = false;
 							moveAmount = collisions.moveAmountOld;
 						}
-						float num4 = 0f;
+						float distanceToSlopeStart = 0f;
 						// The gap before a new slope is taken out before climbing and added back
 						// after, so only the rest of the move climbs. For example, x = 0.5 and gap
 						// = 0.185: climb 0.315, then add 0.185.
-						if (num3 != collisions.slopeAngleOld)
+						if (slopeAngle != collisions.slopeAngleOld)
 						{
-							num4 = raycastHit2D.distance - skinWidth;
-							moveAmount.x -= num4 * num;
+							distanceToSlopeStart = raycastHit2D.distance - skinWidth;
+							moveAmount.x -= distanceToSlopeStart * directionX;
 						}
-						ClimbSlope(ref moveAmount, num3, raycastHit2D.normal);
-						moveAmount.x += num4 * num;
+						ClimbSlope(ref moveAmount, slopeAngle, raycastHit2D.normal);
+						moveAmount.x += distanceToSlopeStart * directionX;
 					}
 					// Loose objects get a push of 5 toward their centre, but only when the two
 					// boxes don't already overlap.
 					if (!GetComponent<BoxCollider2D>().bounds.Intersects(raycastHit2D.collider.bounds) && (raycastHit2D.collider.tag == "Crate" || raycastHit2D.collider.tag == "Bridge" || raycastHit2D.collider.tag == "ExplosiveObject"))
 					{
-						Vector3 normalized = raycastHit2D.collider.transform.position - transform.position;
-						raycastHit2D.collider.gameObject.GetComponent<Rigidbody2D>().AddForce(normalized.normalized * 5f, ForceMode2D.Force);
+						Vector3 pushDirection = raycastHit2D.collider.transform.position - transform.position;
+						raycastHit2D.collider.gameObject.GetComponent<Rigidbody2D>().AddForce(pushDirection.normalized * 5f, ForceMode2D.Force);
 					}
-					if (!collisions.climbingSlope || num3 > maxSlopeAngle)
+					if (!collisions.climbingSlope || slopeAngle > maxSlopeAngle)
 					{
-						moveAmount.x = (raycastHit2D.distance - skinWidth) * num;
+						moveAmount.x = (raycastHit2D.distance - skinWidth) * directionX;
 						// Shortening the ray means later rays react only to closer hits.
-						num2 = raycastHit2D.distance;
+						rayLength = raycastHit2D.distance;
 						if (collisions.climbingSlope)
 						{
-							// 0.017453292 converts degrees to radians.
-							moveAmount.y = Mathf.Tan(collisions.slopeAngle * 0.017453292f) * Mathf.Abs(moveAmount.x);
+							moveAmount.y = Mathf.Tan(collisions.slopeAngle * Mathf.Deg2Rad) * Mathf.Abs(moveAmount.x);
 						}
-						collisions.left = (num == -1f);
-						collisions.right = (num == 1f);
+						collisions.left = (directionX == -1f);
+						collisions.right = (directionX == 1f);
 					}
 				}
 			}
@@ -140,22 +139,22 @@ public class Controller2D : RaycastController
 	private void VerticalCollisions(ref Vector2 moveAmount)
 	{
 		float value = moveAmount.y;
-		float num = Mathf.Sign(value);
-		float num2 = Mathf.Abs(value) + skinWidth;
+		float directionY = Mathf.Sign(value);
+		float rayLength = Mathf.Abs(value) + skinWidth;
 		for (int i = 0; i < verticalRayCount; i++)
 		{
-			Vector2 origin = (num != -1f) ? raycastOrigins.topLeft : raycastOrigins.bottomLeft;
+			Vector2 origin = (directionY != -1f) ? raycastOrigins.topLeft : raycastOrigins.bottomLeft;
 			// Adding moveAmount.x casts from where the body will be after the horizontal move.
-			origin += Vector2.right * ((float)i * verticalRaySpacing + moveAmount.x);
-			RaycastHit2D raycastHit2D = Physics2D.Raycast(origin, Vector2.up * num, num2, collisionMask);
-			Debug.DrawRay(origin, Vector2.up * num, Color.red);
+			origin += Vector2.right * (i * verticalRaySpacing + moveAmount.x);
+			RaycastHit2D raycastHit2D = Physics2D.Raycast(origin, Vector2.up * directionY, rayLength, collisionMask);
+			Debug.DrawRay(origin, Vector2.up * directionY, Color.red);
 			if (raycastHit2D)
 			{
 				// Through platforms are ignored when moving up or already inside one, while
 				// dropping, and when down is held. Holding down starts a 0.5 s drop.
 				if (raycastHit2D.collider.tag == "Through")
 				{
-					if (num == 1f || raycastHit2D.distance == 0f)
+					if (directionY == 1f || raycastHit2D.distance == 0f)
 					{
 						continue;
 					}
@@ -171,32 +170,32 @@ public class Controller2D : RaycastController
 					}
 				}
 				player.CheckForOnFire(raycastHit2D.transform.gameObject);
-				moveAmount.y = (raycastHit2D.distance - skinWidth) * num;
-				num2 = raycastHit2D.distance;
+				moveAmount.y = (raycastHit2D.distance - skinWidth) * directionY;
+				rayLength = raycastHit2D.distance;
 				if (collisions.climbingSlope)
 				{
 					// Keeps x in slope proportion when a ceiling cuts y short.
-					moveAmount.x = moveAmount.y / Mathf.Tan(collisions.slopeAngle * 0.017453292f) * Mathf.Sign(moveAmount.x);
+					moveAmount.x = moveAmount.y / Mathf.Tan(collisions.slopeAngle * Mathf.Deg2Rad) * Mathf.Sign(moveAmount.x);
 				}
-				collisions.below = (num == -1f);
-				collisions.above = (num == 1f);
+				collisions.below = (directionY == -1f);
+				collisions.above = (directionY == 1f);
 			}
 		}
 		// Probes at the new height for a change of slope, so x stops where the angle changes.
 		if (collisions.climbingSlope)
 		{
-			float num3 = Mathf.Sign(moveAmount.x);
-			num2 = Mathf.Abs(moveAmount.x) + skinWidth;
-			Vector2 origin2 = ((num3 != -1f) ? raycastOrigins.bottomRight : raycastOrigins.bottomLeft) + Vector2.up * moveAmount.y;
-			RaycastHit2D raycastHit2D2 = Physics2D.Raycast(origin2, Vector2.right * num3, num2, collisionMask);
-			if (raycastHit2D2)
+			float directionX = Mathf.Sign(moveAmount.x);
+			rayLength = Mathf.Abs(moveAmount.x) + skinWidth;
+			Vector2 origin2 = ((directionX != -1f) ? raycastOrigins.bottomRight : raycastOrigins.bottomLeft) + Vector2.up * moveAmount.y;
+			RaycastHit2D slopeHit = Physics2D.Raycast(origin2, Vector2.right * directionX, rayLength, collisionMask);
+			if (slopeHit)
 			{
-				float num4 = Vector2.Angle(raycastHit2D2.normal, Vector2.up);
-				if (num4 != collisions.slopeAngle)
+				float newSlopeAngle = Vector2.Angle(slopeHit.normal, Vector2.up);
+				if (newSlopeAngle != collisions.slopeAngle)
 				{
-					moveAmount.x = (raycastHit2D2.distance - skinWidth) * num3;
-					collisions.slopeAngle = num4;
-					collisions.slopeNormal = raycastHit2D2.normal;
+					moveAmount.x = (slopeHit.distance - skinWidth) * directionX;
+					collisions.slopeAngle = newSlopeAngle;
+					collisions.slopeNormal = slopeHit.normal;
 				}
 			}
 		}
@@ -204,14 +203,14 @@ public class Controller2D : RaycastController
 
 	private void ClimbSlope(ref Vector2 moveAmount, float slopeAngle, Vector2 slopeNormal)
 	{
-		float num = Mathf.Abs(moveAmount.x);
-		float num2 = Mathf.Sin(slopeAngle * 0.017453292f) * num;
+		float moveDistance = Mathf.Abs(moveAmount.x);
+		float climbAmountY = Mathf.Sin(slopeAngle * Mathf.Deg2Rad) * moveDistance;
 		// Skipped when y is already higher (for example a jump), so the climb doesn't flatten it.
 		// For example, 30° with |x| = 1 gives y = 0.5 and x = 0.866.
-		if (moveAmount.y <= num2)
+		if (moveAmount.y <= climbAmountY)
 		{
-			moveAmount.y = num2;
-			moveAmount.x = Mathf.Cos(slopeAngle * 0.017453292f) * num * Mathf.Sign(moveAmount.x);
+			moveAmount.y = climbAmountY;
+			moveAmount.x = Mathf.Cos(slopeAngle * Mathf.Deg2Rad) * moveDistance * Mathf.Sign(moveAmount.x);
 			collisions.below = true;
 			collisions.climbingSlope = true;
 			collisions.slopeAngle = slopeAngle;
@@ -221,34 +220,34 @@ public class Controller2D : RaycastController
 
 	private void DescendSlope(ref Vector2 moveAmount)
 	{
-		RaycastHit2D raycastHit2D = Physics2D.Raycast(raycastOrigins.bottomLeft, Vector2.down, Mathf.Abs(moveAmount.y) + skinWidth, collisionMask);
-		RaycastHit2D raycastHit2D2 = Physics2D.Raycast(raycastOrigins.bottomRight, Vector2.down, Mathf.Abs(moveAmount.y) + skinWidth, collisionMask);
+		RaycastHit2D maxSlopeHitLeft = Physics2D.Raycast(raycastOrigins.bottomLeft, Vector2.down, Mathf.Abs(moveAmount.y) + skinWidth, collisionMask);
+		RaycastHit2D maxSlopeHitRight = Physics2D.Raycast(raycastOrigins.bottomRight, Vector2.down, Mathf.Abs(moveAmount.y) + skinWidth, collisionMask);
 		// The slide check runs only when exactly one bottom corner finds ground.
-		if ((bool)raycastHit2D ^ (bool)raycastHit2D2)
+		if ((bool)maxSlopeHitLeft ^ (bool)maxSlopeHitRight)
 		{
-			SlideDownMaxSlope(raycastHit2D, ref moveAmount);
-			SlideDownMaxSlope(raycastHit2D2, ref moveAmount);
+			SlideDownMaxSlope(maxSlopeHitLeft, ref moveAmount);
+			SlideDownMaxSlope(maxSlopeHitRight, ref moveAmount);
 		}
 		if (!collisions.slidingDownMaxSlope)
 		{
-			float num = Mathf.Sign(moveAmount.x);
-			Vector2 origin = (num != -1f) ? raycastOrigins.bottomLeft : raycastOrigins.bottomRight;
-			RaycastHit2D raycastHit2D3 = Physics2D.Raycast(origin, -Vector2.up, float.PositiveInfinity, collisionMask);
-			if (raycastHit2D3)
+			float directionX = Mathf.Sign(moveAmount.x);
+			Vector2 origin = (directionX != -1f) ? raycastOrigins.bottomLeft : raycastOrigins.bottomRight;
+			RaycastHit2D hit = Physics2D.Raycast(origin, -Vector2.up, float.PositiveInfinity, collisionMask);
+			if (hit)
 			{
-				float num2 = Vector2.Angle(raycastHit2D3.normal, Vector2.up);
+				float slopeAngle = Vector2.Angle(hit.normal, Vector2.up);
 				// Descends only on a slope facing the move direction, and only when the foot is
 				// within tan(angle)·|x| of it.
-				if (num2 != 0f && num2 <= maxSlopeAngle && Mathf.Sign(raycastHit2D3.normal.x) == num && raycastHit2D3.distance - skinWidth <= Mathf.Tan(num2 * 0.017453292f) * Mathf.Abs(moveAmount.x))
+				if (slopeAngle != 0f && slopeAngle <= maxSlopeAngle && Mathf.Sign(hit.normal.x) == directionX && hit.distance - skinWidth <= Mathf.Tan(slopeAngle * Mathf.Deg2Rad) * Mathf.Abs(moveAmount.x))
 				{
-					float num3 = Mathf.Abs(moveAmount.x);
-					float num4 = Mathf.Sin(num2 * 0.017453292f) * num3;
-					moveAmount.x = Mathf.Cos(num2 * 0.017453292f) * num3 * Mathf.Sign(moveAmount.x);
-					moveAmount.y -= num4;
-					collisions.slopeAngle = num2;
+					float moveDistance = Mathf.Abs(moveAmount.x);
+					float descendAmountY = Mathf.Sin(slopeAngle * Mathf.Deg2Rad) * moveDistance;
+					moveAmount.x = Mathf.Cos(slopeAngle * Mathf.Deg2Rad) * moveDistance * Mathf.Sign(moveAmount.x);
+					moveAmount.y -= descendAmountY;
+					collisions.slopeAngle = slopeAngle;
 					collisions.descendingSlope = true;
 					collisions.below = true;
-					collisions.slopeNormal = raycastHit2D3.normal;
+					collisions.slopeNormal = hit.normal;
 				}
 			}
 		}
@@ -258,12 +257,12 @@ public class Controller2D : RaycastController
 	{
 		if (hit)
 		{
-			float num = Vector2.Angle(hit.normal, Vector2.up);
-			if (num > maxSlopeAngle)
+			float slopeAngle = Vector2.Angle(hit.normal, Vector2.up);
+			if (slopeAngle > maxSlopeAngle)
 			{
 				// The slide direction comes from the side the slope faces.
-				moveAmount.x = Mathf.Sign(hit.normal.x) * (Mathf.Abs(moveAmount.y) - hit.distance) / Mathf.Tan(num * 0.017453292f);
-				collisions.slopeAngle = num;
+				moveAmount.x = Mathf.Sign(hit.normal.x) * (Mathf.Abs(moveAmount.y) - hit.distance) / Mathf.Tan(slopeAngle * Mathf.Deg2Rad);
+				collisions.slopeAngle = slopeAngle;
 				collisions.slidingDownMaxSlope = true;
 				collisions.slopeNormal = hit.normal;
 			}
