@@ -49,53 +49,47 @@ public class GrenadeController : MonoBehaviour
 		{
 		case GrenadeController.GrenadeType.Normal:
 		{
-			GameObject gameObject = Instantiate<GameObject>(normalGrenade, throwPoint.position, ArmRotationPoint.rotation);
 			// Only the latest throw is kept, and DetonateGrenade acts on it.
-			thrownGrenade = gameObject;
+			thrownGrenade = Instantiate<GameObject>(normalGrenade, throwPoint.position, ArmRotationPoint.rotation);
 			statsManager.TrackStat(player.playerNumber, StatsManager.StatType.Grenade);
 			break;
 		}
 		case GrenadeController.GrenadeType.Cluster:
 		{
-			GameObject gameObject2 = Instantiate<GameObject>(clusterGrenade, throwPoint.position, ArmRotationPoint.rotation);
-			thrownGrenade = gameObject2;
+			thrownGrenade = Instantiate<GameObject>(clusterGrenade, throwPoint.position, ArmRotationPoint.rotation);
 			statsManager.TrackStat(player.playerNumber, StatsManager.StatType.Grenade);
 			break;
 		}
 		case GrenadeController.GrenadeType.SuperGrenade:
 		{
-			GameObject gameObject3 = Instantiate<GameObject>(superGrenade, throwPoint.position, ArmRotationPoint.rotation);
-			thrownGrenade = gameObject3;
+			thrownGrenade = Instantiate<GameObject>(superGrenade, throwPoint.position, ArmRotationPoint.rotation);
 			statsManager.TrackStat(player.playerNumber, StatsManager.StatType.Grenade);
 			break;
 		}
 		case GrenadeController.GrenadeType.SuperCluster:
 		{
-			GameObject gameObject4 = Instantiate<GameObject>(superClusterGrenade, throwPoint.position, ArmRotationPoint.rotation);
-			thrownGrenade = gameObject4;
+			thrownGrenade = Instantiate<GameObject>(superClusterGrenade, throwPoint.position, ArmRotationPoint.rotation);
 			statsManager.TrackStat(player.playerNumber, StatsManager.StatType.Grenade);
 			break;
 		}
 		case GrenadeController.GrenadeType.Smoke:
 		{
-			GameObject gameObject5 = Instantiate<GameObject>(smokeGrenade, throwPoint.position, ArmRotationPoint.rotation);
-			thrownGrenade = gameObject5;
+			thrownGrenade = Instantiate<GameObject>(smokeGrenade, throwPoint.position, ArmRotationPoint.rotation);
 			// Smoke and flash have their own stats. The other four types all count as Grenade.
 			statsManager.TrackStat(player.playerNumber, StatsManager.StatType.Smoke);
 			break;
 		}
 		case GrenadeController.GrenadeType.Flashbang:
 		{
-			GameObject gameObject6 = Instantiate<GameObject>(flashBang, throwPoint.position, ArmRotationPoint.rotation);
-			thrownGrenade = gameObject6;
+			thrownGrenade = Instantiate<GameObject>(flashBang, throwPoint.position, ArmRotationPoint.rotation);
 			statsManager.TrackStat(player.playerNumber, StatsManager.StatType.Flash);
 			break;
 		}
 		}
 		// Force runs along the throw rotation's local x, scaled by power. Integer Random.Range
 		// excludes 10, so spin is -10 to 9.
-		thrownGrenade.GetComponent<Rigidbody2D>().AddRelativeForce(Vector2.right * (float)power);
-		thrownGrenade.GetComponent<Rigidbody2D>().AddTorque((float)UnityEngine.Random.Range(-10, 10));
+		thrownGrenade.GetComponent<Rigidbody2D>().AddRelativeForce(Vector2.right * power);
+		thrownGrenade.GetComponent<Rigidbody2D>().AddTorque(UnityEngine.Random.Range(-10, 10));
 	}
 
 	public void DetonateGrenade()

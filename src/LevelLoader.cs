@@ -33,8 +33,7 @@ public class LevelLoader : MonoBehaviour
             // Must stay false until the end, or the scene would switch before the wait for a
             // button press.
             operation.allowSceneActivation = false;
-            float p = Mathf.Clamp01(operation.progress / 0.9f);
-            progressRaw = p;
+            progressRaw = Mathf.Clamp01(operation.progress / 0.9f);
             progressText = (progressRaw *100) + "%";
             yield return null;
         }

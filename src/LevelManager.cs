@@ -142,9 +142,7 @@ public class LevelManager : MonoBehaviour {
 
         int eventChoice = Random.Range(0, deathEvents.Length);
 
-        DeathEvent eChoice = deathEvents[eventChoice];
-
-        switch (eChoice)
+        switch (deathEvents[eventChoice])
         {
             case DeathEvent.AirStrike:
 
@@ -152,7 +150,7 @@ public class LevelManager : MonoBehaviour {
                 // second later from 30 units above it, then there is a 2 second pause.
                 while (!roundComplete)
                 {
-                    GameObject target = (GameObject)Instantiate(rocketTarget, map.FindRandomFloorTile(),Quaternion.identity);
+                    GameObject target = Instantiate(rocketTarget, map.FindRandomFloorTile(),Quaternion.identity);
                     Destroy(target, 3);
 
                     yield return new WaitForSeconds(1);

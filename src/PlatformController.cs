@@ -182,7 +182,7 @@ public class PlatformController : RaycastController
 			// A resting platform still refreshes the speed, so a jump from it adds nothing.
 			if (moveAmount != Vector3.zero)
 			{
-				riders[i].Move((Vector2)moveAmount, true);
+				riders[i].Move(moveAmount, true);
 			}
 			riders[i].SetPlatformStats(platformSpeed);
 		}

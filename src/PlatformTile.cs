@@ -46,9 +46,9 @@ public class PlatformTile : MonoBehaviour
 		this.flame = base.GetComponent<FlameDamage>();
 		// With a threshold of 4, the fifth flame hit sets the tile on fire.
 		this.flame.damageThreshold = 4;
-		GameObject gameObject = Object.Instantiate<GameObject>(Resources.Load("Prefabs/FlameParticles") as GameObject, base.transform.position, Quaternion.identity);
-		gameObject.transform.parent = base.transform;
-		this.flame.flames = gameObject.GetComponent<ParticleSystem>();
+		GameObject flameParticles = Object.Instantiate<GameObject>(Resources.Load("Prefabs/FlameParticles") as GameObject, base.transform.position, Quaternion.identity);
+		flameParticles.transform.parent = base.transform;
+		this.flame.flames = flameParticles.GetComponent<ParticleSystem>();
 		this.flame.isObject = true;
 	}
 
@@ -133,8 +133,7 @@ public class PlatformTile : MonoBehaviour
 	private void CalculateAutoTileID()
 	{
 		StringBuilder stringBuilder = new StringBuilder();
-		PlatformTile[] array = this.neighbours;
-		foreach (PlatformTile platformTile in array)
+		foreach (PlatformTile platformTile in this.neighbours)
 		{
 			stringBuilder.Append((platformTile == null) ? "0" : "1");
 		}

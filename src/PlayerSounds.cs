@@ -39,7 +39,7 @@ public class PlayerSounds : MonoBehaviour
         float pitch = 1f;
         // Resets pitch because jump and land sounds leave it randomised.
         player.pitch = pitch;
-        player.PlayOneShot(powerUp[Random.Range(0, powerUp.Length)]); ;
+        player.PlayOneShot(powerUp[Random.Range(0, powerUp.Length)]);
     }
 
     public void PlayGunShot(AudioClip clip)

@@ -22,10 +22,10 @@ public class ScreenShotManager : MonoBehaviour {
         public ScreenShotType type;
 
 
-        public ScreenShot(ScreenShotType s, Texture2D t)
+        public ScreenShot(ScreenShotType type, Texture2D screenshot)
         {
-            this.screenshot = t;
-            this.type = s;
+            this.screenshot = screenshot;
+            this.type = type;
         }
 
     }
@@ -52,9 +52,7 @@ public class ScreenShotManager : MonoBehaviour {
         tex2D.ReadPixels(new Rect(0,0, Screen.width, Screen.height), 0, 0, false);
         tex2D.Apply();
 
-        ScreenShot s = new ScreenShot(type, tex2D);
-
-        screenshots.Add(s);
+        screenshots.Add(new ScreenShot(type, tex2D));
     }
 
 }

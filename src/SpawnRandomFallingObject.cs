@@ -25,8 +25,7 @@ public class SpawnRandomFallingObject : MonoBehaviour {
 		// way there is nothing to drop.
 		if(spawnedObject != null)
 		{
-			FallingObject tmp = spawnedObject.GetComponent<FallingObject>();
-			tmp.TriggerFall();
+			spawnedObject.GetComponent<FallingObject>().TriggerFall();
 		}
 	}
 }

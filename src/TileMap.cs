@@ -55,16 +55,16 @@ public class TileMap : MonoBehaviour
 				float totalTiles = this.mapSize.x * this.mapSize.y;
 				// Converts pixel size to world units, e.g. a 32 px tile at 100 pixelsToUnits is
 				// 0.32 units wide.
-				Vector3 tileExtent = new Vector3(this.tileSize.x / (float)this.pixelsToUnits, this.tileSize.y / (float)this.pixelsToUnits);
+				Vector3 tileExtent = new Vector3(this.tileSize.x / this.pixelsToUnits, this.tileSize.y / this.pixelsToUnits);
 				Vector2 halfTile = new Vector2(tileExtent.x / 2f, tileExtent.y / 2f);
 				for (int i = 0; i < totalTiles; i++)
 				{
 					// Column index is i mod mapSize.x; the row advances after the last column, so
 					// a 20 by 10 map draws 20 cells per row.
-					float column = (float)i % columns;
+					float column = i % columns;
 					float tileX = column * tileExtent.x + halfTile.x + position.x;
 					// Rows grow downward, so y is subtracted from the origin.
-					float tileY = -((float)row * tileExtent.y) - halfTile.y + position.y;
+					float tileY = -(row * tileExtent.y) - halfTile.y + position.y;
 					Gizmos.DrawWireCube(new Vector2(tileX, tileY), tileExtent);
 					if (column == columns - 1f)
 					{

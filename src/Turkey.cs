@@ -72,7 +72,7 @@ public class Turkey : MonoBehaviour
 		this.aSource.PlayOneShot(this.flyingAway);
 		// The exit target sits at y 20 with an x offset from -5 to 4, because the int Range
 		// excludes its upper bound. The object is destroyed 2.5 seconds later.
-		this.target = new Vector3(base.transform.position.x + (float)UnityEngine.Random.Range(-5, 5), 20f, base.transform.position.z);
+		this.target = new Vector3(base.transform.position.x + UnityEngine.Random.Range(-5, 5), 20f, base.transform.position.z);
 		UnityEngine.Object.Destroy(base.gameObject, 2.5f);
 	}
 
