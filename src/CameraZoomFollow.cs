@@ -80,7 +80,7 @@ public class CameraZoomFollow : MonoBehaviour {
     //within the screen 
     void Update () {
 
-        // players must be non-empty here because the min/max helpers read floats[0]
+        // players must be non-empty here because the min/max helpers read playerObjects[0]
         // unconditionally.
         if (players.Count > 0 && !manualTargetting)
         {
@@ -257,60 +257,60 @@ public class CameraZoomFollow : MonoBehaviour {
         }
     }
 
-    private float MaxValueX(List<GameObject> floats)
+    private float MaxValueX(List<GameObject> playerObjects)
     {
-        float maxValue = floats[0].transform.position.x;
+        float maxValue = playerObjects[0].transform.position.x;
 
-        for (int i = 0; i < floats.Count; i++)
+        for (int i = 0; i < playerObjects.Count; i++)
         {
-            if (floats[i].transform.position.x > maxValue)
+            if (playerObjects[i].transform.position.x > maxValue)
             {
-                maxValue = floats[i].transform.position.x;
+                maxValue = playerObjects[i].transform.position.x;
             }
         }
 
         return maxValue;
     }
 
-    private float MinValueX(List<GameObject> floats)
+    private float MinValueX(List<GameObject> playerObjects)
     {
-        float minValue = floats[0].transform.position.x;
+        float minValue = playerObjects[0].transform.position.x;
 
-        for (int i = 0; i < floats.Count; i++)
+        for (int i = 0; i < playerObjects.Count; i++)
         {
-            if (floats[i].transform.position.x < minValue)
+            if (playerObjects[i].transform.position.x < minValue)
             {
-                minValue = floats[i].transform.position.x;
+                minValue = playerObjects[i].transform.position.x;
             }
         }
 
         return minValue;
     }
 
-    private float MaxValueY(List<GameObject> floats)
+    private float MaxValueY(List<GameObject> playerObjects)
     {
-        float maxValue = floats[0].transform.position.y;
+        float maxValue = playerObjects[0].transform.position.y;
 
-        for (int i = 0; i < floats.Count; i++)
+        for (int i = 0; i < playerObjects.Count; i++)
         {
-            if (floats[i].transform.position.y > maxValue)
+            if (playerObjects[i].transform.position.y > maxValue)
             {
-                maxValue = floats[i].transform.position.y;
+                maxValue = playerObjects[i].transform.position.y;
             }
         }
 
         return maxValue;
     } 
 
-    private float MinValueY(List<GameObject> floats)
+    private float MinValueY(List<GameObject> playerObjects)
     {
-        float minValue = floats[0].transform.position.y;
+        float minValue = playerObjects[0].transform.position.y;
 
-        for (int i = 0; i < floats.Count; i++)
+        for (int i = 0; i < playerObjects.Count; i++)
         {
-            if (floats[i].transform.position.y < minValue)
+            if (playerObjects[i].transform.position.y < minValue)
             {
-                minValue = floats[i].transform.position.y;
+                minValue = playerObjects[i].transform.position.y;
             }
         }
 

@@ -535,7 +535,7 @@ public class MainMenuManager : MonoBehaviour
 		o_confirmNo.color = Color.white;
 		o_confirmYes.color = Color.white;
 
-		o_currentSelection.color = new Color32(255, 142, 0, 255);
+		o_currentSelection.color = orange;
 
 		c_weaponChoice.color = Color.white;
 		c_superChoice.color = Color.white;
@@ -686,7 +686,7 @@ public class MainMenuManager : MonoBehaviour
 		// highlighted.
 		if (c_currentSelection != null)
 		{
-			c_currentSelection.color = new Color32(255, 142, 0, 255);
+			c_currentSelection.color = orange;
 		}
 
 		switch (currentState)

@@ -152,8 +152,8 @@ public class Map : MonoBehaviour {
             }
         }
 
-        int number = Random.Range(0, upTiles.Count);
-        return upTiles[number].transform.position;
+        int tileIndex = Random.Range(0, upTiles.Count);
+        return upTiles[tileIndex].transform.position;
     }
 
     /// <summary>
@@ -267,7 +267,7 @@ public class Map : MonoBehaviour {
 
                         if (grassPercentGenerator < grassPercent)
                         {
-                            GameObject tempGrass = (GameObject)Instantiate(autoGrass[Random.Range(0, autoGrass.Length)],
+                            GameObject tempGrass = Instantiate(autoGrass[Random.Range(0, autoGrass.Length)],
                             new Vector3(tilesInPlay[i].transform.position.x, tilesInPlay[i].transform.position.y + 1, tilesInPlay[i].transform.position.z), Quaternion.identity);
 
                             tempGrass.transform.parent = tilesInPlay[i].transform;
@@ -282,7 +282,7 @@ public class Map : MonoBehaviour {
                                     && map[tilesInPlay[i].x + 1, tilesInPlay[i].y - 1] == null && map[tilesInPlay[i].x + 1, tilesInPlay[i].y - 2] == null && map[tilesInPlay[i].x + 1, tilesInPlay[i].y - 3] == null && map[tilesInPlay[i].x + 1, tilesInPlay[i].y - 4] == null
                                     && map[tilesInPlay[i].x - 1, tilesInPlay[i].y - 1] == null && map[tilesInPlay[i].x - 1, tilesInPlay[i].y - 2] == null && map[tilesInPlay[i].x - 1, tilesInPlay[i].y - 3] == null && map[tilesInPlay[i].x - 1, tilesInPlay[i].y - 4] == null)
                                 {
-                                    GameObject tempTree = (GameObject)Instantiate(autoTrees[Random.Range(0, autoTrees.Length)],
+                                    GameObject tempTree = Instantiate(autoTrees[Random.Range(0, autoTrees.Length)],
                                         new Vector3(tilesInPlay[i].transform.position.x, tilesInPlay[i].transform.position.y + 1, tilesInPlay[i].transform.position.z), Quaternion.identity);
 
                                     tempTree.transform.parent = tilesInPlay[i].transform;
@@ -332,10 +332,10 @@ public class Map : MonoBehaviour {
             // Roots share grassPercent rather than having a rate of their own.
             if (percentGenerator < grassPercent)
             {
-                GameObject tempGrass = (GameObject)Instantiate(autoRoots[Random.Range(0, autoRoots.Length)],
+                GameObject tempRoot = Instantiate(autoRoots[Random.Range(0, autoRoots.Length)],
                     new Vector3(downwardFacingTiles[i].transform.position.x, downwardFacingTiles[i].transform.position.y - 1, downwardFacingTiles[i].transform.position.z), Quaternion.identity);
 
-                tempGrass.transform.parent = downwardFacingTiles[i].transform;
+                tempRoot.transform.parent = downwardFacingTiles[i].transform;
             }
         }
     }
@@ -405,10 +405,10 @@ public class Map : MonoBehaviour {
         // number of upward-facing tiles, or the random index is drawn from an empty list.
         for (int i = 0; i < maxNumHazards; i++)
         {
-            int number = Random.Range(0, upwardFacingTiles.Count);
+            int tileIndex = Random.Range(0, upwardFacingTiles.Count);
             Instantiate(hazards[Random.Range(0, hazards.Length)],
-                new Vector3(upwardFacingTiles[number].transform.position.x, upwardFacingTiles[number].transform.position.y + 1, 0), Quaternion.identity);
-            upwardFacingTiles.RemoveAt(number);
+                new Vector3(upwardFacingTiles[tileIndex].transform.position.x, upwardFacingTiles[tileIndex].transform.position.y + 1, 0), Quaternion.identity);
+            upwardFacingTiles.RemoveAt(tileIndex);
         }
     }
 
@@ -418,7 +418,7 @@ public class Map : MonoBehaviour {
         {
             for (int i = 0; i < maxNumCrates; i++)
             {
-                int number = Random.Range(0, upwardFacingTiles.Count);
+                int tileIndex = Random.Range(0, upwardFacingTiles.Count);
 
                 if (gameManager.allowGoldenCrates)
                 {
@@ -428,23 +428,23 @@ public class Map : MonoBehaviour {
                     if (goldGenerator == 1)
                     {
                         Instantiate(goldCrate,
-                            new Vector3(upwardFacingTiles[number].transform.position.x, upwardFacingTiles[number].transform.position.y + 1, 0), Quaternion.identity);
+                            new Vector3(upwardFacingTiles[tileIndex].transform.position.x, upwardFacingTiles[tileIndex].transform.position.y + 1, 0), Quaternion.identity);
                     }
                     else
                     {
                         Instantiate(standardCrate,
-                        new Vector3(upwardFacingTiles[number].transform.position.x, upwardFacingTiles[number].transform.position.y + 1, 0), Quaternion.identity);
+                        new Vector3(upwardFacingTiles[tileIndex].transform.position.x, upwardFacingTiles[tileIndex].transform.position.y + 1, 0), Quaternion.identity);
                     }
                 }
                 else
                 {
                     Instantiate(standardCrate,
-                        new Vector3(upwardFacingTiles[number].transform.position.x, upwardFacingTiles[number].transform.position.y + 1, 0), Quaternion.identity);
+                        new Vector3(upwardFacingTiles[tileIndex].transform.position.x, upwardFacingTiles[tileIndex].transform.position.y + 1, 0), Quaternion.identity);
                 }
 
                 // Removing the tile keeps two crates off one spot. It happens even when no crate
                 // type differs.
-                upwardFacingTiles.RemoveAt(number);
+                upwardFacingTiles.RemoveAt(tileIndex);
             }
         }
     }

@@ -66,8 +66,8 @@ public class OffScreenTargettter : MonoBehaviour
                 // The angle comes from the target's position in camera space, so it stays correct
                 // if the camera is rotated. The -90 turns a sprite that points up by default to
                 // face the target. For example, a target straight right gives 0 - 90 = -90 degrees.
-                Vector3 endOverstep = cam.transform.InverseTransformPoint(target.transform.position);
-                float angle = Mathf.Atan2(endOverstep.y, endOverstep.x) * Mathf.Rad2Deg - 90;
+                Vector3 targetInCameraSpace = cam.transform.InverseTransformPoint(target.transform.position);
+                float angle = Mathf.Atan2(targetInCameraSpace.y, targetInCameraSpace.x) * Mathf.Rad2Deg - 90;
                 
                 i_targetter.transform.localRotation = Quaternion.Euler(0,0,angle);
             }

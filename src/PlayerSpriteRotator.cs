@@ -9,7 +9,7 @@ public class PlayerSpriteRotator : MonoBehaviour
     public bool usingMouse = false;
     public bool manualAiming = false;
 
-    private float rot, rot2;
+    private float rot, headRot;
     private PlayerInput input;
     private Vector2 lastStickPos;
     private Player player;
@@ -50,7 +50,7 @@ public class PlayerSpriteRotator : MonoBehaviour
             Vector3 mousePos = Input.mousePosition;
             Vector2 mousePosScreen = Camera.main.ScreenToWorldPoint(new Vector3(mousePos.x, mousePos.y, transform.position.z - Camera.main.transform.position.z));
             rot = Mathf.Atan2(mousePosScreen.y - transform.position.y, mousePosScreen.x - transform.position.x) * Mathf.Rad2Deg;
-            rot2 = rot;
+            headRot = rot;
         }
         else
         {
@@ -65,7 +65,7 @@ public class PlayerSpriteRotator : MonoBehaviour
             }
 
             rot = Mathf.Atan2(lastStickPos.y, lastStickPos.x) * Mathf.Rad2Deg;
-            rot2 = rot;
+            headRot = rot;
         }
 
         if(input.rotationalInput != Vector2.zero || usingMouse == true)
@@ -93,13 +93,13 @@ public class PlayerSpriteRotator : MonoBehaviour
             {
                 facingRight = true;
                 rot = 0;
-                rot2 = 0;
+                headRot = 0;
             }
             else if (lastXInput < 0)
             {
                 facingRight = false;
                 rot = 180;
-                rot2 = 180;
+                headRot = 180;
             }
         }
         else
@@ -137,13 +137,13 @@ public class PlayerSpriteRotator : MonoBehaviour
                     body.transform.localScale = new Vector3(1f, 1f, 1f);
                 }
 
-                if (rot2 > 30)
+                if (headRot > 30)
                 {
-                    rot2 = 30;
+                    headRot = 30;
                 }
-                if (rot2 < -30)
+                if (headRot < -30)
                 {
-                    rot2 = -30;
+                    headRot = -30;
                 }
             }
             else
@@ -158,18 +158,18 @@ public class PlayerSpriteRotator : MonoBehaviour
                     body.transform.localScale = new Vector3(-1f, 1f, 1f);
                 }
 
-                if (rot2 < 150 && rot2 > 0)
+                if (headRot < 150 && headRot > 0)
                 {
-                    rot2 = 150;
+                    headRot = 150;
                 }
-                if (rot2 > -150 && rot2 < 0)
+                if (headRot > -150 && headRot < 0)
                 {
-                    rot2 = -150;
+                    headRot = -150;
                 }
             }
 
             gun.transform.rotation = Quaternion.Euler(0, 0, rot);
-            head.transform.rotation = Quaternion.Euler(0, 0, rot2);
+            head.transform.rotation = Quaternion.Euler(0, 0, headRot);
         }
         else
         {

@@ -314,7 +314,7 @@ public class StatsManager : MonoBehaviour
 		int highestDrownings = 0;
 		int playerWithHighestDrownings = 0;
 		int highestFireDeath = 0;
-		int playerWithHighestDrownings2 = 0;
+		int playerWithHighestFireDeath = 0;
 		int highestExploCide = 0;
 		int playerWithHighestExploCide = 0;
 
@@ -424,8 +424,7 @@ public class StatsManager : MonoBehaviour
 			if(gameStats[i].numberOfDeathsByFire > highestFireDeath)
 			{
 				highestFireDeath = gameStats[i].numberOfDeathsByFire;
-				// This variable holds the fire-death winner despite its name.
-				playerWithHighestDrownings2 = gameStats[i].playerNumber;
+				playerWithHighestFireDeath = gameStats[i].playerNumber;
 			}
 
 			if(gameStats[i].numberOfDeathsByExplosive > highestExploCide)
@@ -554,8 +553,8 @@ public class StatsManager : MonoBehaviour
 		// hot stuff
 		if(highestFireDeath > 0)
 		{
-			awards.Add("<i>Most Flammable Award -- </i><color=" + gameManager.players[playerWithHighestDrownings2].team.ToString() + ">" + 
-				gameManager.players[playerWithHighestDrownings2].name + "</color> really needs to learn that fire hurts");
+			awards.Add("<i>Most Flammable Award -- </i><color=" + gameManager.players[playerWithHighestFireDeath].team.ToString() + ">" + 
+				gameManager.players[playerWithHighestFireDeath].name + "</color> really needs to learn that fire hurts");
 		}
 	}
 

@@ -50,15 +50,15 @@ public class SteamIntegration : MonoBehaviour
 		// numbered 0..n-1 with no gaps.
 		for(int i = 0; i<System.Enum.GetValues(achList.GetType()).Length; i++) 
 		{
-     	   Achievements tmp = (Achievements)i;
+     	   Achievements achievement = (Achievements)i;
 
      	   // Skipped so the overall achievement does not depend on itself.
-     	   if(tmp == Achievements.ACH_ALL_ACHIEVED)
+     	   if(achievement == Achievements.ACH_ALL_ACHIEVED)
      	   {
      	   		continue;
      	   }
 
-     	   Steamworks.SteamUserStats.GetAchievement(tmp.ToString(), out complete);
+     	   Steamworks.SteamUserStats.GetAchievement(achievement.ToString(), out complete);
      	   
      	   if(complete == false)
      	   {

@@ -77,8 +77,8 @@ public class TurkeyManager : MonoBehaviour
 	private Vector3 GetSpawnPoint()
 	{
 		// Each spawn area is equally likely regardless of size. An empty spawnAreas throws.
-		int num = UnityEngine.Random.Range(0, this.spawnAreas.Length);
-		return new Vector3(UnityEngine.Random.Range(this.spawnAreas[num].spawnLeft.x, this.spawnAreas[num].spawnRight.x), UnityEngine.Random.Range(this.spawnAreas[num].spawnTop.y, this.spawnAreas[num].spawnBottom.y));
+		int areaIndex = UnityEngine.Random.Range(0, this.spawnAreas.Length);
+		return new Vector3(UnityEngine.Random.Range(this.spawnAreas[areaIndex].spawnLeft.x, this.spawnAreas[areaIndex].spawnRight.x), UnityEngine.Random.Range(this.spawnAreas[areaIndex].spawnTop.y, this.spawnAreas[areaIndex].spawnBottom.y));
 	}
 
 	public void SpawnBird(int numberToSpawn)
@@ -88,10 +88,10 @@ public class TurkeyManager : MonoBehaviour
 		this.currentSpeed += this.currentSpeed / 100f * this.multiplierPerRound;
 		for (int i = 0; i < numberToSpawn; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.birdToSpawn[UnityEngine.Random.Range(0, this.birdToSpawn.Length)], this.GetSpawnPoint(), Quaternion.identity);
-			gameObject.GetComponent<Turkey>().target = this.GetMovementPoint();
-			gameObject.GetComponent<Turkey>().moveSpeed = this.currentSpeed;
-			this.birdsInPlay.Add(gameObject);
+			GameObject bird = UnityEngine.Object.Instantiate<GameObject>(this.birdToSpawn[UnityEngine.Random.Range(0, this.birdToSpawn.Length)], this.GetSpawnPoint(), Quaternion.identity);
+			bird.GetComponent<Turkey>().target = this.GetMovementPoint();
+			bird.GetComponent<Turkey>().moveSpeed = this.currentSpeed;
+			this.birdsInPlay.Add(bird);
 		}
 	}
 
