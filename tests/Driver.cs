@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -32,4 +33,7 @@ public sealed class Session
         Assert.Contains("[scene 1]", text);
         return this;
     }
+
+    /// <summary>The player object with this player number.</summary>
+    public static Player PlayerNo(int n) { return UnityEngine.Object.FindObjectsOfType<Player>().First(p => p.playerNumber == n); }
 }

@@ -27,7 +27,6 @@ public class MatchTests
     }
 
     static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-    static Player PlayerNo(int n) { return Object.FindObjectsOfType<Player>().First(p => p.playerNumber == n); }
     static PersistentGameManager Gm => Find<PersistentGameManager>();
 
     [Fact]
@@ -53,7 +52,7 @@ public class MatchTests
         s.Do("wait 3", "press j1 UI_Select", "wait 1");
         Assert.True(Host.currentScene >= 3);
         Assert.Equal(new[] { "BOB", "BMY", "JOE" }, Object.FindObjectsOfType<Player>().OrderBy(p => p.playerNumber).Select(p => p.namePanel.text));
-        Assert.Equal("Pirate", PlayerNo(1).GetComponent<PlayerAnimator>().head);
+        Assert.Equal("Pirate", Session.PlayerNo(1).GetComponent<PlayerAnimator>().head);
         Assert.Empty(Host.errors);
 
         // With no joystick plugged in, player 1 joins on the keyboard alone.
@@ -138,7 +137,7 @@ public class MatchTests
         Assert.Contains("player 1 BOB at (2.02, 6.95) alive, Bounce Rifle", picked);
         Assert.Contains("P1Ammo: 10", picked);
         Assert.DoesNotContain("Super Bounce Rifle (", picked);
-        var gun = PlayerNo(0).GetComponent<GunController>();
+        var gun = Session.PlayerNo(0).GetComponent<GunController>();
         Assert.Equal(7, gun.currentGun);
         s.Do("axis j1 R_Horizontal 0.1", "axis j1 R_Vertical 1", "hold j1 Primary", "wait 0.4");
         Assert.Contains("P1Ammo: 8", s.Do("show"));
@@ -284,9 +283,9 @@ public class MatchTests
         Match(4, 4);
         var ui = Find<UIManager>();
         // Player 2 dies, then player 4: the panels greyed are theirs, and player 4's death leaves player 3's panel lit.
-        PlayerNo(1).Die();
+        Session.PlayerNo(1).Die();
         Host.Step();
-        PlayerNo(3).Die();
+        Session.PlayerNo(3).Die();
         Host.Step();
         Assert.Equal(ui.UIPanelOff, ui.uiPlayer[1].panel.sprite);
         Assert.Equal(ui.UIPanelOff, ui.uiPlayer[3].panel.sprite);
@@ -296,9 +295,9 @@ public class MatchTests
         // After a death shortens the list, the highest-numbered living player's ammo is still shown.
         Match(4, 4);
         ui = Find<UIManager>();
-        PlayerNo(1).Die();
+        Session.PlayerNo(1).Die();
         Host.Step();
-        PlayerNo(3).GetComponent<GunController>().currentAmmo = 7;
+        Session.PlayerNo(3).GetComponent<GunController>().currentAmmo = 7;
         Host.Step();
         Assert.Equal("7", ui.uiPlayer[3].bullets.text);
         Assert.Empty(Host.errors);
@@ -308,7 +307,7 @@ public class MatchTests
     public void MatchRulesBounceFireHeadStompAndBarrels()
     {
         var s = TwoPlayerMatch();
-        Player bob = PlayerNo(0), amy = PlayerNo(1);
+        Player bob = Session.PlayerNo(0), amy = Session.PlayerNo(1);
 
         // Walking into a barrel pushes it.
         var barrel = Object.Instantiate(Prefabs.barrel, bob.transform.position + new Vector3(1f, 0, 0), Quaternion.identity);
@@ -365,7 +364,7 @@ public class MatchTests
         var s = Match(3, 3);
         var stats = Find<StatsManager>();
         int before = stats.saveData.numberOfEnvironmentKills;
-        Player bob = PlayerNo(0), amy = PlayerNo(1), joe = PlayerNo(2);
+        Player bob = Session.PlayerNo(0), amy = Session.PlayerNo(1), joe = Session.PlayerNo(2);
         // A shot icicle drops from above player 1; a crate falls from above player 2; player 3 stays clear.
         var icicle = Find<FallingObject>();
         icicle.transform.position = bob.transform.position + new Vector3(0, 3, 0);

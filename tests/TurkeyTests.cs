@@ -38,7 +38,7 @@ public class TurkeyTests
 
     static bool NoBirds() { return Object.FindObjectsOfType<Turkey>().Length == 0; }
 
-    static Vector3 Gun(int pad) { return Object.FindObjectsOfType<Player>().First(p => p.playerNumber == pad - 1).GetComponent<PlayerSpriteRotator>().gun.transform.position; }
+    static Vector3 Gun(int pad) { return Session.PlayerNo(pad - 1).GetComponent<PlayerSpriteRotator>().gun.transform.position; }
 
     /// <summary>Tilts joystick pad's right stick toward a point and pulls the trigger.</summary>
     static void Fire(Session s, int pad, Vector3 at)
@@ -146,7 +146,7 @@ public class TurkeyTests
         StartHunt(s);
         // Before it: a pickup gun spends one shot a trigger pull, and with friendly fire off a stomp still kills a bird.
         WaitFor(s, () => Flying().Length == 2);
-        Player bob = Object.FindObjectsOfType<Player>().First(p => p.playerNumber == 0);
+        Player bob = Session.PlayerNo(0);
         var gun = bob.GetComponent<GunController>();
         gun.currentGun = 1; gun.currentAmmo = 5;
         s.Do("press j1 Primary");
