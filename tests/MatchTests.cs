@@ -180,9 +180,18 @@ public class MatchTests
         s.Do(round2); s.Do(round2Throw); s.Do(round2Kill);
         Assert.Equal(5, Host.currentScene);
         Assert.Equal(1, Gm.players[1].roundWins);
-        // Round 3: BOB breaks a crate next to AMY, she takes its shotgun and shoots him.
+        // Round 3: BOB breaks a crate next to AMY, she takes its Triple Shot Rifle; its recoil pushes her away from a shot left and one right; then she shoots him.
         s.Do("wait 9", "press j1 Primary", "wait 0.3", "press j1 Primary", "wait 0.3", "press j1 Primary", "wait 1.5",
-             "axis j2 L_Horizontal -1", "wait 0.2", "axis j2 L_Horizontal 0", "hold j2 Primary", "wait 2", "release j2 Primary", "wait 9");
+             "axis j2 L_Horizontal -1", "wait 0.2", "axis j2 L_Horizontal 0", "wait 0.5");
+        Transform amy = Session.PlayerNo(1).transform;
+        float x = amy.position.x;
+        s.Do("press j2 Primary", "frames 3");
+        Assert.True(amy.position.x > x);
+        s.Do("axis j2 R_Horizontal 1", "wait 0.3");
+        x = amy.position.x;
+        s.Do("press j2 Primary", "frames 3");
+        Assert.True(amy.position.x < x);
+        s.Do("axis j2 R_Horizontal -1", "frames 1", "axis j2 R_Horizontal 0", "hold j2 Primary", "wait 2", "release j2 Primary", "wait 9");
         Assert.Equal(2, Gm.players[1].roundWins);
         // Round 4: BOB walks off into the water. Round 5: both do, at once: a draw, and the round is played again.
         s.Do("axis j1 L_Horizontal -1", "wait 3", "axis j1 L_Horizontal 0", "wait 9");
